@@ -1,0 +1,8 @@
+using System.Windows;
+
+namespace LANBEVIO
+{
+    public partial class App : Application
+    {
+    }
+}

@@ -1,0 +1,268 @@
+using System;
+using System.Windows;
+using System.Windows.Controls;
+using System.Windows.Input;
+using Notification.Wpf;
+using System.Threading.Tasks;
+using System.Windows.Media;
+using System.Windows.Controls.Primitives;
+using System.Windows.Threading;
+using System.Text;
+
+namespace LANBEVIO
+{
+    public partial class DeviceSettingsPanel : UserControl
+    {
+        /// <summary>
+        /// Holds the most recently constructed panel, because the constructor overwrites it every
+        /// time.
+        /// </summary>
+        public static DeviceSettingsPanel dviceSettingsPanel = null;
+
+        public DeviceSettingsPanel()
+        {
+            InitializeComponent();
+
+            dviceSettingsPanel = this;
+        }
+
+        private void CloseMenuSubPanel(object sender, RoutedEventArgs e)
+        {
+            Visibility = Visibility.Collapsed;
+        }
+
+        /// <summary>
+        /// Each settings group goes out as its own packet, staggered 20 ms apart. Packet ids in
+        /// send order: 50, 71, 72, 70, 74. The disconnect follows last.
+        /// </summary>
+        private void Button_Click(object sender, RoutedEventArgs e)
+        {
+            MainWindow.manualDisconnect = true;
+            DeviceSettingsErrorMessage.Foreground = new SolidColorBrush(Color.FromArgb(255, 255, 94, 94));
+            DeviceSettingsErrorMessage.Text = "";
+
+            // The empty check must come first, because Convert.ToInt32 would throw on an empty
+            // sleep time.
+            if ((sleepTime.Text == "") || (userStationId.Text == "") || wifiChannel.Text == "")
+            {
+                var notificationManager = new NotificationManager();
+                notificationManager.Show(new NotificationContent { Title = "Error", Message = "Please fill all the fields!", Type = NotificationType.Error }, "WindowArea");
+            }
+            else if (Convert.ToInt32(sleepTime.Text) < 5)
+            {
+                var notificationManager = new NotificationManager();
+                notificationManager.Show(new NotificationContent { Title = "Error", Message = "Sleep time must be between 5-255 minutes!", Type = NotificationType.Error }, "WindowArea");
+            }
+            else
+            {
+                // Shared by every delayed callback below. Each callback clears it before building
+                // its own payload.
+                string tmpStr = "";
+
+                // The continuation runs on a pool thread, so the controls are read inside
+                // Dispatcher.Invoke.
+                Task.Delay(10).ContinueWith(_ =>
+                {
+                    Dispatcher.Invoke(() =>
+                    {
+                        // Station id is padded to 8 digits, then the lock and loosening flags
+                        // follow. For example, "123" with lock on and loosening off gives
+                        // "0000012310".
+                        tmpStr += userStationId.Text.PadLeft(8, '0');
+                        tmpStr += lockFunction.IsChecked == true ? "1" : "0";
+                        tmpStr += screwLoosening.IsChecked == true ? "1" : "0";
+                        Packet packet = new Packet("50", tmpStr);
+                        MainWindow.SendData(packet);
+                    });
+                });
+
+                Task.Delay(30).ContinueWith(_ =>
+                {
+                    Dispatcher.Invoke(() =>
+                    {
+                        tmpStr = "";
+                        // Flag order is direction, Wi-Fi, GPS logging, safety trigger. For
+                        // example, on, off, on, off gives "1010".
+                        tmpStr += screwDirection.IsChecked == true ? "1" : "0";
+                        tmpStr += wifiStatus.IsChecked == true ? "1" : "0";
+                        tmpStr += GpsLogging.IsChecked == true ? "1" : "0";
+                        tmpStr += safetyTrigger.IsChecked == true ? "1" : "0";
+                        Packet packet = new Packet("71", tmpStr);
+                        MainWindow.SendData(packet);
+                    });
+                });
+
+                Task.Delay(50).ContinueWith(_ =>
+                {
+                    Dispatcher.Invoke(() =>
+                    {
+                        tmpStr = "";
+                        // The validation above guarantees at least 5, and TextChanged caps it at
+                        // 255. Padding to 3 digits makes "5" into "005".
+                        tmpStr = sleepTime.Text.PadLeft(3, '0');
+                        Packet packet = new Packet("72", tmpStr);
+                        MainWindow.SendData(packet);
+                    });
+                });
+
+                Task.Delay(70).ContinueWith(_ =>
+                {
+                    Dispatcher.Invoke(() =>
+                    {
+                        tmpStr = "";
+                        // Flag order is screw logging, OK, NG, REV, RESET, always five characters.
+                        tmpStr += ScrewLogging.IsChecked == true ? "1" : "0";
+                        tmpStr += OKCount.IsChecked == true ? "1" : "0";
+                        tmpStr += NGCount.IsChecked == true ? "1" : "0";
+                        tmpStr += REVCount.IsChecked == true ? "1" : "0";
+                        tmpStr += RESETCount.IsChecked == true ? "1" : "0";
+                        Packet packet = new Packet("70", tmpStr);
+                        MainWindow.SendData(packet);
+                    });
+                });
+
+                Task.Delay(90).ContinueWith(_ =>
+                {
+                    Dispatcher.Invoke(() =>
+                    {
+                        tmpStr = "";
+                        // TextChanged keeps the channel within 0..13. Padding to 2 digits makes
+                        // "7" into "07".
+                        tmpStr = wifiChannel.Text.PadLeft(2, '0');
+                        Packet packet = new Packet("74", tmpStr);
+                        MainWindow.SendData(packet);
+
+                        // Shown as soon as the last packet is handed to SendData. No reply from
+                        // the device is awaited here.
+                        DeviceSettingsErrorMessage.Foreground = new SolidColorBrush(Color.FromArgb(255, 50, 186, 124));
+                        var notificationManager = new NotificationManager();
+                        notificationManager.Show(new NotificationContent { Title = "", Message = "Screwdriver settings saved!", Type = NotificationType.Success }, "WindowArea");
+                    });
+                });
+
+                // Scheduled last, so all five settings packets are sent before the connection is
+                // dropped.
+                Task.Delay(110).ContinueWith(_ =>
+                {
+                    Dispatcher.Invoke(() =>
+                    {
+                        MainWindow.programState = MainWindow.ProgramState.Connect;
+                        MainWindow.client.Disconnect();
+                    });
+                });
+            }
+        }
+
+        /// <summary>
+        /// Sends packet 11 with a group id as its data, for groups 50, 71, 72 and 70 in turn. These
+        /// callbacks touch no controls, so no Dispatcher is used.
+        /// </summary>
+        private void Button_Click_1(object sender, RoutedEventArgs e)
+        {
+            DeviceSettingsErrorMessage.Foreground = new SolidColorBrush(Color.FromArgb(255, 255, 94, 94));
+            DeviceSettingsErrorMessage.Text = "";
+
+            Task.Delay(10).ContinueWith(_ =>
+            {
+                Packet packet = new Packet("11", "50");
+                MainWindow.SendData(packet);
+            });
+            Task.Delay(30).ContinueWith(_ =>
+            {
+                Packet packet = new Packet("11", "71");
+                MainWindow.SendData(packet);
+            });
+            Task.Delay(50).ContinueWith(_ =>
+            {
+                Packet packet = new Packet("11", "72");
+                MainWindow.SendData(packet);
+            });
+            Task.Delay(70).ContinueWith(_ =>
+            {
+                Packet packet = new Packet("11", "70");
+                MainWindow.SendData(packet);
+            });
+        }
+
+        private void userStationId_PreviewTextInput(object sender, TextCompositionEventArgs e)
+        {
+            // Only the first composed character is checked. ASCII encoding turns any non-ASCII
+            // character into '?', which is rejected as a non-digit.
+            if (!Char.IsDigit((char)(Encoding.ASCII.GetBytes(e.Text))[0]))
+            {
+                e.Handled = true;
+            }
+        }
+
+        private void userStationId_TextChanged(object sender, TextChangedEventArgs e)
+        {
+            userStationId.Text = userStationId.Text.Replace(" ", "");
+            // Assigning Text moves the caret, so it is put back at the end.
+            userStationId.CaretIndex = userStationId.Text.Length;
+        }
+
+        private void userStationId_KeyDown(object sender, KeyEventArgs e)
+        {
+        }
+
+        private void Grid_PreviewTextInput(object sender, TextCompositionEventArgs e)
+        {
+        }
+
+        private void sleepTime_PreviewTextInput(object sender, TextCompositionEventArgs e)
+        {
+            if (!Char.IsDigit((char)(Encoding.ASCII.GetBytes(e.Text))[0]))
+            {
+                e.Handled = true;
+            }
+        }
+
+        private void sleepTime_TextChanged(object sender, TextChangedEventArgs e)
+        {
+            sleepTime.Text = sleepTime.Text.Replace(" ", "");
+            sleepTime.CaretIndex = sleepTime.Text.Length;
+
+            // An empty field is left empty so the user can clear it. Other values are clamped to
+            // 0..255, so "300" becomes "255".
+            if (sleepTime.Text == "") sleepTime.Text = "";
+            else if (Convert.ToInt32(sleepTime.Text) <= 0) sleepTime.Text = "0";
+            else if (Convert.ToInt32(sleepTime.Text) > 255) sleepTime.Text = "255";
+        }
+
+        private void wifiChannel_PreviewTextInput(object sender, TextCompositionEventArgs e)
+        {
+            if (!Char.IsDigit((char)(Encoding.ASCII.GetBytes(e.Text))[0]))
+            {
+                e.Handled = true;
+            }
+        }
+
+        private void wifiChannel_TextChanged(object sender, TextChangedEventArgs e)
+        {
+            wifiChannel.Text = wifiChannel.Text.Replace(" ", "");
+            wifiChannel.CaretIndex = wifiChannel.Text.Length;
+
+            // Clamped to 0..13, so "20" becomes "13". MaxLength 2 keeps the parse small.
+            if (wifiChannel.Text == "") wifiChannel.Text = "";
+            else if (Convert.ToInt32(wifiChannel.Text) <= 0) wifiChannel.Text = "0";
+            else if (Convert.ToInt32(wifiChannel.Text) > 13) wifiChannel.Text = "13";
+        }
+
+        private void Rectangle_MouseMove(object sender, MouseEventArgs e)
+        {
+            if (!floatingTip.IsOpen)
+            {
+                floatingTip.IsOpen = true;
+            }
+            // The tip follows the cursor, positioned relative to rect, 20 px to its right.
+            Point pos = e.GetPosition(rect);
+            floatingTip.HorizontalOffset = pos.X + 20; // offset from cursor
+            floatingTip.VerticalOffset = pos.Y;
+        }
+
+        private void Rectangle_MouseLeave(object sender, MouseEventArgs e)
+        {
+            floatingTip.IsOpen = false;
+        }
+    }
+}
