@@ -88,7 +88,9 @@ namespace LANBEVIO
             table_down_right.TotalWidth = 300;
 
 
-            iTextSharp.text.Image Footerimg = iTextSharp.text.Image.GetInstance(Properties.Resources.Telneno20171, System.Drawing.Imaging.ImageFormat.Jpeg);
+            System.IO.MemoryStream logo = new System.IO.MemoryStream();
+            Properties.Resources.Telneno20171.Save(logo, System.Drawing.Imaging.ImageFormat.Jpeg);
+            iTextSharp.text.Image Footerimg = iTextSharp.text.Image.GetInstance(logo.ToArray());
             // Horizontal and vertical scales differ, so the logo's aspect ratio is changed.
             Footerimg.ScalePercent(12f, 15f);
             Footerimg.SetDpi(300, 300);

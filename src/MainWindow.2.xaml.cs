@@ -498,7 +498,7 @@ namespace LANBEVIO
                     // Any send failure disconnects the Wi-Fi and calls lh. The packet itself is
                     // not retried.
                     wifi.Disconnect();
-                    lh();
+                    connectToAP();
                 }
             }
             else

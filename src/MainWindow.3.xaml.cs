@@ -57,7 +57,7 @@ namespace LANBEVIO
 
                 // Frames addressed to any receiver other than this side's SenderType are ignored
                 // and get no ACK.
-                if (packet.Receiver != Packet.SenderType) return;
+                if (packet.Receiver != MainWindow.SenderType) return;
 
                 // A frame that fails the CRC is dropped before the ACK step, so the controller
                 // gets no acknowledgement for it.
@@ -485,11 +485,11 @@ namespace LANBEVIO
                         {
                             try
                             {
-                                TelnenoSettingsPanel.Dispatcher.Invoke(() =>
+                                TesztMenu.Dispatcher.Invoke(() =>
                                 {
-                                    if (TelnenoSettingsPanel.programmingBox != null)
+                                    if (TesztMenu.programmingBox != null)
                                     {
-                                        TelnenoSettingsPanel.programmingBox.ShowDialog2();                                   
+                                        TesztMenu.programmingBox.ShowDialog2();                                   
                                     }
                                 });
                             }
@@ -499,9 +499,9 @@ namespace LANBEVIO
                         {
                             try
                             {
-                                TelnenoSettingsPanel.Dispatcher.Invoke(() =>
+                                TesztMenu.Dispatcher.Invoke(() =>
                                 {
-                                    if (TelnenoSettingsPanel.programmingBox != null)
+                                    if (TesztMenu.programmingBox != null)
                                     {
 
                                     }
@@ -560,19 +560,19 @@ namespace LANBEVIO
                             // counters through the write-ack chain in the "086" case.
                             SendData(new Packet("83", ""));
 
-                            TelnenoSettingsPanel.Dispatcher.Invoke(() => {
-                                TelnenoSettingsPanel.progressBar.Visibility = Visibility.Visible;
-                                TelnenoSettingsPanel._setDataCounter = 0;
+                            TesztMenu.Dispatcher.Invoke(() => {
+                                TesztMenu.progressBar.Visibility = Visibility.Visible;
+                                TesztMenu._setDataCounter = 0;
                                 // A Maximum of 16 matches the writes in the 086 clearing chain:
                                 // TighteningsRow1–15 with eight zero bytes each, then today's date
                                 // into TigthteningsCountResetDate. _tighteningClearing tells the
                                 // reset-date ack to show today's date without reading it back.
-                                TelnenoSettingsPanel.progressBar.Maximum = 16.0;
-                                TelnenoSettingsPanel._tighteningClearing = true;
-                                TelnenoSettingsPanel._lastSetData = GET_DATA.TighteningsRow1;
+                                TesztMenu.progressBar.Maximum = 16.0;
+                                TesztMenu._tighteningClearing = true;
+                                TesztMenu._lastSetData = GET_DATA.TighteningsRow1;
                                 // Eight zero bytes are four 16-bit counters set to 0. Each row's
                                 // ack writes zeros to the next row.
-                                TelnenoSettingsPanel.SetData(TelnenoSettingsPanel._lastSetData, new byte[8]);
+                                TesztMenu.SetData(TesztMenu._lastSetData, new byte[8]);
                             });
 
                             TesztMenu.Dispatcher.Invoke(() => {
@@ -615,7 +615,7 @@ namespace LANBEVIO
 
                         TesztMenu.Dispatcher.Invoke(() => {
                             TesztMenu.currentRecordIndex = 0;
-                            TesztMenu.TotalRecordsCountLabel.Text = "Total records count: " + TelnenoSettingsPanel.totalRecords;
+                            TesztMenu.TotalRecordsCountLabel.Text = "Total records count: " + TesztMenu.totalRecords;
                         });
 
                         // With zero records there is nothing to fetch, so the controls a download
@@ -642,8 +642,8 @@ namespace LANBEVIO
                                 MenuPanel.IsEnabled = true;
                                 MenuButton.IsEnabled = true;
                             });
-                            TelnenoSettingsPanel.Dispatcher.Invoke(() => {
-                                TelnenoSettingsPanel.progressBar.Visibility = Visibility.Hidden;
+                            TesztMenu.Dispatcher.Invoke(() => {
+                                TesztMenu.progressBar.Visibility = Visibility.Hidden;
                             });
                         }
                         break;
@@ -692,7 +692,7 @@ namespace LANBEVIO
                         // Two read chains share these cases. With TesztMenu.dataForPDF set, the
                         // order is SerialNumber → Model → Date → HWVersion → FWVersion; the last
                         // clears the flag and requests nothing more. Otherwise, for
-                        // TelnenoSettingsPanel, the order is SerialNumber → Model → Date →
+                        // TesztMenu, the order is SerialNumber → Model → Date →
                         // TestBolt → FWTool → HWVersion → FWVersion → TableRow1–15 →
                         // TighteningsRow1–15 → ndTighteningsRow1–15 → TigthteningsCountResetDate →
                         // None. Each case decodes its field and requests the next one, and the
@@ -719,11 +719,11 @@ namespace LANBEVIO
                                 else
                                 {
                                     Console.WriteLine("asd");
-                                    TelnenoSettingsPanel.Dispatcher.Invoke(() => {
-                                        TelnenoSettingsPanel.serialNumberTextBox.Text = Encoding.ASCII.GetString(new byte[] { e.Data[27], e.Data[28], e.Data[29], e.Data[30], e.Data[31], e.Data[32], e.Data[33], e.Data[34] }).ToString();
-                                        TelnenoSettingsPanel.serialNumberTextBox.Text = TelnenoSettingsPanel.serialNumberTextBox.Text.Replace(Encoding.ASCII.GetString(new byte[] { 0 }), string.Empty);
-                                        TelnenoSettingsPanel._lastGetData = GET_DATA.Model;
-                                        TelnenoSettingsPanel.GetData(TelnenoSettingsPanel._lastGetData);
+                                    TesztMenu.Dispatcher.Invoke(() => {
+                                        TesztMenu.serialNumberTextBox.Text = Encoding.ASCII.GetString(new byte[] { e.Data[27], e.Data[28], e.Data[29], e.Data[30], e.Data[31], e.Data[32], e.Data[33], e.Data[34] }).ToString();
+                                        TesztMenu.serialNumberTextBox.Text = TesztMenu.serialNumberTextBox.Text.Replace(Encoding.ASCII.GetString(new byte[] { 0 }), string.Empty);
+                                        TesztMenu._lastGetData = GET_DATA.Model;
+                                        TesztMenu.GetData(TesztMenu._lastGetData);
                                     });
 
                                 }
@@ -745,16 +745,16 @@ namespace LANBEVIO
                                     });
                                 }
                                 else
-                                    TelnenoSettingsPanel.Dispatcher.Invoke(() => {
+                                    TesztMenu.Dispatcher.Invoke(() => {
                                         Console.WriteLine("MODEL: " + Encoding.ASCII.GetString(new byte[] { e.Data[27], e.Data[28], e.Data[29], e.Data[30], e.Data[31], e.Data[32], e.Data[33], e.Data[34], e.Data[35], e.Data[36], e.Data[37], e.Data[38], e.Data[39],
                         e.Data[40], e.Data[41], e.Data[42], e.Data[43], e.Data[44], e.Data[45], e.Data[46], e.Data[47], e.Data[48], e.Data[49], e.Data[50], e.Data[51], e.Data[52], e.Data[53], e.Data[54], e.Data[55], e.Data[56], e.Data[57],
                         e.Data[58], e.Data[59], e.Data[60], e.Data[61], e.Data[62], e.Data[63], e.Data[64], e.Data[65], e.Data[66] }));
-                                        TelnenoSettingsPanel.modelTextBox.Text = Encoding.ASCII.GetString(new byte[] { e.Data[27], e.Data[28], e.Data[29], e.Data[30], e.Data[31], e.Data[32], e.Data[33], e.Data[34], e.Data[35], e.Data[36], e.Data[37], e.Data[38], e.Data[39],
+                                        TesztMenu.modelTextBox.Text = Encoding.ASCII.GetString(new byte[] { e.Data[27], e.Data[28], e.Data[29], e.Data[30], e.Data[31], e.Data[32], e.Data[33], e.Data[34], e.Data[35], e.Data[36], e.Data[37], e.Data[38], e.Data[39],
                         e.Data[40], e.Data[41], e.Data[42], e.Data[43], e.Data[44], e.Data[45], e.Data[46], e.Data[47], e.Data[48], e.Data[49], e.Data[50], e.Data[51], e.Data[52], e.Data[53], e.Data[54], e.Data[55], e.Data[56], e.Data[57],
                         e.Data[58], e.Data[59], e.Data[60], e.Data[61], e.Data[62], e.Data[63], e.Data[64], e.Data[65], e.Data[66] }).ToString();
-                                        TelnenoSettingsPanel.modelTextBox.Text = TelnenoSettingsPanel.modelTextBox.Text.Replace(Encoding.ASCII.GetString(new byte[] { 0 }), string.Empty);
-                                        TelnenoSettingsPanel._lastGetData = GET_DATA.Date;
-                                        TelnenoSettingsPanel.GetData(TelnenoSettingsPanel._lastGetData);
+                                        TesztMenu.modelTextBox.Text = TesztMenu.modelTextBox.Text.Replace(Encoding.ASCII.GetString(new byte[] { 0 }), string.Empty);
+                                        TesztMenu._lastGetData = GET_DATA.Date;
+                                        TesztMenu.GetData(TesztMenu._lastGetData);
                                     });
                                 break;
 
@@ -775,18 +775,18 @@ namespace LANBEVIO
                                     });
                                 }
                                 else 
-                                    TelnenoSettingsPanel.Dispatcher.Invoke(() => {
+                                    TesztMenu.Dispatcher.Invoke(() => {
                                         Console.WriteLine("MODEL: " + Encoding.ASCII.GetString(new byte[] { e.Data[27], e.Data[28], e.Data[29] }));
-                                        TelnenoSettingsPanel.dateTextBox.Text = new DateTime(2000 + e.Data[27], e.Data[28], e.Data[29]).ToString();
+                                        TesztMenu.dateTextBox.Text = new DateTime(2000 + e.Data[27], e.Data[28], e.Data[29]).ToString();
                                         // DateTime.ToString follows the current culture. The
                                         // replace removes the time only where midnight prints as
                                         // "0:00:00". "00:00:00" leaves a stray "0", and "12:00:00
                                         // AM" is kept whole.
-                                        TelnenoSettingsPanel.dateTextBox.Text = TelnenoSettingsPanel.dateTextBox.Text.Replace(Encoding.ASCII.GetString(new byte[] { 0 }), string.Empty).Replace("0:00:00", "");
+                                        TesztMenu.dateTextBox.Text = TesztMenu.dateTextBox.Text.Replace(Encoding.ASCII.GetString(new byte[] { 0 }), string.Empty).Replace("0:00:00", "");
                                         // The settings path goes on to TestBolt. Its HWVersion
                                         // comes later, after FWTool, unlike the PDF path.
-                                        TelnenoSettingsPanel._lastGetData = GET_DATA.TestBolt;
-                                        TelnenoSettingsPanel.GetData(TelnenoSettingsPanel._lastGetData);
+                                        TesztMenu._lastGetData = GET_DATA.TestBolt;
+                                        TesztMenu.GetData(TesztMenu._lastGetData);
                                     });
                                 break;
 
@@ -795,37 +795,37 @@ namespace LANBEVIO
                             // here on the receive thread, not through the panel's Dispatcher as in
                             // the other cases.
                             case GET_DATA.TestBed1:
-                                TelnenoSettingsPanel._lastGetData = GET_DATA.TestBed2;
-                                TelnenoSettingsPanel.GetData(TelnenoSettingsPanel._lastGetData);
+                                TesztMenu._lastGetData = GET_DATA.TestBed2;
+                                TesztMenu.GetData(TesztMenu._lastGetData);
                                 break;
 
                             case GET_DATA.TestBed2:
-                                TelnenoSettingsPanel._lastGetData = GET_DATA.TestBolt;
-                                TelnenoSettingsPanel.GetData(TelnenoSettingsPanel._lastGetData);
+                                TesztMenu._lastGetData = GET_DATA.TestBolt;
+                                TesztMenu.GetData(TesztMenu._lastGetData);
                                 break;
 
                             case GET_DATA.TestBolt:
-                                TelnenoSettingsPanel.Dispatcher.Invoke(() => {
+                                TesztMenu.Dispatcher.Invoke(() => {
                                     Console.WriteLine("MODEL: " + Encoding.ASCII.GetString(new byte[] { e.Data[27], e.Data[28], e.Data[29] }));
                                     // Test bolt: 20 bytes at 27–46.
-                                    TelnenoSettingsPanel.testBoltTextBox.Text = Encoding.ASCII.GetString(new byte[] { e.Data[27], e.Data[28], e.Data[29], e.Data[30], e.Data[31], e.Data[32], e.Data[33], e.Data[34], e.Data[35], 
+                                    TesztMenu.testBoltTextBox.Text = Encoding.ASCII.GetString(new byte[] { e.Data[27], e.Data[28], e.Data[29], e.Data[30], e.Data[31], e.Data[32], e.Data[33], e.Data[34], e.Data[35], 
                                         e.Data[36], e.Data[37], e.Data[38], e.Data[39], e.Data[40], e.Data[41], e.Data[42], e.Data[43], e.Data[44], e.Data[45], e.Data[46] }).ToString();
-                                    TelnenoSettingsPanel.testBoltTextBox.Text = TelnenoSettingsPanel.testBoltTextBox.Text.Replace(Encoding.ASCII.GetString(new byte[] { 0 }), string.Empty);
-                                    TelnenoSettingsPanel._lastGetData = GET_DATA.FWTool;
-                                    TelnenoSettingsPanel.GetData(TelnenoSettingsPanel._lastGetData);
+                                    TesztMenu.testBoltTextBox.Text = TesztMenu.testBoltTextBox.Text.Replace(Encoding.ASCII.GetString(new byte[] { 0 }), string.Empty);
+                                    TesztMenu._lastGetData = GET_DATA.FWTool;
+                                    TesztMenu.GetData(TesztMenu._lastGetData);
                                 });
                                 break;
 
                             case GET_DATA.FWTool:
-                                TelnenoSettingsPanel.Dispatcher.Invoke(() => {
+                                TesztMenu.Dispatcher.Invoke(() => {
                                     Console.WriteLine("FW: " + Encoding.ASCII.GetString(new byte[] { e.Data[27], e.Data[28], e.Data[29], e.Data[30], e.Data[31], e.Data[32]
                                         , e.Data[33], e.Data[34], e.Data[35], e.Data[36] }));
                                     // FW tool: 10 bytes at 27–36.
-                                    TelnenoSettingsPanel.fwToolTextBox.Text = Encoding.ASCII.GetString(new byte[] { e.Data[27], e.Data[28], e.Data[29], e.Data[30], e.Data[31], e.Data[32]
+                                    TesztMenu.fwToolTextBox.Text = Encoding.ASCII.GetString(new byte[] { e.Data[27], e.Data[28], e.Data[29], e.Data[30], e.Data[31], e.Data[32]
                                         , e.Data[33], e.Data[34], e.Data[35], e.Data[36] }).ToString();
-                                    TelnenoSettingsPanel.fwToolTextBox.Text = TelnenoSettingsPanel.fwToolTextBox.Text.Replace(Encoding.ASCII.GetString(new byte[] { 0 }), string.Empty);
-                                    TelnenoSettingsPanel._lastGetData = GET_DATA.HWVersion;
-                                    TelnenoSettingsPanel.GetData(TelnenoSettingsPanel._lastGetData);
+                                    TesztMenu.fwToolTextBox.Text = TesztMenu.fwToolTextBox.Text.Replace(Encoding.ASCII.GetString(new byte[] { 0 }), string.Empty);
+                                    TesztMenu._lastGetData = GET_DATA.HWVersion;
+                                    TesztMenu.GetData(TesztMenu._lastGetData);
                                 });
                                 break;
 
@@ -842,11 +842,11 @@ namespace LANBEVIO
                                         TesztMenu.GetData(TesztMenu._lastGetData);
                                     });
                                 }
-                                else TelnenoSettingsPanel.Dispatcher.Invoke(() => {
+                                else TesztMenu.Dispatcher.Invoke(() => {
                                     Console.WriteLine("MODEL: " + Encoding.ASCII.GetString(new byte[] { e.Data[27], e.Data[28], e.Data[29] }));
-                                    TelnenoSettingsPanel.kvlHWVersionTextBox.Text = e.Data[27].ToString() + "." + e.Data[28].ToString();
-                                    TelnenoSettingsPanel._lastGetData = GET_DATA.FWVersion;
-                                    TelnenoSettingsPanel.GetData(TelnenoSettingsPanel._lastGetData);
+                                    TesztMenu.kvlHWVersionTextBox.Text = e.Data[27].ToString() + "." + e.Data[28].ToString();
+                                    TesztMenu._lastGetData = GET_DATA.FWVersion;
+                                    TesztMenu.GetData(TesztMenu._lastGetData);
                                 });
                                 break;
 
@@ -862,17 +862,17 @@ namespace LANBEVIO
                                         TesztMenu.dataForPDF = false;
                                     });
                                 }
-                                else TelnenoSettingsPanel.Dispatcher.Invoke(() => {
+                                else TesztMenu.Dispatcher.Invoke(() => {
                                     Console.WriteLine("MODEL: " + Encoding.ASCII.GetString(new byte[] { e.Data[27], e.Data[28], e.Data[29] }));
-                                    TelnenoSettingsPanel.kvlFWVersionTextBox.Text = e.Data[27].ToString() + "." + e.Data[28].ToString();
-                                    TelnenoSettingsPanel._lastGetData = GET_DATA.TableRow1;
-                                    TelnenoSettingsPanel.GetData(TelnenoSettingsPanel._lastGetData);
+                                    TesztMenu.kvlFWVersionTextBox.Text = e.Data[27].ToString() + "." + e.Data[28].ToString();
+                                    TesztMenu._lastGetData = GET_DATA.TableRow1;
+                                    TesztMenu.GetData(TesztMenu._lastGetData);
                                 });
                                 break;
 
                             case GET_DATA.TableRow1:
                                 try {
-                                    TelnenoSettingsPanel.Dispatcher.Invoke(() => {
+                                    TesztMenu.Dispatcher.Invoke(() => {
                                         // Reads four 16-bit values that are big-endian on the wire
                                         // at bytes 27–34. Each pair is swapped before
                                         // BitConverter, which reads little-endian on x86/x64:
@@ -887,20 +887,20 @@ namespace LANBEVIO
                                         // rounded. Math.Round rounds halves to even, so 2.5 → 2
                                         // and 3.5 → 4. The cell then holds the converted value,
                                         // not the raw one.
-                                        if (TelnenoSettingsPanel.unitS)
+                                        if (TesztMenu.unitS)
                                         {
-                                            Row1Col1 = Convert.ToInt32(Math.Round((ushort)Row1Col1 * TelnenoSettingsPanel.oneFtLb));
-                                            Row1Col2 = Convert.ToInt32(Math.Round((ushort)Row1Col2 * TelnenoSettingsPanel.oneFtLb));
-                                            Row1Col3 = Convert.ToInt32(Math.Round((ushort)Row1Col3 * TelnenoSettingsPanel.oneFtLb));
-                                            Row1Col4 = Convert.ToInt32(Math.Round((ushort)Row1Col4 * TelnenoSettingsPanel.oneFtLb));
+                                            Row1Col1 = Convert.ToInt32(Math.Round((ushort)Row1Col1 * TesztMenu.oneFtLb));
+                                            Row1Col2 = Convert.ToInt32(Math.Round((ushort)Row1Col2 * TesztMenu.oneFtLb));
+                                            Row1Col3 = Convert.ToInt32(Math.Round((ushort)Row1Col3 * TesztMenu.oneFtLb));
+                                            Row1Col4 = Convert.ToInt32(Math.Round((ushort)Row1Col4 * TesztMenu.oneFtLb));
                                         }
-                                        TelnenoSettingsPanel._telnenoTable.Rows[0][0] = Row1Col1;
-                                        TelnenoSettingsPanel._telnenoTable.Rows[0][1] = Row1Col2;
-                                        TelnenoSettingsPanel._telnenoTable.Rows[0][2] = Row1Col3;
-                                        TelnenoSettingsPanel._telnenoTable.Rows[0][3] = Row1Col4;
+                                        TesztMenu._telnenoTable.Rows[0][0] = Row1Col1;
+                                        TesztMenu._telnenoTable.Rows[0][1] = Row1Col2;
+                                        TesztMenu._telnenoTable.Rows[0][2] = Row1Col3;
+                                        TesztMenu._telnenoTable.Rows[0][3] = Row1Col4;
 
-                                        TelnenoSettingsPanel._lastGetData = GET_DATA.TableRow2;
-                                        TelnenoSettingsPanel.GetData(TelnenoSettingsPanel._lastGetData);
+                                        TesztMenu._lastGetData = GET_DATA.TableRow2;
+                                        TesztMenu.GetData(TesztMenu._lastGetData);
                                     });
                                 }
                                 catch(Exception ex)
@@ -911,25 +911,25 @@ namespace LANBEVIO
 
                             case GET_DATA.TableRow2:
                                 try {
-                                    TelnenoSettingsPanel.Dispatcher.Invoke(() => {
+                                    TesztMenu.Dispatcher.Invoke(() => {
                                         int Row2Col1 = (int)BitConverter.ToUInt16(new byte[] { e.Data[28], e.Data[27] }, 0);
                                         int Row2Col2 = (int)BitConverter.ToUInt16(new byte[] { e.Data[30], e.Data[29] }, 0);
                                         int Row2Col3 = (int)BitConverter.ToUInt16(new byte[] { e.Data[32], e.Data[31] }, 0);
                                         int Row2Col4 = (int)BitConverter.ToUInt16(new byte[] { e.Data[34], e.Data[33] }, 0);
-                                        if (TelnenoSettingsPanel.unitS)
+                                        if (TesztMenu.unitS)
                                         {
-                                            Row2Col1 = Convert.ToInt32(Math.Round((ushort)Row2Col1 * TelnenoSettingsPanel.oneFtLb));
-                                            Row2Col2 = Convert.ToInt32(Math.Round((ushort)Row2Col2 * TelnenoSettingsPanel.oneFtLb));
-                                            Row2Col3 = Convert.ToInt32(Math.Round((ushort)Row2Col3 * TelnenoSettingsPanel.oneFtLb));
-                                            Row2Col4 = Convert.ToInt32(Math.Round((ushort)Row2Col4 * TelnenoSettingsPanel.oneFtLb));
+                                            Row2Col1 = Convert.ToInt32(Math.Round((ushort)Row2Col1 * TesztMenu.oneFtLb));
+                                            Row2Col2 = Convert.ToInt32(Math.Round((ushort)Row2Col2 * TesztMenu.oneFtLb));
+                                            Row2Col3 = Convert.ToInt32(Math.Round((ushort)Row2Col3 * TesztMenu.oneFtLb));
+                                            Row2Col4 = Convert.ToInt32(Math.Round((ushort)Row2Col4 * TesztMenu.oneFtLb));
                                         }
-                                        TelnenoSettingsPanel._telnenoTable.Rows[1][0] = Row2Col1;
-                                        TelnenoSettingsPanel._telnenoTable.Rows[1][1] = Row2Col2;
-                                        TelnenoSettingsPanel._telnenoTable.Rows[1][2] = Row2Col3;
-                                        TelnenoSettingsPanel._telnenoTable.Rows[1][3] = Row2Col4;
+                                        TesztMenu._telnenoTable.Rows[1][0] = Row2Col1;
+                                        TesztMenu._telnenoTable.Rows[1][1] = Row2Col2;
+                                        TesztMenu._telnenoTable.Rows[1][2] = Row2Col3;
+                                        TesztMenu._telnenoTable.Rows[1][3] = Row2Col4;
 
-                                        TelnenoSettingsPanel._lastGetData = GET_DATA.TableRow3;
-                                        TelnenoSettingsPanel.GetData(TelnenoSettingsPanel._lastGetData);
+                                        TesztMenu._lastGetData = GET_DATA.TableRow3;
+                                        TesztMenu.GetData(TesztMenu._lastGetData);
                                     });
                                 }
                                 catch (Exception ex)
@@ -940,25 +940,25 @@ namespace LANBEVIO
 
                             case GET_DATA.TableRow3:
                                 try {
-                                    TelnenoSettingsPanel.Dispatcher.Invoke(() => {
+                                    TesztMenu.Dispatcher.Invoke(() => {
                                         int Row3Col1 = (int)BitConverter.ToUInt16(new byte[] { e.Data[28], e.Data[27] }, 0);
                                         int Row3Col2 = (int)BitConverter.ToUInt16(new byte[] { e.Data[30], e.Data[29] }, 0);
                                         int Row3Col3 = (int)BitConverter.ToUInt16(new byte[] { e.Data[32], e.Data[31] }, 0);
                                         int Row3Col4 = (int)BitConverter.ToUInt16(new byte[] { e.Data[34], e.Data[33] }, 0);
-                                        if (TelnenoSettingsPanel.unitS)
+                                        if (TesztMenu.unitS)
                                         {
-                                            Row3Col1 = Convert.ToInt32(Math.Round((ushort)Row3Col1 * TelnenoSettingsPanel.oneFtLb));
-                                            Row3Col2 = Convert.ToInt32(Math.Round((ushort)Row3Col2 * TelnenoSettingsPanel.oneFtLb));
-                                            Row3Col3 = Convert.ToInt32(Math.Round((ushort)Row3Col3 * TelnenoSettingsPanel.oneFtLb));
-                                            Row3Col4 = Convert.ToInt32(Math.Round((ushort)Row3Col4 * TelnenoSettingsPanel.oneFtLb));
+                                            Row3Col1 = Convert.ToInt32(Math.Round((ushort)Row3Col1 * TesztMenu.oneFtLb));
+                                            Row3Col2 = Convert.ToInt32(Math.Round((ushort)Row3Col2 * TesztMenu.oneFtLb));
+                                            Row3Col3 = Convert.ToInt32(Math.Round((ushort)Row3Col3 * TesztMenu.oneFtLb));
+                                            Row3Col4 = Convert.ToInt32(Math.Round((ushort)Row3Col4 * TesztMenu.oneFtLb));
                                         }
-                                        TelnenoSettingsPanel._telnenoTable.Rows[2][0] = Row3Col1;
-                                        TelnenoSettingsPanel._telnenoTable.Rows[2][1] = Row3Col2;
-                                        TelnenoSettingsPanel._telnenoTable.Rows[2][2] = Row3Col3;
-                                        TelnenoSettingsPanel._telnenoTable.Rows[2][3] = Row3Col4;
+                                        TesztMenu._telnenoTable.Rows[2][0] = Row3Col1;
+                                        TesztMenu._telnenoTable.Rows[2][1] = Row3Col2;
+                                        TesztMenu._telnenoTable.Rows[2][2] = Row3Col3;
+                                        TesztMenu._telnenoTable.Rows[2][3] = Row3Col4;
 
-                                        TelnenoSettingsPanel._lastGetData = GET_DATA.TableRow4;
-                                        TelnenoSettingsPanel.GetData(TelnenoSettingsPanel._lastGetData);
+                                        TesztMenu._lastGetData = GET_DATA.TableRow4;
+                                        TesztMenu.GetData(TesztMenu._lastGetData);
                                     });
                                 }
                                 catch (Exception ex)
@@ -969,25 +969,25 @@ namespace LANBEVIO
 
                             case GET_DATA.TableRow4:
                                 try {
-                                    TelnenoSettingsPanel.Dispatcher.Invoke(() => {
+                                    TesztMenu.Dispatcher.Invoke(() => {
                                         int Row4Col1 = (int)BitConverter.ToUInt16(new byte[] { e.Data[28], e.Data[27] }, 0);
                                         int Row4Col2 = (int)BitConverter.ToUInt16(new byte[] { e.Data[30], e.Data[29] }, 0);
                                         int Row4Col3 = (int)BitConverter.ToUInt16(new byte[] { e.Data[32], e.Data[31] }, 0);
                                         int Row4Col4 = (int)BitConverter.ToUInt16(new byte[] { e.Data[34], e.Data[33] }, 0);
-                                        if (TelnenoSettingsPanel.unitS)
+                                        if (TesztMenu.unitS)
                                         {
-                                            Row4Col1 = Convert.ToInt32(Math.Round((ushort)Row4Col1 * TelnenoSettingsPanel.oneFtLb));
-                                            Row4Col2 = Convert.ToInt32(Math.Round((ushort)Row4Col2 * TelnenoSettingsPanel.oneFtLb));
-                                            Row4Col3 = Convert.ToInt32(Math.Round((ushort)Row4Col3 * TelnenoSettingsPanel.oneFtLb));
-                                            Row4Col4 = Convert.ToInt32(Math.Round((ushort)Row4Col4 * TelnenoSettingsPanel.oneFtLb));
+                                            Row4Col1 = Convert.ToInt32(Math.Round((ushort)Row4Col1 * TesztMenu.oneFtLb));
+                                            Row4Col2 = Convert.ToInt32(Math.Round((ushort)Row4Col2 * TesztMenu.oneFtLb));
+                                            Row4Col3 = Convert.ToInt32(Math.Round((ushort)Row4Col3 * TesztMenu.oneFtLb));
+                                            Row4Col4 = Convert.ToInt32(Math.Round((ushort)Row4Col4 * TesztMenu.oneFtLb));
                                         }
-                                        TelnenoSettingsPanel._telnenoTable.Rows[3][0] = Row4Col1;
-                                        TelnenoSettingsPanel._telnenoTable.Rows[3][1] = Row4Col2;
-                                        TelnenoSettingsPanel._telnenoTable.Rows[3][2] = Row4Col3;
-                                        TelnenoSettingsPanel._telnenoTable.Rows[3][3] = Row4Col4;
+                                        TesztMenu._telnenoTable.Rows[3][0] = Row4Col1;
+                                        TesztMenu._telnenoTable.Rows[3][1] = Row4Col2;
+                                        TesztMenu._telnenoTable.Rows[3][2] = Row4Col3;
+                                        TesztMenu._telnenoTable.Rows[3][3] = Row4Col4;
 
-                                        TelnenoSettingsPanel._lastGetData = GET_DATA.TableRow5;
-                                        TelnenoSettingsPanel.GetData(TelnenoSettingsPanel._lastGetData);
+                                        TesztMenu._lastGetData = GET_DATA.TableRow5;
+                                        TesztMenu.GetData(TesztMenu._lastGetData);
                                     });
                                 }
                                 catch (Exception ex)
@@ -998,25 +998,25 @@ namespace LANBEVIO
 
                             case GET_DATA.TableRow5:
                                 try {
-                                    TelnenoSettingsPanel.Dispatcher.Invoke(() => {
+                                    TesztMenu.Dispatcher.Invoke(() => {
                                         int Row5Col1 = (int)BitConverter.ToUInt16(new byte[] { e.Data[28], e.Data[27] }, 0);
                                         int Row5Col2 = (int)BitConverter.ToUInt16(new byte[] { e.Data[30], e.Data[29] }, 0);
                                         int Row5Col3 = (int)BitConverter.ToUInt16(new byte[] { e.Data[32], e.Data[31] }, 0);
                                         int Row5Col4 = (int)BitConverter.ToUInt16(new byte[] { e.Data[34], e.Data[33] }, 0);
-                                        if (TelnenoSettingsPanel.unitS)
+                                        if (TesztMenu.unitS)
                                         {
-                                            Row5Col1 = Convert.ToInt32(Math.Round((ushort)Row5Col1 * TelnenoSettingsPanel.oneFtLb));
-                                            Row5Col2 = Convert.ToInt32(Math.Round((ushort)Row5Col2 * TelnenoSettingsPanel.oneFtLb));
-                                            Row5Col3 = Convert.ToInt32(Math.Round((ushort)Row5Col3 * TelnenoSettingsPanel.oneFtLb));
-                                            Row5Col4 = Convert.ToInt32(Math.Round((ushort)Row5Col4 * TelnenoSettingsPanel.oneFtLb));
+                                            Row5Col1 = Convert.ToInt32(Math.Round((ushort)Row5Col1 * TesztMenu.oneFtLb));
+                                            Row5Col2 = Convert.ToInt32(Math.Round((ushort)Row5Col2 * TesztMenu.oneFtLb));
+                                            Row5Col3 = Convert.ToInt32(Math.Round((ushort)Row5Col3 * TesztMenu.oneFtLb));
+                                            Row5Col4 = Convert.ToInt32(Math.Round((ushort)Row5Col4 * TesztMenu.oneFtLb));
                                         }
-                                        TelnenoSettingsPanel._telnenoTable.Rows[4][0] = Row5Col1;
-                                        TelnenoSettingsPanel._telnenoTable.Rows[4][1] = Row5Col2;
-                                        TelnenoSettingsPanel._telnenoTable.Rows[4][2] = Row5Col3;
-                                        TelnenoSettingsPanel._telnenoTable.Rows[4][3] = Row5Col4;
+                                        TesztMenu._telnenoTable.Rows[4][0] = Row5Col1;
+                                        TesztMenu._telnenoTable.Rows[4][1] = Row5Col2;
+                                        TesztMenu._telnenoTable.Rows[4][2] = Row5Col3;
+                                        TesztMenu._telnenoTable.Rows[4][3] = Row5Col4;
 
-                                        TelnenoSettingsPanel._lastGetData = GET_DATA.TableRow6;
-                                        TelnenoSettingsPanel.GetData(TelnenoSettingsPanel._lastGetData);
+                                        TesztMenu._lastGetData = GET_DATA.TableRow6;
+                                        TesztMenu.GetData(TesztMenu._lastGetData);
                                     });
                                 }
                                 catch (Exception ex)
@@ -1027,25 +1027,25 @@ namespace LANBEVIO
 
                             case GET_DATA.TableRow6:
                                 try {
-                                    TelnenoSettingsPanel.Dispatcher.Invoke(() => {
+                                    TesztMenu.Dispatcher.Invoke(() => {
                                         int Row6Col1 = (int)BitConverter.ToUInt16(new byte[] { e.Data[28], e.Data[27] }, 0);
                                         int Row6Col2 = (int)BitConverter.ToUInt16(new byte[] { e.Data[30], e.Data[29] }, 0);
                                         int Row6Col3 = (int)BitConverter.ToUInt16(new byte[] { e.Data[32], e.Data[31] }, 0);
                                         int Row6Col4 = (int)BitConverter.ToUInt16(new byte[] { e.Data[34], e.Data[33] }, 0);
-                                        if (TelnenoSettingsPanel.unitS)
+                                        if (TesztMenu.unitS)
                                         {
-                                            Row6Col1 = Convert.ToInt32(Math.Round((ushort)Row6Col1 * TelnenoSettingsPanel.oneFtLb));
-                                            Row6Col2 = Convert.ToInt32(Math.Round((ushort)Row6Col2 * TelnenoSettingsPanel.oneFtLb));
-                                            Row6Col3 = Convert.ToInt32(Math.Round((ushort)Row6Col3 * TelnenoSettingsPanel.oneFtLb));
-                                            Row6Col4 = Convert.ToInt32(Math.Round((ushort)Row6Col4 * TelnenoSettingsPanel.oneFtLb));
+                                            Row6Col1 = Convert.ToInt32(Math.Round((ushort)Row6Col1 * TesztMenu.oneFtLb));
+                                            Row6Col2 = Convert.ToInt32(Math.Round((ushort)Row6Col2 * TesztMenu.oneFtLb));
+                                            Row6Col3 = Convert.ToInt32(Math.Round((ushort)Row6Col3 * TesztMenu.oneFtLb));
+                                            Row6Col4 = Convert.ToInt32(Math.Round((ushort)Row6Col4 * TesztMenu.oneFtLb));
                                         }
-                                        TelnenoSettingsPanel._telnenoTable.Rows[5][0] = Row6Col1;
-                                        TelnenoSettingsPanel._telnenoTable.Rows[5][1] = Row6Col2;
-                                        TelnenoSettingsPanel._telnenoTable.Rows[5][2] = Row6Col3;
-                                        TelnenoSettingsPanel._telnenoTable.Rows[5][3] = Row6Col4;
+                                        TesztMenu._telnenoTable.Rows[5][0] = Row6Col1;
+                                        TesztMenu._telnenoTable.Rows[5][1] = Row6Col2;
+                                        TesztMenu._telnenoTable.Rows[5][2] = Row6Col3;
+                                        TesztMenu._telnenoTable.Rows[5][3] = Row6Col4;
 
-                                        TelnenoSettingsPanel._lastGetData = GET_DATA.TableRow7;
-                                        TelnenoSettingsPanel.GetData(TelnenoSettingsPanel._lastGetData);
+                                        TesztMenu._lastGetData = GET_DATA.TableRow7;
+                                        TesztMenu.GetData(TesztMenu._lastGetData);
                                     });
                                 }
                                 catch (Exception ex)
@@ -1056,25 +1056,25 @@ namespace LANBEVIO
 
                             case GET_DATA.TableRow7:
                                 try {
-                                    TelnenoSettingsPanel.Dispatcher.Invoke(() => {
+                                    TesztMenu.Dispatcher.Invoke(() => {
                                         int Row7Col1 = (int)BitConverter.ToUInt16(new byte[] { e.Data[28], e.Data[27] }, 0);
                                         int Row7Col2 = (int)BitConverter.ToUInt16(new byte[] { e.Data[30], e.Data[29] }, 0);
                                         int Row7Col3 = (int)BitConverter.ToUInt16(new byte[] { e.Data[32], e.Data[31] }, 0);
                                         int Row7Col4 = (int)BitConverter.ToUInt16(new byte[] { e.Data[34], e.Data[33] }, 0);
-                                        if (TelnenoSettingsPanel.unitS)
+                                        if (TesztMenu.unitS)
                                         {
-                                            Row7Col1 = Convert.ToInt32(Math.Round((ushort)Row7Col1 * TelnenoSettingsPanel.oneFtLb));
-                                            Row7Col2 = Convert.ToInt32(Math.Round((ushort)Row7Col2 * TelnenoSettingsPanel.oneFtLb));
-                                            Row7Col3 = Convert.ToInt32(Math.Round((ushort)Row7Col3 * TelnenoSettingsPanel.oneFtLb));
-                                            Row7Col4 = Convert.ToInt32(Math.Round((ushort)Row7Col4 * TelnenoSettingsPanel.oneFtLb));
+                                            Row7Col1 = Convert.ToInt32(Math.Round((ushort)Row7Col1 * TesztMenu.oneFtLb));
+                                            Row7Col2 = Convert.ToInt32(Math.Round((ushort)Row7Col2 * TesztMenu.oneFtLb));
+                                            Row7Col3 = Convert.ToInt32(Math.Round((ushort)Row7Col3 * TesztMenu.oneFtLb));
+                                            Row7Col4 = Convert.ToInt32(Math.Round((ushort)Row7Col4 * TesztMenu.oneFtLb));
                                         }
-                                        TelnenoSettingsPanel._telnenoTable.Rows[6][0] = Row7Col1;
-                                        TelnenoSettingsPanel._telnenoTable.Rows[6][1] = Row7Col2;
-                                        TelnenoSettingsPanel._telnenoTable.Rows[6][2] = Row7Col3;
-                                        TelnenoSettingsPanel._telnenoTable.Rows[6][3] = Row7Col4;
+                                        TesztMenu._telnenoTable.Rows[6][0] = Row7Col1;
+                                        TesztMenu._telnenoTable.Rows[6][1] = Row7Col2;
+                                        TesztMenu._telnenoTable.Rows[6][2] = Row7Col3;
+                                        TesztMenu._telnenoTable.Rows[6][3] = Row7Col4;
 
-                                        TelnenoSettingsPanel._lastGetData = GET_DATA.TableRow8;
-                                        TelnenoSettingsPanel.GetData(TelnenoSettingsPanel._lastGetData);
+                                        TesztMenu._lastGetData = GET_DATA.TableRow8;
+                                        TesztMenu.GetData(TesztMenu._lastGetData);
                                     });
                                 }
                                 catch (Exception ex)
@@ -1085,25 +1085,25 @@ namespace LANBEVIO
 
                             case GET_DATA.TableRow8:
                                 try {
-                                    TelnenoSettingsPanel.Dispatcher.Invoke(() => {
+                                    TesztMenu.Dispatcher.Invoke(() => {
                                         int Row8Col1 = (int)BitConverter.ToUInt16(new byte[] { e.Data[28], e.Data[27] }, 0);
                                         int Row8Col2 = (int)BitConverter.ToUInt16(new byte[] { e.Data[30], e.Data[29] }, 0);
                                         int Row8Col3 = (int)BitConverter.ToUInt16(new byte[] { e.Data[32], e.Data[31] }, 0);
                                         int Row8Col4 = (int)BitConverter.ToUInt16(new byte[] { e.Data[34], e.Data[33] }, 0);
-                                        if (TelnenoSettingsPanel.unitS)
+                                        if (TesztMenu.unitS)
                                         {
-                                            Row8Col1 = Convert.ToInt32(Math.Round((ushort)Row8Col1 * TelnenoSettingsPanel.oneFtLb));
-                                            Row8Col2 = Convert.ToInt32(Math.Round((ushort)Row8Col2 * TelnenoSettingsPanel.oneFtLb));
-                                            Row8Col3 = Convert.ToInt32(Math.Round((ushort)Row8Col3 * TelnenoSettingsPanel.oneFtLb));
-                                            Row8Col4 = Convert.ToInt32(Math.Round((ushort)Row8Col4 * TelnenoSettingsPanel.oneFtLb));
+                                            Row8Col1 = Convert.ToInt32(Math.Round((ushort)Row8Col1 * TesztMenu.oneFtLb));
+                                            Row8Col2 = Convert.ToInt32(Math.Round((ushort)Row8Col2 * TesztMenu.oneFtLb));
+                                            Row8Col3 = Convert.ToInt32(Math.Round((ushort)Row8Col3 * TesztMenu.oneFtLb));
+                                            Row8Col4 = Convert.ToInt32(Math.Round((ushort)Row8Col4 * TesztMenu.oneFtLb));
                                         }
-                                        TelnenoSettingsPanel._telnenoTable.Rows[7][0] = Row8Col1;
-                                        TelnenoSettingsPanel._telnenoTable.Rows[7][1] = Row8Col2;
-                                        TelnenoSettingsPanel._telnenoTable.Rows[7][2] = Row8Col3;
-                                        TelnenoSettingsPanel._telnenoTable.Rows[7][3] = Row8Col4;
+                                        TesztMenu._telnenoTable.Rows[7][0] = Row8Col1;
+                                        TesztMenu._telnenoTable.Rows[7][1] = Row8Col2;
+                                        TesztMenu._telnenoTable.Rows[7][2] = Row8Col3;
+                                        TesztMenu._telnenoTable.Rows[7][3] = Row8Col4;
 
-                                        TelnenoSettingsPanel._lastGetData = GET_DATA.TableRow9;
-                                        TelnenoSettingsPanel.GetData(TelnenoSettingsPanel._lastGetData);
+                                        TesztMenu._lastGetData = GET_DATA.TableRow9;
+                                        TesztMenu.GetData(TesztMenu._lastGetData);
                                     });
                                 }
                                 catch (Exception ex)
@@ -1114,25 +1114,25 @@ namespace LANBEVIO
 
                             case GET_DATA.TableRow9:
                                 try {
-                                    TelnenoSettingsPanel.Dispatcher.Invoke(() => {
+                                    TesztMenu.Dispatcher.Invoke(() => {
                                         int Row9Col1 = (int)BitConverter.ToUInt16(new byte[] { e.Data[28], e.Data[27] }, 0);
                                         int Row9Col2 = (int)BitConverter.ToUInt16(new byte[] { e.Data[30], e.Data[29] }, 0);
                                         int Row9Col3 = (int)BitConverter.ToUInt16(new byte[] { e.Data[32], e.Data[31] }, 0);
                                         int Row9Col4 = (int)BitConverter.ToUInt16(new byte[] { e.Data[34], e.Data[33] }, 0);
-                                        if (TelnenoSettingsPanel.unitS)
+                                        if (TesztMenu.unitS)
                                         {
-                                            Row9Col1 = Convert.ToInt32(Math.Round((ushort)Row9Col1 * TelnenoSettingsPanel.oneFtLb));
-                                            Row9Col2 = Convert.ToInt32(Math.Round((ushort)Row9Col2 * TelnenoSettingsPanel.oneFtLb));
-                                            Row9Col3 = Convert.ToInt32(Math.Round((ushort)Row9Col3 * TelnenoSettingsPanel.oneFtLb));
-                                            Row9Col4 = Convert.ToInt32(Math.Round((ushort)Row9Col4 * TelnenoSettingsPanel.oneFtLb));
+                                            Row9Col1 = Convert.ToInt32(Math.Round((ushort)Row9Col1 * TesztMenu.oneFtLb));
+                                            Row9Col2 = Convert.ToInt32(Math.Round((ushort)Row9Col2 * TesztMenu.oneFtLb));
+                                            Row9Col3 = Convert.ToInt32(Math.Round((ushort)Row9Col3 * TesztMenu.oneFtLb));
+                                            Row9Col4 = Convert.ToInt32(Math.Round((ushort)Row9Col4 * TesztMenu.oneFtLb));
                                         }
-                                        TelnenoSettingsPanel._telnenoTable.Rows[8][0] = Row9Col1;
-                                        TelnenoSettingsPanel._telnenoTable.Rows[8][1] = Row9Col2;
-                                        TelnenoSettingsPanel._telnenoTable.Rows[8][2] = Row9Col3;
-                                        TelnenoSettingsPanel._telnenoTable.Rows[8][3] = Row9Col4;
+                                        TesztMenu._telnenoTable.Rows[8][0] = Row9Col1;
+                                        TesztMenu._telnenoTable.Rows[8][1] = Row9Col2;
+                                        TesztMenu._telnenoTable.Rows[8][2] = Row9Col3;
+                                        TesztMenu._telnenoTable.Rows[8][3] = Row9Col4;
 
-                                        TelnenoSettingsPanel._lastGetData = GET_DATA.TableRow10;
-                                        TelnenoSettingsPanel.GetData(TelnenoSettingsPanel._lastGetData);
+                                        TesztMenu._lastGetData = GET_DATA.TableRow10;
+                                        TesztMenu.GetData(TesztMenu._lastGetData);
                                     });
                                 }
                                 catch (Exception ex)
@@ -1143,25 +1143,25 @@ namespace LANBEVIO
 
                             case GET_DATA.TableRow10:
                                 try {
-                                    TelnenoSettingsPanel.Dispatcher.Invoke(() => {
+                                    TesztMenu.Dispatcher.Invoke(() => {
                                         int Row10Col1 = (int)BitConverter.ToUInt16(new byte[] { e.Data[28], e.Data[27] }, 0);
                                         int Row10Col2 = (int)BitConverter.ToUInt16(new byte[] { e.Data[30], e.Data[29] }, 0);
                                         int Row10Col3 = (int)BitConverter.ToUInt16(new byte[] { e.Data[32], e.Data[31] }, 0);
                                         int Row10Col4 = (int)BitConverter.ToUInt16(new byte[] { e.Data[34], e.Data[33] }, 0);
-                                        if (TelnenoSettingsPanel.unitS)
+                                        if (TesztMenu.unitS)
                                         {
-                                            Row10Col1 = Convert.ToInt32(Math.Round((ushort)Row10Col1 * TelnenoSettingsPanel.oneFtLb));
-                                            Row10Col2 = Convert.ToInt32(Math.Round((ushort)Row10Col2 * TelnenoSettingsPanel.oneFtLb));
-                                            Row10Col3 = Convert.ToInt32(Math.Round((ushort)Row10Col3 * TelnenoSettingsPanel.oneFtLb));
-                                            Row10Col4 = Convert.ToInt32(Math.Round((ushort)Row10Col4 * TelnenoSettingsPanel.oneFtLb));
+                                            Row10Col1 = Convert.ToInt32(Math.Round((ushort)Row10Col1 * TesztMenu.oneFtLb));
+                                            Row10Col2 = Convert.ToInt32(Math.Round((ushort)Row10Col2 * TesztMenu.oneFtLb));
+                                            Row10Col3 = Convert.ToInt32(Math.Round((ushort)Row10Col3 * TesztMenu.oneFtLb));
+                                            Row10Col4 = Convert.ToInt32(Math.Round((ushort)Row10Col4 * TesztMenu.oneFtLb));
                                         }
-                                        TelnenoSettingsPanel._telnenoTable.Rows[9][0] = Row10Col1;
-                                        TelnenoSettingsPanel._telnenoTable.Rows[9][1] = Row10Col2;
-                                        TelnenoSettingsPanel._telnenoTable.Rows[9][2] = Row10Col3;
-                                        TelnenoSettingsPanel._telnenoTable.Rows[9][3] = Row10Col4;
+                                        TesztMenu._telnenoTable.Rows[9][0] = Row10Col1;
+                                        TesztMenu._telnenoTable.Rows[9][1] = Row10Col2;
+                                        TesztMenu._telnenoTable.Rows[9][2] = Row10Col3;
+                                        TesztMenu._telnenoTable.Rows[9][3] = Row10Col4;
 
-                                        TelnenoSettingsPanel._lastGetData = GET_DATA.TableRow11;
-                                        TelnenoSettingsPanel.GetData(TelnenoSettingsPanel._lastGetData);
+                                        TesztMenu._lastGetData = GET_DATA.TableRow11;
+                                        TesztMenu.GetData(TesztMenu._lastGetData);
                                     });
                                 }
                                 catch (Exception ex)
@@ -1172,25 +1172,25 @@ namespace LANBEVIO
 
                             case GET_DATA.TableRow11:
                                 try {
-                                    TelnenoSettingsPanel.Dispatcher.Invoke(() => {
+                                    TesztMenu.Dispatcher.Invoke(() => {
                                         int Row11Col1 = (int)BitConverter.ToUInt16(new byte[] { e.Data[28], e.Data[27] }, 0);
                                         int Row11Col2 = (int)BitConverter.ToUInt16(new byte[] { e.Data[30], e.Data[29] }, 0);
                                         int Row11Col3 = (int)BitConverter.ToUInt16(new byte[] { e.Data[32], e.Data[31] }, 0);
                                         int Row11Col4 = (int)BitConverter.ToUInt16(new byte[] { e.Data[34], e.Data[33] }, 0);
-                                        if (TelnenoSettingsPanel.unitS)
+                                        if (TesztMenu.unitS)
                                         {
-                                            Row11Col1 = Convert.ToInt32(Math.Round((ushort)Row11Col1 * TelnenoSettingsPanel.oneFtLb));
-                                            Row11Col2 = Convert.ToInt32(Math.Round((ushort)Row11Col2 * TelnenoSettingsPanel.oneFtLb));
-                                            Row11Col3 = Convert.ToInt32(Math.Round((ushort)Row11Col3 * TelnenoSettingsPanel.oneFtLb));
-                                            Row11Col4 = Convert.ToInt32(Math.Round((ushort)Row11Col4 * TelnenoSettingsPanel.oneFtLb));
+                                            Row11Col1 = Convert.ToInt32(Math.Round((ushort)Row11Col1 * TesztMenu.oneFtLb));
+                                            Row11Col2 = Convert.ToInt32(Math.Round((ushort)Row11Col2 * TesztMenu.oneFtLb));
+                                            Row11Col3 = Convert.ToInt32(Math.Round((ushort)Row11Col3 * TesztMenu.oneFtLb));
+                                            Row11Col4 = Convert.ToInt32(Math.Round((ushort)Row11Col4 * TesztMenu.oneFtLb));
                                         }
-                                        TelnenoSettingsPanel._telnenoTable.Rows[10][0] = Row11Col1;
-                                        TelnenoSettingsPanel._telnenoTable.Rows[10][1] = Row11Col2;
-                                        TelnenoSettingsPanel._telnenoTable.Rows[10][2] = Row11Col3;
-                                        TelnenoSettingsPanel._telnenoTable.Rows[10][3] = Row11Col4;
+                                        TesztMenu._telnenoTable.Rows[10][0] = Row11Col1;
+                                        TesztMenu._telnenoTable.Rows[10][1] = Row11Col2;
+                                        TesztMenu._telnenoTable.Rows[10][2] = Row11Col3;
+                                        TesztMenu._telnenoTable.Rows[10][3] = Row11Col4;
 
-                                        TelnenoSettingsPanel._lastGetData = GET_DATA.TableRow12;
-                                        TelnenoSettingsPanel.GetData(TelnenoSettingsPanel._lastGetData);
+                                        TesztMenu._lastGetData = GET_DATA.TableRow12;
+                                        TesztMenu.GetData(TesztMenu._lastGetData);
                                     });
                                 }
                                 catch (Exception ex)
@@ -1201,25 +1201,25 @@ namespace LANBEVIO
 
                             case GET_DATA.TableRow12:
                                 try {
-                                    TelnenoSettingsPanel.Dispatcher.Invoke(() => {
+                                    TesztMenu.Dispatcher.Invoke(() => {
                                         int Row12Col1 = (int)BitConverter.ToUInt16(new byte[] { e.Data[28], e.Data[27] }, 0);
                                         int Row12Col2 = (int)BitConverter.ToUInt16(new byte[] { e.Data[30], e.Data[29] }, 0);
                                         int Row12Col3 = (int)BitConverter.ToUInt16(new byte[] { e.Data[32], e.Data[31] }, 0);
                                         int Row12Col4 = (int)BitConverter.ToUInt16(new byte[] { e.Data[34], e.Data[33] }, 0);
-                                        if (TelnenoSettingsPanel.unitS)
+                                        if (TesztMenu.unitS)
                                         {
-                                            Row12Col1 = Convert.ToInt32(Math.Round((ushort)Row12Col1 * TelnenoSettingsPanel.oneFtLb));
-                                            Row12Col2 = Convert.ToInt32(Math.Round((ushort)Row12Col2 * TelnenoSettingsPanel.oneFtLb));
-                                            Row12Col3 = Convert.ToInt32(Math.Round((ushort)Row12Col3 * TelnenoSettingsPanel.oneFtLb));
-                                            Row12Col4 = Convert.ToInt32(Math.Round((ushort)Row12Col4 * TelnenoSettingsPanel.oneFtLb));
+                                            Row12Col1 = Convert.ToInt32(Math.Round((ushort)Row12Col1 * TesztMenu.oneFtLb));
+                                            Row12Col2 = Convert.ToInt32(Math.Round((ushort)Row12Col2 * TesztMenu.oneFtLb));
+                                            Row12Col3 = Convert.ToInt32(Math.Round((ushort)Row12Col3 * TesztMenu.oneFtLb));
+                                            Row12Col4 = Convert.ToInt32(Math.Round((ushort)Row12Col4 * TesztMenu.oneFtLb));
                                         }
-                                        TelnenoSettingsPanel._telnenoTable.Rows[11][0] = Row12Col1;
-                                        TelnenoSettingsPanel._telnenoTable.Rows[11][1] = Row12Col2;
-                                        TelnenoSettingsPanel._telnenoTable.Rows[11][2] = Row12Col3;
-                                        TelnenoSettingsPanel._telnenoTable.Rows[11][3] = Row12Col4;
+                                        TesztMenu._telnenoTable.Rows[11][0] = Row12Col1;
+                                        TesztMenu._telnenoTable.Rows[11][1] = Row12Col2;
+                                        TesztMenu._telnenoTable.Rows[11][2] = Row12Col3;
+                                        TesztMenu._telnenoTable.Rows[11][3] = Row12Col4;
 
-                                        TelnenoSettingsPanel._lastGetData = GET_DATA.TableRow13;
-                                        TelnenoSettingsPanel.GetData(TelnenoSettingsPanel._lastGetData);
+                                        TesztMenu._lastGetData = GET_DATA.TableRow13;
+                                        TesztMenu.GetData(TesztMenu._lastGetData);
                                     });
                                 }
                                 catch (Exception ex)
@@ -1230,25 +1230,25 @@ namespace LANBEVIO
 
                             case GET_DATA.TableRow13:
                                 try {
-                                    TelnenoSettingsPanel.Dispatcher.Invoke(() => {
+                                    TesztMenu.Dispatcher.Invoke(() => {
                                         int Row13Col1 = (int)BitConverter.ToUInt16(new byte[] { e.Data[28], e.Data[27] }, 0);
                                         int Row13Col2 = (int)BitConverter.ToUInt16(new byte[] { e.Data[30], e.Data[29] }, 0);
                                         int Row13Col3 = (int)BitConverter.ToUInt16(new byte[] { e.Data[32], e.Data[31] }, 0);
                                         int Row13Col4 = (int)BitConverter.ToUInt16(new byte[] { e.Data[34], e.Data[33] }, 0);
-                                        if (TelnenoSettingsPanel.unitS)
+                                        if (TesztMenu.unitS)
                                         {
-                                            Row13Col1 = Convert.ToInt32(Math.Round((ushort)Row13Col1 * TelnenoSettingsPanel.oneFtLb));
-                                            Row13Col2 = Convert.ToInt32(Math.Round((ushort)Row13Col2 * TelnenoSettingsPanel.oneFtLb));
-                                            Row13Col3 = Convert.ToInt32(Math.Round((ushort)Row13Col3 * TelnenoSettingsPanel.oneFtLb));
-                                            Row13Col4 = Convert.ToInt32(Math.Round((ushort)Row13Col4 * TelnenoSettingsPanel.oneFtLb));
+                                            Row13Col1 = Convert.ToInt32(Math.Round((ushort)Row13Col1 * TesztMenu.oneFtLb));
+                                            Row13Col2 = Convert.ToInt32(Math.Round((ushort)Row13Col2 * TesztMenu.oneFtLb));
+                                            Row13Col3 = Convert.ToInt32(Math.Round((ushort)Row13Col3 * TesztMenu.oneFtLb));
+                                            Row13Col4 = Convert.ToInt32(Math.Round((ushort)Row13Col4 * TesztMenu.oneFtLb));
                                         }
-                                        TelnenoSettingsPanel._telnenoTable.Rows[12][0] = Row13Col1;
-                                        TelnenoSettingsPanel._telnenoTable.Rows[12][1] = Row13Col2;
-                                        TelnenoSettingsPanel._telnenoTable.Rows[12][2] = Row13Col3;
-                                        TelnenoSettingsPanel._telnenoTable.Rows[12][3] = Row13Col4;
+                                        TesztMenu._telnenoTable.Rows[12][0] = Row13Col1;
+                                        TesztMenu._telnenoTable.Rows[12][1] = Row13Col2;
+                                        TesztMenu._telnenoTable.Rows[12][2] = Row13Col3;
+                                        TesztMenu._telnenoTable.Rows[12][3] = Row13Col4;
 
-                                        TelnenoSettingsPanel._lastGetData = GET_DATA.TableRow14;
-                                        TelnenoSettingsPanel.GetData(TelnenoSettingsPanel._lastGetData);
+                                        TesztMenu._lastGetData = GET_DATA.TableRow14;
+                                        TesztMenu.GetData(TesztMenu._lastGetData);
                                     });
                                 }
                                 catch (Exception ex)
@@ -1259,25 +1259,25 @@ namespace LANBEVIO
 
                             case GET_DATA.TableRow14:
                                 try {
-                                    TelnenoSettingsPanel.Dispatcher.Invoke(() => {
+                                    TesztMenu.Dispatcher.Invoke(() => {
                                         int Row14Col1 = (int)BitConverter.ToUInt16(new byte[] { e.Data[28], e.Data[27] }, 0);
                                         int Row14Col2 = (int)BitConverter.ToUInt16(new byte[] { e.Data[30], e.Data[29] }, 0);
                                         int Row14Col3 = (int)BitConverter.ToUInt16(new byte[] { e.Data[32], e.Data[31] }, 0);
                                         int Row14Col4 = (int)BitConverter.ToUInt16(new byte[] { e.Data[34], e.Data[33] }, 0);
-                                        if (TelnenoSettingsPanel.unitS)
+                                        if (TesztMenu.unitS)
                                         {
-                                            Row14Col1 = Convert.ToInt32(Math.Round((ushort)Row14Col1 * TelnenoSettingsPanel.oneFtLb));
-                                            Row14Col2 = Convert.ToInt32(Math.Round((ushort)Row14Col2 * TelnenoSettingsPanel.oneFtLb));
-                                            Row14Col3 = Convert.ToInt32(Math.Round((ushort)Row14Col3 * TelnenoSettingsPanel.oneFtLb));
-                                            Row14Col4 = Convert.ToInt32(Math.Round((ushort)Row14Col4 * TelnenoSettingsPanel.oneFtLb));
+                                            Row14Col1 = Convert.ToInt32(Math.Round((ushort)Row14Col1 * TesztMenu.oneFtLb));
+                                            Row14Col2 = Convert.ToInt32(Math.Round((ushort)Row14Col2 * TesztMenu.oneFtLb));
+                                            Row14Col3 = Convert.ToInt32(Math.Round((ushort)Row14Col3 * TesztMenu.oneFtLb));
+                                            Row14Col4 = Convert.ToInt32(Math.Round((ushort)Row14Col4 * TesztMenu.oneFtLb));
                                         }
-                                        TelnenoSettingsPanel._telnenoTable.Rows[13][0] = Row14Col1;
-                                        TelnenoSettingsPanel._telnenoTable.Rows[13][1] = Row14Col2;
-                                        TelnenoSettingsPanel._telnenoTable.Rows[13][2] = Row14Col3;
-                                        TelnenoSettingsPanel._telnenoTable.Rows[13][3] = Row14Col4;
+                                        TesztMenu._telnenoTable.Rows[13][0] = Row14Col1;
+                                        TesztMenu._telnenoTable.Rows[13][1] = Row14Col2;
+                                        TesztMenu._telnenoTable.Rows[13][2] = Row14Col3;
+                                        TesztMenu._telnenoTable.Rows[13][3] = Row14Col4;
 
-                                        TelnenoSettingsPanel._lastGetData = GET_DATA.TableRow15;
-                                        TelnenoSettingsPanel.GetData(TelnenoSettingsPanel._lastGetData);
+                                        TesztMenu._lastGetData = GET_DATA.TableRow15;
+                                        TesztMenu.GetData(TesztMenu._lastGetData);
                                     });
                                 }
                                 catch (Exception ex)
@@ -1288,30 +1288,30 @@ namespace LANBEVIO
 
                             case GET_DATA.TableRow15:
                                 try {
-                                    TelnenoSettingsPanel.Dispatcher.Invoke(() => {
+                                    TesztMenu.Dispatcher.Invoke(() => {
                                         int Row15Col1 = (int)BitConverter.ToUInt16(new byte[] { e.Data[28], e.Data[27] }, 0);
                                         int Row15Col2 = (int)BitConverter.ToUInt16(new byte[] { e.Data[30], e.Data[29] }, 0);
                                         int Row15Col3 = (int)BitConverter.ToUInt16(new byte[] { e.Data[32], e.Data[31] }, 0);
                                         int Row15Col4 = (int)BitConverter.ToUInt16(new byte[] { e.Data[34], e.Data[33] }, 0);
-                                        if (TelnenoSettingsPanel.unitS)
+                                        if (TesztMenu.unitS)
                                         {
-                                            Row15Col1 = Convert.ToInt32(Math.Round((ushort)Row15Col1 * TelnenoSettingsPanel.oneFtLb));
-                                            Row15Col2 = Convert.ToInt32(Math.Round((ushort)Row15Col2 * TelnenoSettingsPanel.oneFtLb));
-                                            Row15Col3 = Convert.ToInt32(Math.Round((ushort)Row15Col3 * TelnenoSettingsPanel.oneFtLb));
-                                            Row15Col4 = Convert.ToInt32(Math.Round((ushort)Row15Col4 * TelnenoSettingsPanel.oneFtLb));
+                                            Row15Col1 = Convert.ToInt32(Math.Round((ushort)Row15Col1 * TesztMenu.oneFtLb));
+                                            Row15Col2 = Convert.ToInt32(Math.Round((ushort)Row15Col2 * TesztMenu.oneFtLb));
+                                            Row15Col3 = Convert.ToInt32(Math.Round((ushort)Row15Col3 * TesztMenu.oneFtLb));
+                                            Row15Col4 = Convert.ToInt32(Math.Round((ushort)Row15Col4 * TesztMenu.oneFtLb));
                                         }
                                         // unitSwitch is enabled as the last calibration row
                                         // arrives.
-                                        TelnenoSettingsPanel.unitSwitch.IsEnabled = true;
-                                        TelnenoSettingsPanel._telnenoTable.Rows[14][0] = Row15Col1;
-                                        TelnenoSettingsPanel._telnenoTable.Rows[14][1] = Row15Col2;
-                                        TelnenoSettingsPanel._telnenoTable.Rows[14][2] = Row15Col3;
-                                        TelnenoSettingsPanel._telnenoTable.Rows[14][3] = Row15Col4;
+                                        TesztMenu.unitSwitch.IsEnabled = true;
+                                        TesztMenu._telnenoTable.Rows[14][0] = Row15Col1;
+                                        TesztMenu._telnenoTable.Rows[14][1] = Row15Col2;
+                                        TesztMenu._telnenoTable.Rows[14][2] = Row15Col3;
+                                        TesztMenu._telnenoTable.Rows[14][3] = Row15Col4;
 
                                         // The calibration table is complete; the chain moves on to
                                         // the tightening counters.
-                                        TelnenoSettingsPanel._lastGetData = GET_DATA.TighteningsRow1;
-                                        TelnenoSettingsPanel.GetData(TelnenoSettingsPanel._lastGetData);
+                                        TesztMenu._lastGetData = GET_DATA.TighteningsRow1;
+                                        TesztMenu.GetData(TesztMenu._lastGetData);
                                     });
                                 }
                                 catch (Exception ex)
@@ -1322,7 +1322,7 @@ namespace LANBEVIO
 
                             case GET_DATA.TighteningsRow1:
                                 try {
-                                    TelnenoSettingsPanel.Dispatcher.Invoke(() => {
+                                    TesztMenu.Dispatcher.Invoke(() => {
                                         // Counters use the same wire layout as the table rows,
                                         // unsigned 16-bit big-endian, but are stored unconverted.
                                         // TighteningsRowN fills _tighteningsTable.Rows[N − 1],
@@ -1331,13 +1331,13 @@ namespace LANBEVIO
                                         ushort Row1Col2 = BitConverter.ToUInt16(new byte[] { e.Data[30], e.Data[29] }, 0);
                                         ushort Row1Col3 = BitConverter.ToUInt16(new byte[] { e.Data[32], e.Data[31] }, 0);
                                         ushort Row1Col4 = BitConverter.ToUInt16(new byte[] { e.Data[34], e.Data[33] }, 0);
-                                        TelnenoSettingsPanel._tighteningsTable.Rows[0][1] = Row1Col1;
-                                        TelnenoSettingsPanel._tighteningsTable.Rows[0][2] = Row1Col2;
-                                        TelnenoSettingsPanel._tighteningsTable.Rows[0][3] = Row1Col3;
-                                        TelnenoSettingsPanel._tighteningsTable.Rows[0][4] = Row1Col4;
+                                        TesztMenu._tighteningsTable.Rows[0][1] = Row1Col1;
+                                        TesztMenu._tighteningsTable.Rows[0][2] = Row1Col2;
+                                        TesztMenu._tighteningsTable.Rows[0][3] = Row1Col3;
+                                        TesztMenu._tighteningsTable.Rows[0][4] = Row1Col4;
 
-                                        TelnenoSettingsPanel._lastGetData = GET_DATA.TighteningsRow2;
-                                        TelnenoSettingsPanel.GetData(TelnenoSettingsPanel._lastGetData);
+                                        TesztMenu._lastGetData = GET_DATA.TighteningsRow2;
+                                        TesztMenu.GetData(TesztMenu._lastGetData);
                                     });
                                 }
                                 catch (Exception ex)
@@ -1348,18 +1348,18 @@ namespace LANBEVIO
 
                             case GET_DATA.TighteningsRow2:
                                 try {
-                                    TelnenoSettingsPanel.Dispatcher.Invoke(() => {
+                                    TesztMenu.Dispatcher.Invoke(() => {
                                         ushort Row2Col1 = BitConverter.ToUInt16(new byte[] { e.Data[28], e.Data[27] }, 0);
                                         ushort Row2Col2 = BitConverter.ToUInt16(new byte[] { e.Data[30], e.Data[29] }, 0);
                                         ushort Row2Col3 = BitConverter.ToUInt16(new byte[] { e.Data[32], e.Data[31] }, 0);
                                         ushort Row2Col4 = BitConverter.ToUInt16(new byte[] { e.Data[34], e.Data[33] }, 0);
-                                        TelnenoSettingsPanel._tighteningsTable.Rows[1][1] = Row2Col1;
-                                        TelnenoSettingsPanel._tighteningsTable.Rows[1][2] = Row2Col2;
-                                        TelnenoSettingsPanel._tighteningsTable.Rows[1][3] = Row2Col3;
-                                        TelnenoSettingsPanel._tighteningsTable.Rows[1][4] = Row2Col4;
+                                        TesztMenu._tighteningsTable.Rows[1][1] = Row2Col1;
+                                        TesztMenu._tighteningsTable.Rows[1][2] = Row2Col2;
+                                        TesztMenu._tighteningsTable.Rows[1][3] = Row2Col3;
+                                        TesztMenu._tighteningsTable.Rows[1][4] = Row2Col4;
 
-                                        TelnenoSettingsPanel._lastGetData = GET_DATA.TighteningsRow3;
-                                        TelnenoSettingsPanel.GetData(TelnenoSettingsPanel._lastGetData);
+                                        TesztMenu._lastGetData = GET_DATA.TighteningsRow3;
+                                        TesztMenu.GetData(TesztMenu._lastGetData);
                                     });
                                 }
                                 catch (Exception ex)
@@ -1371,208 +1371,208 @@ namespace LANBEVIO
                             // From here to row 14 there is no local try. An error in these rows
                             // goes to the outer catch without being logged, and the chain stops.
                             case GET_DATA.TighteningsRow3:
-                                TelnenoSettingsPanel.Dispatcher.Invoke(() => {
+                                TesztMenu.Dispatcher.Invoke(() => {
                                     ushort Row3Col1 = BitConverter.ToUInt16(new byte[] { e.Data[28], e.Data[27] }, 0);
                                     ushort Row3Col2 = BitConverter.ToUInt16(new byte[] { e.Data[30], e.Data[29] }, 0);
                                     ushort Row3Col3 = BitConverter.ToUInt16(new byte[] { e.Data[32], e.Data[31] }, 0);
                                     ushort Row3Col4 = BitConverter.ToUInt16(new byte[] { e.Data[34], e.Data[33] }, 0);
-                                    TelnenoSettingsPanel._tighteningsTable.Rows[2][1] = Row3Col1;
-                                    TelnenoSettingsPanel._tighteningsTable.Rows[2][2] = Row3Col2;
-                                    TelnenoSettingsPanel._tighteningsTable.Rows[2][3] = Row3Col3;
-                                    TelnenoSettingsPanel._tighteningsTable.Rows[2][4] = Row3Col4;
+                                    TesztMenu._tighteningsTable.Rows[2][1] = Row3Col1;
+                                    TesztMenu._tighteningsTable.Rows[2][2] = Row3Col2;
+                                    TesztMenu._tighteningsTable.Rows[2][3] = Row3Col3;
+                                    TesztMenu._tighteningsTable.Rows[2][4] = Row3Col4;
 
-                                    TelnenoSettingsPanel._lastGetData = GET_DATA.TighteningsRow4;
-                                    TelnenoSettingsPanel.GetData(TelnenoSettingsPanel._lastGetData);
+                                    TesztMenu._lastGetData = GET_DATA.TighteningsRow4;
+                                    TesztMenu.GetData(TesztMenu._lastGetData);
                                 });
                                 break;
 
                             case GET_DATA.TighteningsRow4:
-                                TelnenoSettingsPanel.Dispatcher.Invoke(() => {
+                                TesztMenu.Dispatcher.Invoke(() => {
                                     ushort Row4Col1 = BitConverter.ToUInt16(new byte[] { e.Data[28], e.Data[27] }, 0);
                                     ushort Row4Col2 = BitConverter.ToUInt16(new byte[] { e.Data[30], e.Data[29] }, 0);
                                     ushort Row4Col3 = BitConverter.ToUInt16(new byte[] { e.Data[32], e.Data[31] }, 0);
                                     ushort Row4Col4 = BitConverter.ToUInt16(new byte[] { e.Data[34], e.Data[33] }, 0);
-                                    TelnenoSettingsPanel._tighteningsTable.Rows[3][1] = Row4Col1;
-                                    TelnenoSettingsPanel._tighteningsTable.Rows[3][2] = Row4Col2;
-                                    TelnenoSettingsPanel._tighteningsTable.Rows[3][3] = Row4Col3;
-                                    TelnenoSettingsPanel._tighteningsTable.Rows[3][4] = Row4Col4;
+                                    TesztMenu._tighteningsTable.Rows[3][1] = Row4Col1;
+                                    TesztMenu._tighteningsTable.Rows[3][2] = Row4Col2;
+                                    TesztMenu._tighteningsTable.Rows[3][3] = Row4Col3;
+                                    TesztMenu._tighteningsTable.Rows[3][4] = Row4Col4;
 
-                                    TelnenoSettingsPanel._lastGetData = GET_DATA.TighteningsRow5;
-                                    TelnenoSettingsPanel.GetData(TelnenoSettingsPanel._lastGetData);
+                                    TesztMenu._lastGetData = GET_DATA.TighteningsRow5;
+                                    TesztMenu.GetData(TesztMenu._lastGetData);
                                 });
                                 break;
 
                             case GET_DATA.TighteningsRow5:
-                                TelnenoSettingsPanel.Dispatcher.Invoke(() => {
+                                TesztMenu.Dispatcher.Invoke(() => {
                                     ushort Row5Col1 = BitConverter.ToUInt16(new byte[] { e.Data[28], e.Data[27] }, 0);
                                     ushort Row5Col2 = BitConverter.ToUInt16(new byte[] { e.Data[30], e.Data[29] }, 0);
                                     ushort Row5Col3 = BitConverter.ToUInt16(new byte[] { e.Data[32], e.Data[31] }, 0);
                                     ushort Row5Col4 = BitConverter.ToUInt16(new byte[] { e.Data[34], e.Data[33] }, 0);
-                                    TelnenoSettingsPanel._tighteningsTable.Rows[4][1] = Row5Col1;
-                                    TelnenoSettingsPanel._tighteningsTable.Rows[4][2] = Row5Col2;
-                                    TelnenoSettingsPanel._tighteningsTable.Rows[4][3] = Row5Col3;
-                                    TelnenoSettingsPanel._tighteningsTable.Rows[4][4] = Row5Col4;
+                                    TesztMenu._tighteningsTable.Rows[4][1] = Row5Col1;
+                                    TesztMenu._tighteningsTable.Rows[4][2] = Row5Col2;
+                                    TesztMenu._tighteningsTable.Rows[4][3] = Row5Col3;
+                                    TesztMenu._tighteningsTable.Rows[4][4] = Row5Col4;
 
-                                    TelnenoSettingsPanel._lastGetData = GET_DATA.TighteningsRow6;
-                                    TelnenoSettingsPanel.GetData(TelnenoSettingsPanel._lastGetData);
+                                    TesztMenu._lastGetData = GET_DATA.TighteningsRow6;
+                                    TesztMenu.GetData(TesztMenu._lastGetData);
                                 });
                                 break;
 
                             case GET_DATA.TighteningsRow6:
-                                TelnenoSettingsPanel.Dispatcher.Invoke(() => {
+                                TesztMenu.Dispatcher.Invoke(() => {
                                     ushort Row6Col1 = BitConverter.ToUInt16(new byte[] { e.Data[28], e.Data[27] }, 0);
                                     ushort Row6Col2 = BitConverter.ToUInt16(new byte[] { e.Data[30], e.Data[29] }, 0);
                                     ushort Row6Col3 = BitConverter.ToUInt16(new byte[] { e.Data[32], e.Data[31] }, 0);
                                     ushort Row6Col4 = BitConverter.ToUInt16(new byte[] { e.Data[34], e.Data[33] }, 0);
-                                    TelnenoSettingsPanel._tighteningsTable.Rows[5][1] = Row6Col1;
-                                    TelnenoSettingsPanel._tighteningsTable.Rows[5][2] = Row6Col2;
-                                    TelnenoSettingsPanel._tighteningsTable.Rows[5][3] = Row6Col3;
-                                    TelnenoSettingsPanel._tighteningsTable.Rows[5][4] = Row6Col4;
+                                    TesztMenu._tighteningsTable.Rows[5][1] = Row6Col1;
+                                    TesztMenu._tighteningsTable.Rows[5][2] = Row6Col2;
+                                    TesztMenu._tighteningsTable.Rows[5][3] = Row6Col3;
+                                    TesztMenu._tighteningsTable.Rows[5][4] = Row6Col4;
 
-                                    TelnenoSettingsPanel._lastGetData = GET_DATA.TighteningsRow7;
-                                    TelnenoSettingsPanel.GetData(TelnenoSettingsPanel._lastGetData);
+                                    TesztMenu._lastGetData = GET_DATA.TighteningsRow7;
+                                    TesztMenu.GetData(TesztMenu._lastGetData);
                                 });
                                 break;
 
                             case GET_DATA.TighteningsRow7:
-                                TelnenoSettingsPanel.Dispatcher.Invoke(() => {
+                                TesztMenu.Dispatcher.Invoke(() => {
                                     ushort Row7Col1 = BitConverter.ToUInt16(new byte[] { e.Data[28], e.Data[27] }, 0);
                                     ushort Row7Col2 = BitConverter.ToUInt16(new byte[] { e.Data[30], e.Data[29] }, 0);
                                     ushort Row7Col3 = BitConverter.ToUInt16(new byte[] { e.Data[32], e.Data[31] }, 0);
                                     ushort Row7Col4 = BitConverter.ToUInt16(new byte[] { e.Data[34], e.Data[33] }, 0);
-                                    TelnenoSettingsPanel._tighteningsTable.Rows[6][1] = Row7Col1;
-                                    TelnenoSettingsPanel._tighteningsTable.Rows[6][2] = Row7Col2;
-                                    TelnenoSettingsPanel._tighteningsTable.Rows[6][3] = Row7Col3;
-                                    TelnenoSettingsPanel._tighteningsTable.Rows[6][4] = Row7Col4;
+                                    TesztMenu._tighteningsTable.Rows[6][1] = Row7Col1;
+                                    TesztMenu._tighteningsTable.Rows[6][2] = Row7Col2;
+                                    TesztMenu._tighteningsTable.Rows[6][3] = Row7Col3;
+                                    TesztMenu._tighteningsTable.Rows[6][4] = Row7Col4;
 
-                                    TelnenoSettingsPanel._lastGetData = GET_DATA.TighteningsRow8;
-                                    TelnenoSettingsPanel.GetData(TelnenoSettingsPanel._lastGetData);
+                                    TesztMenu._lastGetData = GET_DATA.TighteningsRow8;
+                                    TesztMenu.GetData(TesztMenu._lastGetData);
                                 });
                                 break;
 
                             case GET_DATA.TighteningsRow8:
-                                TelnenoSettingsPanel.Dispatcher.Invoke(() => {
+                                TesztMenu.Dispatcher.Invoke(() => {
                                     ushort Row8Col1 = BitConverter.ToUInt16(new byte[] { e.Data[28], e.Data[27] }, 0);
                                     ushort Row8Col2 = BitConverter.ToUInt16(new byte[] { e.Data[30], e.Data[29] }, 0);
                                     ushort Row8Col3 = BitConverter.ToUInt16(new byte[] { e.Data[32], e.Data[31] }, 0);
                                     ushort Row8Col4 = BitConverter.ToUInt16(new byte[] { e.Data[34], e.Data[33] }, 0);
-                                    TelnenoSettingsPanel._tighteningsTable.Rows[7][1] = Row8Col1;
-                                    TelnenoSettingsPanel._tighteningsTable.Rows[7][2] = Row8Col2;
-                                    TelnenoSettingsPanel._tighteningsTable.Rows[7][3] = Row8Col3;
-                                    TelnenoSettingsPanel._tighteningsTable.Rows[7][4] = Row8Col4;
+                                    TesztMenu._tighteningsTable.Rows[7][1] = Row8Col1;
+                                    TesztMenu._tighteningsTable.Rows[7][2] = Row8Col2;
+                                    TesztMenu._tighteningsTable.Rows[7][3] = Row8Col3;
+                                    TesztMenu._tighteningsTable.Rows[7][4] = Row8Col4;
 
-                                    TelnenoSettingsPanel._lastGetData = GET_DATA.TighteningsRow9;
-                                    TelnenoSettingsPanel.GetData(TelnenoSettingsPanel._lastGetData);
+                                    TesztMenu._lastGetData = GET_DATA.TighteningsRow9;
+                                    TesztMenu.GetData(TesztMenu._lastGetData);
                                 });
                                 break;
 
                             case GET_DATA.TighteningsRow9:
-                                TelnenoSettingsPanel.Dispatcher.Invoke(() => {
+                                TesztMenu.Dispatcher.Invoke(() => {
                                     ushort Row9Col1 = BitConverter.ToUInt16(new byte[] { e.Data[28], e.Data[27] }, 0);
                                     ushort Row9Col2 = BitConverter.ToUInt16(new byte[] { e.Data[30], e.Data[29] }, 0);
                                     ushort Row9Col3 = BitConverter.ToUInt16(new byte[] { e.Data[32], e.Data[31] }, 0);
                                     ushort Row9Col4 = BitConverter.ToUInt16(new byte[] { e.Data[34], e.Data[33] }, 0);
-                                    TelnenoSettingsPanel._tighteningsTable.Rows[8][1] = Row9Col1;
-                                    TelnenoSettingsPanel._tighteningsTable.Rows[8][2] = Row9Col2;
-                                    TelnenoSettingsPanel._tighteningsTable.Rows[8][3] = Row9Col3;
-                                    TelnenoSettingsPanel._tighteningsTable.Rows[8][4] = Row9Col4;
+                                    TesztMenu._tighteningsTable.Rows[8][1] = Row9Col1;
+                                    TesztMenu._tighteningsTable.Rows[8][2] = Row9Col2;
+                                    TesztMenu._tighteningsTable.Rows[8][3] = Row9Col3;
+                                    TesztMenu._tighteningsTable.Rows[8][4] = Row9Col4;
 
-                                    TelnenoSettingsPanel._lastGetData = GET_DATA.TighteningsRow10;
-                                    TelnenoSettingsPanel.GetData(TelnenoSettingsPanel._lastGetData);
+                                    TesztMenu._lastGetData = GET_DATA.TighteningsRow10;
+                                    TesztMenu.GetData(TesztMenu._lastGetData);
                                 });
                                 break;
 
                             case GET_DATA.TighteningsRow10:
-                                TelnenoSettingsPanel.Dispatcher.Invoke(() => {
+                                TesztMenu.Dispatcher.Invoke(() => {
                                     ushort Row10Col1 = BitConverter.ToUInt16(new byte[] { e.Data[28], e.Data[27] }, 0);
                                     ushort Row10Col2 = BitConverter.ToUInt16(new byte[] { e.Data[30], e.Data[29] }, 0);
                                     ushort Row10Col3 = BitConverter.ToUInt16(new byte[] { e.Data[32], e.Data[31] }, 0);
                                     ushort Row10Col4 = BitConverter.ToUInt16(new byte[] { e.Data[34], e.Data[33] }, 0);
-                                    TelnenoSettingsPanel._tighteningsTable.Rows[9][1] = Row10Col1;
-                                    TelnenoSettingsPanel._tighteningsTable.Rows[9][2] = Row10Col2;
-                                    TelnenoSettingsPanel._tighteningsTable.Rows[9][3] = Row10Col3;
-                                    TelnenoSettingsPanel._tighteningsTable.Rows[9][4] = Row10Col4;
+                                    TesztMenu._tighteningsTable.Rows[9][1] = Row10Col1;
+                                    TesztMenu._tighteningsTable.Rows[9][2] = Row10Col2;
+                                    TesztMenu._tighteningsTable.Rows[9][3] = Row10Col3;
+                                    TesztMenu._tighteningsTable.Rows[9][4] = Row10Col4;
 
-                                    TelnenoSettingsPanel._lastGetData = GET_DATA.TighteningsRow11;
-                                    TelnenoSettingsPanel.GetData(TelnenoSettingsPanel._lastGetData);
+                                    TesztMenu._lastGetData = GET_DATA.TighteningsRow11;
+                                    TesztMenu.GetData(TesztMenu._lastGetData);
                                 });
                                 break;
 
                             case GET_DATA.TighteningsRow11:
-                                TelnenoSettingsPanel.Dispatcher.Invoke(() => {
+                                TesztMenu.Dispatcher.Invoke(() => {
                                     ushort Row11Col1 = BitConverter.ToUInt16(new byte[] { e.Data[28], e.Data[27] }, 0);
                                     ushort Row11Col2 = BitConverter.ToUInt16(new byte[] { e.Data[30], e.Data[29] }, 0);
                                     ushort Row11Col3 = BitConverter.ToUInt16(new byte[] { e.Data[32], e.Data[31] }, 0);
                                     ushort Row11Col4 = BitConverter.ToUInt16(new byte[] { e.Data[34], e.Data[33] }, 0);
-                                    TelnenoSettingsPanel._tighteningsTable.Rows[10][1] = Row11Col1;
-                                    TelnenoSettingsPanel._tighteningsTable.Rows[10][2] = Row11Col2;
-                                    TelnenoSettingsPanel._tighteningsTable.Rows[10][3] = Row11Col3;
-                                    TelnenoSettingsPanel._tighteningsTable.Rows[10][4] = Row11Col4;
+                                    TesztMenu._tighteningsTable.Rows[10][1] = Row11Col1;
+                                    TesztMenu._tighteningsTable.Rows[10][2] = Row11Col2;
+                                    TesztMenu._tighteningsTable.Rows[10][3] = Row11Col3;
+                                    TesztMenu._tighteningsTable.Rows[10][4] = Row11Col4;
 
-                                    TelnenoSettingsPanel._lastGetData = GET_DATA.TighteningsRow12;
-                                    TelnenoSettingsPanel.GetData(TelnenoSettingsPanel._lastGetData);
+                                    TesztMenu._lastGetData = GET_DATA.TighteningsRow12;
+                                    TesztMenu.GetData(TesztMenu._lastGetData);
                                 });
                                 break;
 
                             case GET_DATA.TighteningsRow12:
-                                TelnenoSettingsPanel.Dispatcher.Invoke(() => {
+                                TesztMenu.Dispatcher.Invoke(() => {
                                     ushort Row12Col1 = BitConverter.ToUInt16(new byte[] { e.Data[28], e.Data[27] }, 0);
                                     ushort Row12Col2 = BitConverter.ToUInt16(new byte[] { e.Data[30], e.Data[29] }, 0);
                                     ushort Row12Col3 = BitConverter.ToUInt16(new byte[] { e.Data[32], e.Data[31] }, 0);
                                     ushort Row12Col4 = BitConverter.ToUInt16(new byte[] { e.Data[34], e.Data[33] }, 0);
-                                    TelnenoSettingsPanel._tighteningsTable.Rows[11][1] = Row12Col1;
-                                    TelnenoSettingsPanel._tighteningsTable.Rows[11][2] = Row12Col2;
-                                    TelnenoSettingsPanel._tighteningsTable.Rows[11][3] = Row12Col3;
-                                    TelnenoSettingsPanel._tighteningsTable.Rows[11][4] = Row12Col4;
+                                    TesztMenu._tighteningsTable.Rows[11][1] = Row12Col1;
+                                    TesztMenu._tighteningsTable.Rows[11][2] = Row12Col2;
+                                    TesztMenu._tighteningsTable.Rows[11][3] = Row12Col3;
+                                    TesztMenu._tighteningsTable.Rows[11][4] = Row12Col4;
 
-                                    TelnenoSettingsPanel._lastGetData = GET_DATA.TighteningsRow13;
-                                    TelnenoSettingsPanel.GetData(TelnenoSettingsPanel._lastGetData);
+                                    TesztMenu._lastGetData = GET_DATA.TighteningsRow13;
+                                    TesztMenu.GetData(TesztMenu._lastGetData);
                                 });
                                 break;
 
                             case GET_DATA.TighteningsRow13:
-                                TelnenoSettingsPanel.Dispatcher.Invoke(() => {
+                                TesztMenu.Dispatcher.Invoke(() => {
                                     ushort Row13Col1 = BitConverter.ToUInt16(new byte[] { e.Data[28], e.Data[27] }, 0);
                                     ushort Row13Col2 = BitConverter.ToUInt16(new byte[] { e.Data[30], e.Data[29] }, 0);
                                     ushort Row13Col3 = BitConverter.ToUInt16(new byte[] { e.Data[32], e.Data[31] }, 0);
                                     ushort Row13Col4 = BitConverter.ToUInt16(new byte[] { e.Data[34], e.Data[33] }, 0);
-                                    TelnenoSettingsPanel._tighteningsTable.Rows[12][1] = Row13Col1;
-                                    TelnenoSettingsPanel._tighteningsTable.Rows[12][2] = Row13Col2;
-                                    TelnenoSettingsPanel._tighteningsTable.Rows[12][3] = Row13Col3;
-                                    TelnenoSettingsPanel._tighteningsTable.Rows[12][4] = Row13Col4;
+                                    TesztMenu._tighteningsTable.Rows[12][1] = Row13Col1;
+                                    TesztMenu._tighteningsTable.Rows[12][2] = Row13Col2;
+                                    TesztMenu._tighteningsTable.Rows[12][3] = Row13Col3;
+                                    TesztMenu._tighteningsTable.Rows[12][4] = Row13Col4;
 
-                                    TelnenoSettingsPanel._lastGetData = GET_DATA.TighteningsRow14;
-                                    TelnenoSettingsPanel.GetData(TelnenoSettingsPanel._lastGetData);
+                                    TesztMenu._lastGetData = GET_DATA.TighteningsRow14;
+                                    TesztMenu.GetData(TesztMenu._lastGetData);
                                 });
                                 break;
 
                             case GET_DATA.TighteningsRow14:
-                                TelnenoSettingsPanel.Dispatcher.Invoke(() => {
+                                TesztMenu.Dispatcher.Invoke(() => {
                                     ushort Row14Col1 = BitConverter.ToUInt16(new byte[] { e.Data[28], e.Data[27] }, 0);
                                     ushort Row14Col2 = BitConverter.ToUInt16(new byte[] { e.Data[30], e.Data[29] }, 0);
                                     ushort Row14Col3 = BitConverter.ToUInt16(new byte[] { e.Data[32], e.Data[31] }, 0);
                                     ushort Row14Col4 = BitConverter.ToUInt16(new byte[] { e.Data[34], e.Data[33] }, 0);
-                                    TelnenoSettingsPanel._tighteningsTable.Rows[13][1] = Row14Col1;
-                                    TelnenoSettingsPanel._tighteningsTable.Rows[13][2] = Row14Col2;
-                                    TelnenoSettingsPanel._tighteningsTable.Rows[13][3] = Row14Col3;
-                                    TelnenoSettingsPanel._tighteningsTable.Rows[13][4] = Row14Col4;
+                                    TesztMenu._tighteningsTable.Rows[13][1] = Row14Col1;
+                                    TesztMenu._tighteningsTable.Rows[13][2] = Row14Col2;
+                                    TesztMenu._tighteningsTable.Rows[13][3] = Row14Col3;
+                                    TesztMenu._tighteningsTable.Rows[13][4] = Row14Col4;
 
-                                    TelnenoSettingsPanel._lastGetData = GET_DATA.TighteningsRow15;
-                                    TelnenoSettingsPanel.GetData(TelnenoSettingsPanel._lastGetData);
+                                    TesztMenu._lastGetData = GET_DATA.TighteningsRow15;
+                                    TesztMenu.GetData(TesztMenu._lastGetData);
                                 });
                                 break;
 
                             case GET_DATA.TighteningsRow15:
                                 try {
-                                    TelnenoSettingsPanel.Dispatcher.Invoke(() => {
+                                    TesztMenu.Dispatcher.Invoke(() => {
                                         ushort Row15Col1 = BitConverter.ToUInt16(new byte[] { e.Data[28], e.Data[27] }, 0);
                                         ushort Row15Col2 = BitConverter.ToUInt16(new byte[] { e.Data[30], e.Data[29] }, 0);
                                         ushort Row15Col3 = BitConverter.ToUInt16(new byte[] { e.Data[32], e.Data[31] }, 0);
                                         ushort Row15Col4 = BitConverter.ToUInt16(new byte[] { e.Data[34], e.Data[33] }, 0);
-                                        TelnenoSettingsPanel._tighteningsTable.Rows[14][1] = Row15Col1;
-                                        TelnenoSettingsPanel._tighteningsTable.Rows[14][2] = Row15Col2;
-                                        TelnenoSettingsPanel._tighteningsTable.Rows[14][3] = Row15Col3;
-                                        TelnenoSettingsPanel._tighteningsTable.Rows[14][4] = Row15Col4;
+                                        TesztMenu._tighteningsTable.Rows[14][1] = Row15Col1;
+                                        TesztMenu._tighteningsTable.Rows[14][2] = Row15Col2;
+                                        TesztMenu._tighteningsTable.Rows[14][3] = Row15Col3;
+                                        TesztMenu._tighteningsTable.Rows[14][4] = Row15Col4;
 
                                         Console.WriteLine("\nSUM");
                                         // Sums every cell from column 1 on, across all rows. Each
@@ -1583,22 +1583,22 @@ namespace LANBEVIO
                                         // columns of 15 rows, the total is at most 15 × 4 × 65535
                                         // = 3,932,100, well inside int.
                                         int sum = 0;
-                                        foreach (DataRow row in TelnenoSettingsPanel._tighteningsTable.Rows)
+                                        foreach (DataRow row in TesztMenu._tighteningsTable.Rows)
                                         {
-                                            for (int z = 1; z < TelnenoSettingsPanel._tighteningsTable.Columns.Count; z++)
+                                            for (int z = 1; z < TesztMenu._tighteningsTable.Columns.Count; z++)
                                             {
                                                 Console.Write(row[z].ToString() + ", ");
 
                                                 sum += Convert.ToInt32(row[z].ToString());
                                             }
                                         }
-                                        TelnenoSettingsPanel.totalBoltingsText.Text = "Number of total boltings: " + sum;
+                                        TesztMenu.totalBoltingsText.Text = "Number of total boltings: " + sum;
                                         Console.WriteLine("\nSUM\n");
 
                                         // The counters are done; the chain continues with the
                                         // second counter table.
-                                        TelnenoSettingsPanel._lastGetData = GET_DATA.ndTighteningsRow1;
-                                        TelnenoSettingsPanel.GetData(TelnenoSettingsPanel._lastGetData);
+                                        TesztMenu._lastGetData = GET_DATA.ndTighteningsRow1;
+                                        TesztMenu.GetData(TesztMenu._lastGetData);
                                     });
                                 }
                                 catch (Exception ex)
@@ -1609,19 +1609,19 @@ namespace LANBEVIO
 
                             case GET_DATA.TigthteningsCountResetDate:
                                 try {
-                                    TelnenoSettingsPanel.Dispatcher.Invoke(() => {
+                                    TesztMenu.Dispatcher.Invoke(() => {
                                         DateTime time = DateTime.MinValue;
                                         // An invalid date, such as month or day 0, leaves
                                         // DateTime.MinValue, and the label then shows just the
                                         // prefix.
                                         try { time = new DateTime(2000 + e.Data[27], e.Data[28], e.Data[29]); } catch { }
-                                        TelnenoSettingsPanel.lastResetDateText.Text = time != DateTime.MinValue ? "Date of last reset: " + time.ToShortDateString() : "Date of last reset: ";
+                                        TesztMenu.lastResetDateText.Text = time != DateTime.MinValue ? "Date of last reset: " + time.ToShortDateString() : "Date of last reset: ";
                                         
                                         // Last field of the settings read chain. Requesting None
                                         // sends the reply to the None case, which re-enables the
                                         // controls.
-                                        TelnenoSettingsPanel._lastGetData = GET_DATA.None;
-                                        TelnenoSettingsPanel.GetData(TelnenoSettingsPanel._lastGetData);
+                                        TesztMenu._lastGetData = GET_DATA.None;
+                                        TesztMenu.GetData(TesztMenu._lastGetData);
                                     });
                                 }
                                 catch (Exception ex)
@@ -1636,17 +1636,17 @@ namespace LANBEVIO
                                 // case and stops it in the None case.
                                 downloadTimeout.Stop();
                                 {
-                                    TelnenoSettingsPanel.Dispatcher.Invoke(() => {
+                                    TesztMenu.Dispatcher.Invoke(() => {
                                         try {
                                             DateTime time = DateTime.MinValue;
                                             try { time = new DateTime(2000 + e.Data[27], e.Data[28], e.Data[29]); } catch (Exception ex) { Console.WriteLine(ex.Message); }
                                             // Unlike the reset date, an invalid service date isn't
                                             // blanked: the label shows DateTime.MinValue's short
                                             // date.
-                                            TelnenoSettingsPanel.lastServiceDateText.Text = "Last Service Date: " + time.ToShortDateString();
+                                            TesztMenu.lastServiceDateText.Text = "Last Service Date: " + time.ToShortDateString();
 
-                                            TelnenoSettingsPanel._lastGetData = GET_DATA.None;
-                                            TelnenoSettingsPanel.GetData(TelnenoSettingsPanel._lastGetData);
+                                            TesztMenu._lastGetData = GET_DATA.None;
+                                            TesztMenu.GetData(TesztMenu._lastGetData);
                                         }
                                         catch (Exception)
                                         {
@@ -1658,7 +1658,7 @@ namespace LANBEVIO
 
                             case GET_DATA.ndTighteningsRow1:
                                 try {
-                                    TelnenoSettingsPanel.Dispatcher.Invoke(() => {
+                                    TesztMenu.Dispatcher.Invoke(() => {
                                         // Second counter table, same layout as the first:
                                         // ndTighteningsRowN fills _tighteningsTable2.Rows[N − 1],
                                         // columns 1–4.
@@ -1666,13 +1666,13 @@ namespace LANBEVIO
                                         ushort Row1Col2 = BitConverter.ToUInt16(new byte[] { e.Data[30], e.Data[29] }, 0);
                                         ushort Row1Col3 = BitConverter.ToUInt16(new byte[] { e.Data[32], e.Data[31] }, 0);
                                         ushort Row1Col4 = BitConverter.ToUInt16(new byte[] { e.Data[34], e.Data[33] }, 0);
-                                        TelnenoSettingsPanel._tighteningsTable2.Rows[0][1] = Row1Col1;
-                                        TelnenoSettingsPanel._tighteningsTable2.Rows[0][2] = Row1Col2;
-                                        TelnenoSettingsPanel._tighteningsTable2.Rows[0][3] = Row1Col3;
-                                        TelnenoSettingsPanel._tighteningsTable2.Rows[0][4] = Row1Col4;
+                                        TesztMenu._tighteningsTable2.Rows[0][1] = Row1Col1;
+                                        TesztMenu._tighteningsTable2.Rows[0][2] = Row1Col2;
+                                        TesztMenu._tighteningsTable2.Rows[0][3] = Row1Col3;
+                                        TesztMenu._tighteningsTable2.Rows[0][4] = Row1Col4;
 
-                                        TelnenoSettingsPanel._lastSetData = GET_DATA.ndTighteningsRow2;
-                                        TelnenoSettingsPanel.GetData(TelnenoSettingsPanel._lastSetData);
+                                        TesztMenu._lastSetData = GET_DATA.ndTighteningsRow2;
+                                        TesztMenu.GetData(TesztMenu._lastSetData);
                                     });
                                 }
                                 catch (Exception ex)
@@ -1683,18 +1683,18 @@ namespace LANBEVIO
 
                             case GET_DATA.ndTighteningsRow2:
                                 try {
-                                    TelnenoSettingsPanel.Dispatcher.Invoke(() => {
+                                    TesztMenu.Dispatcher.Invoke(() => {
                                         ushort Row2Col1 = BitConverter.ToUInt16(new byte[] { e.Data[28], e.Data[27] }, 0);
                                         ushort Row2Col2 = BitConverter.ToUInt16(new byte[] { e.Data[30], e.Data[29] }, 0);
                                         ushort Row2Col3 = BitConverter.ToUInt16(new byte[] { e.Data[32], e.Data[31] }, 0);
                                         ushort Row2Col4 = BitConverter.ToUInt16(new byte[] { e.Data[34], e.Data[33] }, 0);
-                                        TelnenoSettingsPanel._tighteningsTable2.Rows[1][1] = Row2Col1;
-                                        TelnenoSettingsPanel._tighteningsTable2.Rows[1][2] = Row2Col2;
-                                        TelnenoSettingsPanel._tighteningsTable2.Rows[1][3] = Row2Col3;
-                                        TelnenoSettingsPanel._tighteningsTable2.Rows[1][4] = Row2Col4;
+                                        TesztMenu._tighteningsTable2.Rows[1][1] = Row2Col1;
+                                        TesztMenu._tighteningsTable2.Rows[1][2] = Row2Col2;
+                                        TesztMenu._tighteningsTable2.Rows[1][3] = Row2Col3;
+                                        TesztMenu._tighteningsTable2.Rows[1][4] = Row2Col4;
 
-                                        TelnenoSettingsPanel._lastSetData = GET_DATA.ndTighteningsRow3;
-                                        TelnenoSettingsPanel.GetData(TelnenoSettingsPanel._lastSetData);
+                                        TesztMenu._lastSetData = GET_DATA.ndTighteningsRow3;
+                                        TesztMenu.GetData(TesztMenu._lastSetData);
                                     });
                                 }
                                 catch (Exception ex)
@@ -1704,214 +1704,214 @@ namespace LANBEVIO
                                 break;
 
                             case GET_DATA.ndTighteningsRow3:
-                                TelnenoSettingsPanel.Dispatcher.Invoke(() => {
+                                TesztMenu.Dispatcher.Invoke(() => {
                                     ushort Row3Col1 = BitConverter.ToUInt16(new byte[] { e.Data[28], e.Data[27] }, 0);
                                     ushort Row3Col2 = BitConverter.ToUInt16(new byte[] { e.Data[30], e.Data[29] }, 0);
                                     ushort Row3Col3 = BitConverter.ToUInt16(new byte[] { e.Data[32], e.Data[31] }, 0);
                                     ushort Row3Col4 = BitConverter.ToUInt16(new byte[] { e.Data[34], e.Data[33] }, 0);
-                                    TelnenoSettingsPanel._tighteningsTable2.Rows[2][1] = Row3Col1;
-                                    TelnenoSettingsPanel._tighteningsTable2.Rows[2][2] = Row3Col2;
-                                    TelnenoSettingsPanel._tighteningsTable2.Rows[2][3] = Row3Col3;
-                                    TelnenoSettingsPanel._tighteningsTable2.Rows[2][4] = Row3Col4;
+                                    TesztMenu._tighteningsTable2.Rows[2][1] = Row3Col1;
+                                    TesztMenu._tighteningsTable2.Rows[2][2] = Row3Col2;
+                                    TesztMenu._tighteningsTable2.Rows[2][3] = Row3Col3;
+                                    TesztMenu._tighteningsTable2.Rows[2][4] = Row3Col4;
 
-                                    TelnenoSettingsPanel._lastSetData = GET_DATA.ndTighteningsRow4;
-                                    TelnenoSettingsPanel.GetData(TelnenoSettingsPanel._lastSetData);
+                                    TesztMenu._lastSetData = GET_DATA.ndTighteningsRow4;
+                                    TesztMenu.GetData(TesztMenu._lastSetData);
                                 });
                                 break;
 
                             case GET_DATA.ndTighteningsRow4:
-                                TelnenoSettingsPanel.Dispatcher.Invoke(() => {
+                                TesztMenu.Dispatcher.Invoke(() => {
                                     ushort Row4Col1 = BitConverter.ToUInt16(new byte[] { e.Data[28], e.Data[27] }, 0);
                                     ushort Row4Col2 = BitConverter.ToUInt16(new byte[] { e.Data[30], e.Data[29] }, 0);
                                     ushort Row4Col3 = BitConverter.ToUInt16(new byte[] { e.Data[32], e.Data[31] }, 0);
                                     ushort Row4Col4 = BitConverter.ToUInt16(new byte[] { e.Data[34], e.Data[33] }, 0);
-                                    TelnenoSettingsPanel._tighteningsTable2.Rows[3][1] = Row4Col1;
-                                    TelnenoSettingsPanel._tighteningsTable2.Rows[3][2] = Row4Col2;
-                                    TelnenoSettingsPanel._tighteningsTable2.Rows[3][3] = Row4Col3;
-                                    TelnenoSettingsPanel._tighteningsTable2.Rows[3][4] = Row4Col4;
+                                    TesztMenu._tighteningsTable2.Rows[3][1] = Row4Col1;
+                                    TesztMenu._tighteningsTable2.Rows[3][2] = Row4Col2;
+                                    TesztMenu._tighteningsTable2.Rows[3][3] = Row4Col3;
+                                    TesztMenu._tighteningsTable2.Rows[3][4] = Row4Col4;
 
-                                    TelnenoSettingsPanel._lastSetData = GET_DATA.ndTighteningsRow5;
-                                    TelnenoSettingsPanel.GetData(TelnenoSettingsPanel._lastSetData);
+                                    TesztMenu._lastSetData = GET_DATA.ndTighteningsRow5;
+                                    TesztMenu.GetData(TesztMenu._lastSetData);
                                 });
                                 break;
 
                             case GET_DATA.ndTighteningsRow5:
-                                TelnenoSettingsPanel.Dispatcher.Invoke(() => {
+                                TesztMenu.Dispatcher.Invoke(() => {
                                     ushort Row5Col1 = BitConverter.ToUInt16(new byte[] { e.Data[28], e.Data[27] }, 0);
                                     ushort Row5Col2 = BitConverter.ToUInt16(new byte[] { e.Data[30], e.Data[29] }, 0);
                                     ushort Row5Col3 = BitConverter.ToUInt16(new byte[] { e.Data[32], e.Data[31] }, 0);
                                     ushort Row5Col4 = BitConverter.ToUInt16(new byte[] { e.Data[34], e.Data[33] }, 0);
-                                    TelnenoSettingsPanel._tighteningsTable2.Rows[4][1] = Row5Col1;
-                                    TelnenoSettingsPanel._tighteningsTable2.Rows[4][2] = Row5Col2;
-                                    TelnenoSettingsPanel._tighteningsTable2.Rows[4][3] = Row5Col3;
-                                    TelnenoSettingsPanel._tighteningsTable2.Rows[4][4] = Row5Col4;
+                                    TesztMenu._tighteningsTable2.Rows[4][1] = Row5Col1;
+                                    TesztMenu._tighteningsTable2.Rows[4][2] = Row5Col2;
+                                    TesztMenu._tighteningsTable2.Rows[4][3] = Row5Col3;
+                                    TesztMenu._tighteningsTable2.Rows[4][4] = Row5Col4;
 
-                                    TelnenoSettingsPanel._lastSetData = GET_DATA.ndTighteningsRow6;
-                                    TelnenoSettingsPanel.GetData(TelnenoSettingsPanel._lastSetData);
+                                    TesztMenu._lastSetData = GET_DATA.ndTighteningsRow6;
+                                    TesztMenu.GetData(TesztMenu._lastSetData);
                                 });
                                 break;
 
                             case GET_DATA.ndTighteningsRow6:
-                                TelnenoSettingsPanel.Dispatcher.Invoke(() => {
+                                TesztMenu.Dispatcher.Invoke(() => {
                                     ushort Row6Col1 = BitConverter.ToUInt16(new byte[] { e.Data[28], e.Data[27] }, 0);
                                     ushort Row6Col2 = BitConverter.ToUInt16(new byte[] { e.Data[30], e.Data[29] }, 0);
                                     ushort Row6Col3 = BitConverter.ToUInt16(new byte[] { e.Data[32], e.Data[31] }, 0);
                                     ushort Row6Col4 = BitConverter.ToUInt16(new byte[] { e.Data[34], e.Data[33] }, 0);
-                                    TelnenoSettingsPanel._tighteningsTable2.Rows[5][1] = Row6Col1;
-                                    TelnenoSettingsPanel._tighteningsTable2.Rows[5][2] = Row6Col2;
-                                    TelnenoSettingsPanel._tighteningsTable2.Rows[5][3] = Row6Col3;
-                                    TelnenoSettingsPanel._tighteningsTable2.Rows[5][4] = Row6Col4;
+                                    TesztMenu._tighteningsTable2.Rows[5][1] = Row6Col1;
+                                    TesztMenu._tighteningsTable2.Rows[5][2] = Row6Col2;
+                                    TesztMenu._tighteningsTable2.Rows[5][3] = Row6Col3;
+                                    TesztMenu._tighteningsTable2.Rows[5][4] = Row6Col4;
 
-                                    TelnenoSettingsPanel._lastSetData = GET_DATA.ndTighteningsRow7;
-                                    TelnenoSettingsPanel.GetData(TelnenoSettingsPanel._lastSetData);
+                                    TesztMenu._lastSetData = GET_DATA.ndTighteningsRow7;
+                                    TesztMenu.GetData(TesztMenu._lastSetData);
                                 });
                                 break;
 
                             case GET_DATA.ndTighteningsRow7:
-                                TelnenoSettingsPanel.Dispatcher.Invoke(() => {
+                                TesztMenu.Dispatcher.Invoke(() => {
                                     ushort Row7Col1 = BitConverter.ToUInt16(new byte[] { e.Data[28], e.Data[27] }, 0);
                                     ushort Row7Col2 = BitConverter.ToUInt16(new byte[] { e.Data[30], e.Data[29] }, 0);
                                     ushort Row7Col3 = BitConverter.ToUInt16(new byte[] { e.Data[32], e.Data[31] }, 0);
                                     ushort Row7Col4 = BitConverter.ToUInt16(new byte[] { e.Data[34], e.Data[33] }, 0);
-                                    TelnenoSettingsPanel._tighteningsTable2.Rows[6][1] = Row7Col1;
-                                    TelnenoSettingsPanel._tighteningsTable2.Rows[6][2] = Row7Col2;
-                                    TelnenoSettingsPanel._tighteningsTable2.Rows[6][3] = Row7Col3;
-                                    TelnenoSettingsPanel._tighteningsTable2.Rows[6][4] = Row7Col4;
+                                    TesztMenu._tighteningsTable2.Rows[6][1] = Row7Col1;
+                                    TesztMenu._tighteningsTable2.Rows[6][2] = Row7Col2;
+                                    TesztMenu._tighteningsTable2.Rows[6][3] = Row7Col3;
+                                    TesztMenu._tighteningsTable2.Rows[6][4] = Row7Col4;
 
-                                    TelnenoSettingsPanel._lastSetData = GET_DATA.ndTighteningsRow8;
-                                    TelnenoSettingsPanel.GetData(TelnenoSettingsPanel._lastSetData);
+                                    TesztMenu._lastSetData = GET_DATA.ndTighteningsRow8;
+                                    TesztMenu.GetData(TesztMenu._lastSetData);
                                 });
                                 break;
 
                             case GET_DATA.ndTighteningsRow8:
-                                TelnenoSettingsPanel.Dispatcher.Invoke(() => {
+                                TesztMenu.Dispatcher.Invoke(() => {
                                     ushort Row8Col1 = BitConverter.ToUInt16(new byte[] { e.Data[28], e.Data[27] }, 0);
                                     ushort Row8Col2 = BitConverter.ToUInt16(new byte[] { e.Data[30], e.Data[29] }, 0);
                                     ushort Row8Col3 = BitConverter.ToUInt16(new byte[] { e.Data[32], e.Data[31] }, 0);
                                     ushort Row8Col4 = BitConverter.ToUInt16(new byte[] { e.Data[34], e.Data[33] }, 0);
-                                    TelnenoSettingsPanel._tighteningsTable2.Rows[7][1] = Row8Col1;
-                                    TelnenoSettingsPanel._tighteningsTable2.Rows[7][2] = Row8Col2;
-                                    TelnenoSettingsPanel._tighteningsTable2.Rows[7][3] = Row8Col3;
-                                    TelnenoSettingsPanel._tighteningsTable2.Rows[7][4] = Row8Col4;
+                                    TesztMenu._tighteningsTable2.Rows[7][1] = Row8Col1;
+                                    TesztMenu._tighteningsTable2.Rows[7][2] = Row8Col2;
+                                    TesztMenu._tighteningsTable2.Rows[7][3] = Row8Col3;
+                                    TesztMenu._tighteningsTable2.Rows[7][4] = Row8Col4;
 
-                                    TelnenoSettingsPanel._lastSetData = GET_DATA.ndTighteningsRow9;
-                                    TelnenoSettingsPanel.GetData(TelnenoSettingsPanel._lastSetData);
+                                    TesztMenu._lastSetData = GET_DATA.ndTighteningsRow9;
+                                    TesztMenu.GetData(TesztMenu._lastSetData);
                                 });
                                 break;
 
                             case GET_DATA.ndTighteningsRow9:
-                                TelnenoSettingsPanel.Dispatcher.Invoke(() => {
+                                TesztMenu.Dispatcher.Invoke(() => {
                                     ushort Row9Col1 = BitConverter.ToUInt16(new byte[] { e.Data[28], e.Data[27] }, 0);
                                     ushort Row9Col2 = BitConverter.ToUInt16(new byte[] { e.Data[30], e.Data[29] }, 0);
                                     ushort Row9Col3 = BitConverter.ToUInt16(new byte[] { e.Data[32], e.Data[31] }, 0);
                                     ushort Row9Col4 = BitConverter.ToUInt16(new byte[] { e.Data[34], e.Data[33] }, 0);
-                                    TelnenoSettingsPanel._tighteningsTable2.Rows[8][1] = Row9Col1;
-                                    TelnenoSettingsPanel._tighteningsTable2.Rows[8][2] = Row9Col2;
-                                    TelnenoSettingsPanel._tighteningsTable2.Rows[8][3] = Row9Col3;
-                                    TelnenoSettingsPanel._tighteningsTable2.Rows[8][4] = Row9Col4;
+                                    TesztMenu._tighteningsTable2.Rows[8][1] = Row9Col1;
+                                    TesztMenu._tighteningsTable2.Rows[8][2] = Row9Col2;
+                                    TesztMenu._tighteningsTable2.Rows[8][3] = Row9Col3;
+                                    TesztMenu._tighteningsTable2.Rows[8][4] = Row9Col4;
 
-                                    TelnenoSettingsPanel._lastSetData = GET_DATA.ndTighteningsRow10;
-                                    TelnenoSettingsPanel.GetData(TelnenoSettingsPanel._lastSetData);
+                                    TesztMenu._lastSetData = GET_DATA.ndTighteningsRow10;
+                                    TesztMenu.GetData(TesztMenu._lastSetData);
                                 });
                                 break;
 
                             case GET_DATA.ndTighteningsRow10:
-                                TelnenoSettingsPanel.Dispatcher.Invoke(() => {
+                                TesztMenu.Dispatcher.Invoke(() => {
                                     ushort Row10Col1 = BitConverter.ToUInt16(new byte[] { e.Data[28], e.Data[27] }, 0);
                                     ushort Row10Col2 = BitConverter.ToUInt16(new byte[] { e.Data[30], e.Data[29] }, 0);
                                     ushort Row10Col3 = BitConverter.ToUInt16(new byte[] { e.Data[32], e.Data[31] }, 0);
                                     ushort Row10Col4 = BitConverter.ToUInt16(new byte[] { e.Data[34], e.Data[33] }, 0);
-                                    TelnenoSettingsPanel._tighteningsTable2.Rows[9][1] = Row10Col1;
-                                    TelnenoSettingsPanel._tighteningsTable2.Rows[9][2] = Row10Col2;
-                                    TelnenoSettingsPanel._tighteningsTable2.Rows[9][3] = Row10Col3;
-                                    TelnenoSettingsPanel._tighteningsTable2.Rows[9][4] = Row10Col4;
+                                    TesztMenu._tighteningsTable2.Rows[9][1] = Row10Col1;
+                                    TesztMenu._tighteningsTable2.Rows[9][2] = Row10Col2;
+                                    TesztMenu._tighteningsTable2.Rows[9][3] = Row10Col3;
+                                    TesztMenu._tighteningsTable2.Rows[9][4] = Row10Col4;
 
-                                    TelnenoSettingsPanel._lastSetData = GET_DATA.ndTighteningsRow11;
-                                    TelnenoSettingsPanel.GetData(TelnenoSettingsPanel._lastSetData);
+                                    TesztMenu._lastSetData = GET_DATA.ndTighteningsRow11;
+                                    TesztMenu.GetData(TesztMenu._lastSetData);
                                 });
                                 break;
 
                             case GET_DATA.ndTighteningsRow11:
-                                TelnenoSettingsPanel.Dispatcher.Invoke(() => {
+                                TesztMenu.Dispatcher.Invoke(() => {
                                     ushort Row11Col1 = BitConverter.ToUInt16(new byte[] { e.Data[28], e.Data[27] }, 0);
                                     ushort Row11Col2 = BitConverter.ToUInt16(new byte[] { e.Data[30], e.Data[29] }, 0);
                                     ushort Row11Col3 = BitConverter.ToUInt16(new byte[] { e.Data[32], e.Data[31] }, 0);
                                     ushort Row11Col4 = BitConverter.ToUInt16(new byte[] { e.Data[34], e.Data[33] }, 0);
-                                    TelnenoSettingsPanel._tighteningsTable2.Rows[10][1] = Row11Col1;
-                                    TelnenoSettingsPanel._tighteningsTable2.Rows[10][2] = Row11Col2;
-                                    TelnenoSettingsPanel._tighteningsTable2.Rows[10][3] = Row11Col3;
-                                    TelnenoSettingsPanel._tighteningsTable2.Rows[10][4] = Row11Col4;
+                                    TesztMenu._tighteningsTable2.Rows[10][1] = Row11Col1;
+                                    TesztMenu._tighteningsTable2.Rows[10][2] = Row11Col2;
+                                    TesztMenu._tighteningsTable2.Rows[10][3] = Row11Col3;
+                                    TesztMenu._tighteningsTable2.Rows[10][4] = Row11Col4;
 
-                                    TelnenoSettingsPanel._lastSetData = GET_DATA.ndTighteningsRow12;
-                                    TelnenoSettingsPanel.GetData(TelnenoSettingsPanel._lastSetData);
+                                    TesztMenu._lastSetData = GET_DATA.ndTighteningsRow12;
+                                    TesztMenu.GetData(TesztMenu._lastSetData);
                                 });
                                 break;
 
                             case GET_DATA.ndTighteningsRow12:
-                                TelnenoSettingsPanel.Dispatcher.Invoke(() => {
+                                TesztMenu.Dispatcher.Invoke(() => {
                                     ushort Row12Col1 = BitConverter.ToUInt16(new byte[] { e.Data[28], e.Data[27] }, 0);
                                     ushort Row12Col2 = BitConverter.ToUInt16(new byte[] { e.Data[30], e.Data[29] }, 0);
                                     ushort Row12Col3 = BitConverter.ToUInt16(new byte[] { e.Data[32], e.Data[31] }, 0);
                                     ushort Row12Col4 = BitConverter.ToUInt16(new byte[] { e.Data[34], e.Data[33] }, 0);
-                                    TelnenoSettingsPanel._tighteningsTable2.Rows[11][1] = Row12Col1;
-                                    TelnenoSettingsPanel._tighteningsTable2.Rows[11][2] = Row12Col2;
-                                    TelnenoSettingsPanel._tighteningsTable2.Rows[11][3] = Row12Col3;
-                                    TelnenoSettingsPanel._tighteningsTable2.Rows[11][4] = Row12Col4;
+                                    TesztMenu._tighteningsTable2.Rows[11][1] = Row12Col1;
+                                    TesztMenu._tighteningsTable2.Rows[11][2] = Row12Col2;
+                                    TesztMenu._tighteningsTable2.Rows[11][3] = Row12Col3;
+                                    TesztMenu._tighteningsTable2.Rows[11][4] = Row12Col4;
 
-                                    TelnenoSettingsPanel._lastSetData = GET_DATA.ndTighteningsRow13;
-                                    TelnenoSettingsPanel.GetData(TelnenoSettingsPanel._lastSetData);
+                                    TesztMenu._lastSetData = GET_DATA.ndTighteningsRow13;
+                                    TesztMenu.GetData(TesztMenu._lastSetData);
                                 });
                                 break;
 
                             case GET_DATA.ndTighteningsRow13:
-                                TelnenoSettingsPanel.Dispatcher.Invoke(() => {
+                                TesztMenu.Dispatcher.Invoke(() => {
                                     ushort Row13Col1 = BitConverter.ToUInt16(new byte[] { e.Data[28], e.Data[27] }, 0);
                                     ushort Row13Col2 = BitConverter.ToUInt16(new byte[] { e.Data[30], e.Data[29] }, 0);
                                     ushort Row13Col3 = BitConverter.ToUInt16(new byte[] { e.Data[32], e.Data[31] }, 0);
                                     ushort Row13Col4 = BitConverter.ToUInt16(new byte[] { e.Data[34], e.Data[33] }, 0);
-                                    TelnenoSettingsPanel._tighteningsTable2.Rows[12][1] = Row13Col1;
-                                    TelnenoSettingsPanel._tighteningsTable2.Rows[12][2] = Row13Col2;
-                                    TelnenoSettingsPanel._tighteningsTable2.Rows[12][3] = Row13Col3;
-                                    TelnenoSettingsPanel._tighteningsTable2.Rows[12][4] = Row13Col4;
+                                    TesztMenu._tighteningsTable2.Rows[12][1] = Row13Col1;
+                                    TesztMenu._tighteningsTable2.Rows[12][2] = Row13Col2;
+                                    TesztMenu._tighteningsTable2.Rows[12][3] = Row13Col3;
+                                    TesztMenu._tighteningsTable2.Rows[12][4] = Row13Col4;
 
-                                    TelnenoSettingsPanel._lastSetData = GET_DATA.ndTighteningsRow14;
-                                    TelnenoSettingsPanel.GetData(TelnenoSettingsPanel._lastSetData);
+                                    TesztMenu._lastSetData = GET_DATA.ndTighteningsRow14;
+                                    TesztMenu.GetData(TesztMenu._lastSetData);
                                 });
                                 break;
 
                             case GET_DATA.ndTighteningsRow14:
-                                TelnenoSettingsPanel.Dispatcher.Invoke(() => {
+                                TesztMenu.Dispatcher.Invoke(() => {
                                     ushort Row14Col1 = BitConverter.ToUInt16(new byte[] { e.Data[28], e.Data[27] }, 0);
                                     ushort Row14Col2 = BitConverter.ToUInt16(new byte[] { e.Data[30], e.Data[29] }, 0);
                                     ushort Row14Col3 = BitConverter.ToUInt16(new byte[] { e.Data[32], e.Data[31] }, 0);
                                     ushort Row14Col4 = BitConverter.ToUInt16(new byte[] { e.Data[34], e.Data[33] }, 0);
-                                    TelnenoSettingsPanel._tighteningsTable2.Rows[13][1] = Row14Col1;
-                                    TelnenoSettingsPanel._tighteningsTable2.Rows[13][2] = Row14Col2;
-                                    TelnenoSettingsPanel._tighteningsTable2.Rows[13][3] = Row14Col3;
-                                    TelnenoSettingsPanel._tighteningsTable2.Rows[13][4] = Row14Col4;
+                                    TesztMenu._tighteningsTable2.Rows[13][1] = Row14Col1;
+                                    TesztMenu._tighteningsTable2.Rows[13][2] = Row14Col2;
+                                    TesztMenu._tighteningsTable2.Rows[13][3] = Row14Col3;
+                                    TesztMenu._tighteningsTable2.Rows[13][4] = Row14Col4;
 
-                                    TelnenoSettingsPanel._lastSetData = GET_DATA.ndTighteningsRow15;
-                                    TelnenoSettingsPanel.GetData(TelnenoSettingsPanel._lastSetData);
+                                    TesztMenu._lastSetData = GET_DATA.ndTighteningsRow15;
+                                    TesztMenu.GetData(TesztMenu._lastSetData);
                                 });
                                 break;
 
                             case GET_DATA.ndTighteningsRow15:
                                 try
                                 {
-                                    TelnenoSettingsPanel.Dispatcher.Invoke(() => {
+                                    TesztMenu.Dispatcher.Invoke(() => {
                                         ushort Row15Col1 = BitConverter.ToUInt16(new byte[] { e.Data[28], e.Data[27] }, 0);
                                         ushort Row15Col2 = BitConverter.ToUInt16(new byte[] { e.Data[30], e.Data[29] }, 0);
                                         ushort Row15Col3 = BitConverter.ToUInt16(new byte[] { e.Data[32], e.Data[31] }, 0);
                                         ushort Row15Col4 = BitConverter.ToUInt16(new byte[] { e.Data[34], e.Data[33] }, 0);
-                                        TelnenoSettingsPanel._tighteningsTable2.Rows[14][1] = Row15Col1;
-                                        TelnenoSettingsPanel._tighteningsTable2.Rows[14][2] = Row15Col2;
-                                        TelnenoSettingsPanel._tighteningsTable2.Rows[14][3] = Row15Col3;
-                                        TelnenoSettingsPanel._tighteningsTable2.Rows[14][4] = Row15Col4;
+                                        TesztMenu._tighteningsTable2.Rows[14][1] = Row15Col1;
+                                        TesztMenu._tighteningsTable2.Rows[14][2] = Row15Col2;
+                                        TesztMenu._tighteningsTable2.Rows[14][3] = Row15Col3;
+                                        TesztMenu._tighteningsTable2.Rows[14][4] = Row15Col4;
 
                                         // After the last row of the second table the chain reads
                                         // the reset date, which then requests None.
-                                        TelnenoSettingsPanel._lastSetData = GET_DATA.TigthteningsCountResetDate;
-                                        TelnenoSettingsPanel.GetData(TelnenoSettingsPanel._lastSetData);
+                                        TesztMenu._lastSetData = GET_DATA.TigthteningsCountResetDate;
+                                        TesztMenu.GetData(TesztMenu._lastSetData);
                                     });
                                 }
                                 catch (Exception ex)
@@ -1944,9 +1944,9 @@ namespace LANBEVIO
                                     MenuButton.IsEnabled = true;
                                 });
 
-                                TelnenoSettingsPanel.Dispatcher.Invoke(() =>
+                                TesztMenu.Dispatcher.Invoke(() =>
                                 {
-                                    TelnenoSettingsPanel.progressBar.Visibility = Visibility.Hidden;
+                                    TesztMenu.progressBar.Visibility = Visibility.Hidden;
                                 });
                                 break;
 
@@ -1972,14 +1972,14 @@ namespace LANBEVIO
                         switch ((GET_DATA)modul)
                         {
                             case GET_DATA.SerialNumber:
-                                TelnenoSettingsPanel._lastSetData = GET_DATA.Model;
+                                TesztMenu._lastSetData = GET_DATA.Model;
                                 try
                                 {
-                                    TelnenoSettingsPanel.Dispatcher.Invoke(() => {
+                                    TesztMenu.Dispatcher.Invoke(() => {
                                         // Text fields are written with Encoding.Default, the
                                         // system ANSI code page, while the 085 reads decode them
                                         // as ASCII. Only characters below 128 read back unchanged.
-                                        TelnenoSettingsPanel.SetData(TelnenoSettingsPanel._lastSetData, Encoding.Default.GetBytes(TelnenoSettingsPanel.modelTextBox.Text));
+                                        TesztMenu.SetData(TesztMenu._lastSetData, Encoding.Default.GetBytes(TesztMenu.modelTextBox.Text));
                                     });
                                 }
                                 catch (Exception ex)
@@ -1991,7 +1991,7 @@ namespace LANBEVIO
                             case GET_DATA.Model:
                                 try
                                 {
-                                    TelnenoSettingsPanel.Dispatcher.Invoke(() => {
+                                    TesztMenu.Dispatcher.Invoke(() => {
                                         DateTime time = DateTime.Now;
                                         // DateTime.TryParse always assigns its out argument. When
                                         // the text doesn't parse, time becomes default(DateTime),
@@ -2001,14 +2001,14 @@ namespace LANBEVIO
                                         // the current culture, as does the text the 085 Date case
                                         // put into the box. Only years 2000–2255 fit the year byte
                                         // without wrapping.
-                                        DateTime.TryParse(TelnenoSettingsPanel.dateTextBox.Text, out time);
+                                        DateTime.TryParse(TesztMenu.dateTextBox.Text, out time);
                                         byte Y = (byte)(time.Year - 2000);
                                         byte M = (byte)time.Month;
                                         byte D = (byte)time.Day;
-                                        TelnenoSettingsPanel._lastSetData = GET_DATA.Date;
+                                        TesztMenu._lastSetData = GET_DATA.Date;
                                         // The date goes out as three bytes: year after 2000,
                                         // month, day.
-                                        TelnenoSettingsPanel.SetData(TelnenoSettingsPanel._lastSetData, new byte[] { Y, M, D });
+                                        TesztMenu.SetData(TesztMenu._lastSetData, new byte[] { Y, M, D });
                                     });
                                 }
                                 catch (Exception ex)
@@ -2020,9 +2020,9 @@ namespace LANBEVIO
                             case GET_DATA.Date:
                                 try
                                 {
-                                    TelnenoSettingsPanel.Dispatcher.Invoke(() => {
-                                        TelnenoSettingsPanel._lastSetData = GET_DATA.TestBolt;
-                                        TelnenoSettingsPanel.SetData(TelnenoSettingsPanel._lastSetData, Encoding.Default.GetBytes(TelnenoSettingsPanel.testBoltTextBox.Text));
+                                    TesztMenu.Dispatcher.Invoke(() => {
+                                        TesztMenu._lastSetData = GET_DATA.TestBolt;
+                                        TesztMenu.SetData(TesztMenu._lastSetData, Encoding.Default.GetBytes(TesztMenu.testBoltTextBox.Text));
                                     });
                                 }
                                 catch (Exception ex)
@@ -2034,37 +2034,37 @@ namespace LANBEVIO
                             case GET_DATA.TestBolt:
                                 try
                                 {
-                                    TelnenoSettingsPanel.Dispatcher.Invoke(() => {
+                                    TesztMenu.Dispatcher.Invoke(() => {
                                         int Row1Col1 = 0;
                                         int Row1Col2 = 0;
                                         int Row1Col3 = 0;
                                         int Row1Col4 = 0;
                                         // int.TryParse sets 0 for an empty or non-numeric cell, so
                                         // such a cell is written as 0.
-                                        int.TryParse(TelnenoSettingsPanel._telnenoTable.Rows[0][0].ToString(), out Row1Col1);
-                                        int.TryParse(TelnenoSettingsPanel._telnenoTable.Rows[0][1].ToString(), out Row1Col2);
-                                        int.TryParse(TelnenoSettingsPanel._telnenoTable.Rows[0][2].ToString(), out Row1Col3);
-                                        int.TryParse(TelnenoSettingsPanel._telnenoTable.Rows[0][3].ToString(), out Row1Col4);
+                                        int.TryParse(TesztMenu._telnenoTable.Rows[0][0].ToString(), out Row1Col1);
+                                        int.TryParse(TesztMenu._telnenoTable.Rows[0][1].ToString(), out Row1Col2);
+                                        int.TryParse(TesztMenu._telnenoTable.Rows[0][2].ToString(), out Row1Col3);
+                                        int.TryParse(TesztMenu._telnenoTable.Rows[0][3].ToString(), out Row1Col4);
                                         // When unit is set, each value is multiplied by oneFtLb
                                         // and rounded before it is sent. The cast to ushort comes
                                         // first, so a negative or over-65535 cell wraps before the
                                         // multiply: −1 becomes 65535.
-                                        if (TelnenoSettingsPanel.unit)
+                                        if (TesztMenu.unit)
                                         {
-                                            Row1Col1 = Convert.ToInt32(Math.Round((ushort)Row1Col1 * TelnenoSettingsPanel.oneFtLb));
-                                            Row1Col2 = Convert.ToInt32(Math.Round((ushort)Row1Col2 * TelnenoSettingsPanel.oneFtLb));
-                                            Row1Col3 = Convert.ToInt32(Math.Round((ushort)Row1Col3 * TelnenoSettingsPanel.oneFtLb));
-                                            Row1Col4 = Convert.ToInt32(Math.Round((ushort)Row1Col4 * TelnenoSettingsPanel.oneFtLb));
+                                            Row1Col1 = Convert.ToInt32(Math.Round((ushort)Row1Col1 * TesztMenu.oneFtLb));
+                                            Row1Col2 = Convert.ToInt32(Math.Round((ushort)Row1Col2 * TesztMenu.oneFtLb));
+                                            Row1Col3 = Convert.ToInt32(Math.Round((ushort)Row1Col3 * TesztMenu.oneFtLb));
+                                            Row1Col4 = Convert.ToInt32(Math.Round((ushort)Row1Col4 * TesztMenu.oneFtLb));
                                         }
                                         // The TestBolt ack starts the calibration table: Rows[0]
                                         // goes out as TableRow1.
-                                        TelnenoSettingsPanel._lastSetData = GET_DATA.TableRow1;
+                                        TesztMenu._lastSetData = GET_DATA.TableRow1;
                                         // Each value goes out big-endian as its low 16 bits.
                                         // GetBytes(int) is little-endian on x86/x64, so index [1]
                                         // then [0] gives the high byte, then the low byte. 500 →
                                         // 0x01, 0xF4. 70000 (0x11170) → 0x11, 0x70, which reads
                                         // back as 4464 because the upper bits are dropped.
-                                        TelnenoSettingsPanel.SetData(TelnenoSettingsPanel._lastSetData, new byte[] { BitConverter.GetBytes(Row1Col1)[1], BitConverter.GetBytes(Row1Col1)[0]
+                                        TesztMenu.SetData(TesztMenu._lastSetData, new byte[] { BitConverter.GetBytes(Row1Col1)[1], BitConverter.GetBytes(Row1Col1)[0]
                                             , BitConverter.GetBytes(Row1Col2)[1], BitConverter.GetBytes(Row1Col2)[0], BitConverter.GetBytes(Row1Col3)[1], BitConverter.GetBytes(Row1Col3)[0]
                                             , BitConverter.GetBytes(Row1Col4)[1], BitConverter.GetBytes(Row1Col4)[0] });
                                     });
@@ -2078,11 +2078,11 @@ namespace LANBEVIO
                             case GET_DATA.TighteningsOKNumber:
                                 try
                                 {
-                                    TelnenoSettingsPanel.Dispatcher.Invoke(() => {
-                                        TelnenoSettingsPanel._lastSetData = GET_DATA.TighteningsREVNumber;
+                                    TesztMenu.Dispatcher.Invoke(() => {
+                                        TesztMenu._lastSetData = GET_DATA.TighteningsREVNumber;
                                         // The REV counter is written as two zero bytes, a single
                                         // 16-bit 0.
-                                        TelnenoSettingsPanel.SetData(TelnenoSettingsPanel._lastSetData, new byte[] { 0, 0 });
+                                        TesztMenu.SetData(TesztMenu._lastSetData, new byte[] { 0, 0 });
                                     });
                                 }
                                 catch (Exception ex)
@@ -2094,9 +2094,9 @@ namespace LANBEVIO
                             case GET_DATA.TighteningsREVNumber:
                                 try
                                 {
-                                    TelnenoSettingsPanel.Dispatcher.Invoke(() => {
+                                    TesztMenu.Dispatcher.Invoke(() => {
                                         // Last link of the OK/REV chain; nothing more is written.
-                                        TelnenoSettingsPanel._lastSetData = GET_DATA.None;
+                                        TesztMenu._lastSetData = GET_DATA.None;
                                     });
                                 }
                                 catch (Exception ex)
@@ -2123,7 +2123,7 @@ namespace LANBEVIO
 
                             case GET_DATA.TableRow1:
                                 try {
-                                    TelnenoSettingsPanel.Dispatcher.Invoke(() => {
+                                    TesztMenu.Dispatcher.Invoke(() => {
                                         int Row1Col1 = 0;
                                         int Row1Col2 = 0;
                                         int Row1Col3 = 0;
@@ -2131,19 +2131,19 @@ namespace LANBEVIO
                                         // The ack for TableRowN sends Rows[N] (zero-based) as
                                         // TableRow(N + 1). The Row1 names here therefore hold row
                                         // index 1.
-                                        int.TryParse(TelnenoSettingsPanel._telnenoTable.Rows[1][0].ToString(), out Row1Col1);
-                                        int.TryParse(TelnenoSettingsPanel._telnenoTable.Rows[1][1].ToString(), out Row1Col2);
-                                        int.TryParse(TelnenoSettingsPanel._telnenoTable.Rows[1][2].ToString(), out Row1Col3);
-                                        int.TryParse(TelnenoSettingsPanel._telnenoTable.Rows[1][3].ToString(), out Row1Col4);
-                                        if (TelnenoSettingsPanel.unit)
+                                        int.TryParse(TesztMenu._telnenoTable.Rows[1][0].ToString(), out Row1Col1);
+                                        int.TryParse(TesztMenu._telnenoTable.Rows[1][1].ToString(), out Row1Col2);
+                                        int.TryParse(TesztMenu._telnenoTable.Rows[1][2].ToString(), out Row1Col3);
+                                        int.TryParse(TesztMenu._telnenoTable.Rows[1][3].ToString(), out Row1Col4);
+                                        if (TesztMenu.unit)
                                         {
-                                            Row1Col1 = Convert.ToInt32(Math.Round((ushort)Row1Col1 * TelnenoSettingsPanel.oneFtLb));
-                                            Row1Col2 = Convert.ToInt32(Math.Round((ushort)Row1Col2 * TelnenoSettingsPanel.oneFtLb));
-                                            Row1Col3 = Convert.ToInt32(Math.Round((ushort)Row1Col3 * TelnenoSettingsPanel.oneFtLb));
-                                            Row1Col4 = Convert.ToInt32(Math.Round((ushort)Row1Col4 * TelnenoSettingsPanel.oneFtLb));
+                                            Row1Col1 = Convert.ToInt32(Math.Round((ushort)Row1Col1 * TesztMenu.oneFtLb));
+                                            Row1Col2 = Convert.ToInt32(Math.Round((ushort)Row1Col2 * TesztMenu.oneFtLb));
+                                            Row1Col3 = Convert.ToInt32(Math.Round((ushort)Row1Col3 * TesztMenu.oneFtLb));
+                                            Row1Col4 = Convert.ToInt32(Math.Round((ushort)Row1Col4 * TesztMenu.oneFtLb));
                                         }
-                                        TelnenoSettingsPanel._lastSetData = GET_DATA.TableRow2;
-                                        TelnenoSettingsPanel.SetData(TelnenoSettingsPanel._lastSetData, new byte[] { BitConverter.GetBytes(Row1Col1)[1], BitConverter.GetBytes(Row1Col1)[0]
+                                        TesztMenu._lastSetData = GET_DATA.TableRow2;
+                                        TesztMenu.SetData(TesztMenu._lastSetData, new byte[] { BitConverter.GetBytes(Row1Col1)[1], BitConverter.GetBytes(Row1Col1)[0]
                                             , BitConverter.GetBytes(Row1Col2)[1], BitConverter.GetBytes(Row1Col2)[0], BitConverter.GetBytes(Row1Col3)[1], BitConverter.GetBytes(Row1Col3)[0]
                                             , BitConverter.GetBytes(Row1Col4)[1], BitConverter.GetBytes(Row1Col4)[0] });
                                     });
@@ -2156,24 +2156,24 @@ namespace LANBEVIO
 
                             case GET_DATA.TableRow2:
                                 try {
-                                    TelnenoSettingsPanel.Dispatcher.Invoke(() => {
+                                    TesztMenu.Dispatcher.Invoke(() => {
                                         int Row2Col1 = 0;
                                         int Row2Col2 = 0;
                                         int Row2Col3 = 0;
                                         int Row2Col4 = 0;
-                                        int.TryParse(TelnenoSettingsPanel._telnenoTable.Rows[2][0].ToString(), out Row2Col1);
-                                        int.TryParse(TelnenoSettingsPanel._telnenoTable.Rows[2][1].ToString(), out Row2Col2);
-                                        int.TryParse(TelnenoSettingsPanel._telnenoTable.Rows[2][2].ToString(), out Row2Col3);
-                                        int.TryParse(TelnenoSettingsPanel._telnenoTable.Rows[2][3].ToString(), out Row2Col4);
-                                        if (TelnenoSettingsPanel.unit)
+                                        int.TryParse(TesztMenu._telnenoTable.Rows[2][0].ToString(), out Row2Col1);
+                                        int.TryParse(TesztMenu._telnenoTable.Rows[2][1].ToString(), out Row2Col2);
+                                        int.TryParse(TesztMenu._telnenoTable.Rows[2][2].ToString(), out Row2Col3);
+                                        int.TryParse(TesztMenu._telnenoTable.Rows[2][3].ToString(), out Row2Col4);
+                                        if (TesztMenu.unit)
                                         {
-                                            Row2Col1 = Convert.ToInt32(Math.Round((ushort)Row2Col1 * TelnenoSettingsPanel.oneFtLb));
-                                            Row2Col2 = Convert.ToInt32(Math.Round((ushort)Row2Col2 * TelnenoSettingsPanel.oneFtLb));
-                                            Row2Col3 = Convert.ToInt32(Math.Round((ushort)Row2Col3 * TelnenoSettingsPanel.oneFtLb));
-                                            Row2Col4 = Convert.ToInt32(Math.Round((ushort)Row2Col4 * TelnenoSettingsPanel.oneFtLb));
+                                            Row2Col1 = Convert.ToInt32(Math.Round((ushort)Row2Col1 * TesztMenu.oneFtLb));
+                                            Row2Col2 = Convert.ToInt32(Math.Round((ushort)Row2Col2 * TesztMenu.oneFtLb));
+                                            Row2Col3 = Convert.ToInt32(Math.Round((ushort)Row2Col3 * TesztMenu.oneFtLb));
+                                            Row2Col4 = Convert.ToInt32(Math.Round((ushort)Row2Col4 * TesztMenu.oneFtLb));
                                         }
-                                        TelnenoSettingsPanel._lastSetData = GET_DATA.TableRow3;
-                                        TelnenoSettingsPanel.SetData(TelnenoSettingsPanel._lastSetData, new byte[] { BitConverter.GetBytes(Row2Col1)[1], BitConverter.GetBytes(Row2Col1)[0]
+                                        TesztMenu._lastSetData = GET_DATA.TableRow3;
+                                        TesztMenu.SetData(TesztMenu._lastSetData, new byte[] { BitConverter.GetBytes(Row2Col1)[1], BitConverter.GetBytes(Row2Col1)[0]
                                             , BitConverter.GetBytes(Row2Col2)[1], BitConverter.GetBytes(Row2Col2)[0], BitConverter.GetBytes(Row2Col3)[1], BitConverter.GetBytes(Row2Col3)[0]
                                             , BitConverter.GetBytes(Row2Col4)[1], BitConverter.GetBytes(Row2Col4)[0] });
                                     });
@@ -2186,24 +2186,24 @@ namespace LANBEVIO
 
                             case GET_DATA.TableRow3:
                                 try {
-                                    TelnenoSettingsPanel.Dispatcher.Invoke(() => {
+                                    TesztMenu.Dispatcher.Invoke(() => {
                                         int Row3Col1 = 0;
                                         int Row3Col2 = 0;
                                         int Row3Col3 = 0;
                                         int Row3Col4 = 0;
-                                        int.TryParse(TelnenoSettingsPanel._telnenoTable.Rows[3][0].ToString(), out Row3Col1);
-                                        int.TryParse(TelnenoSettingsPanel._telnenoTable.Rows[3][1].ToString(), out Row3Col2);
-                                        int.TryParse(TelnenoSettingsPanel._telnenoTable.Rows[3][2].ToString(), out Row3Col3);
-                                        int.TryParse(TelnenoSettingsPanel._telnenoTable.Rows[3][3].ToString(), out Row3Col4);
-                                        if (TelnenoSettingsPanel.unit)
+                                        int.TryParse(TesztMenu._telnenoTable.Rows[3][0].ToString(), out Row3Col1);
+                                        int.TryParse(TesztMenu._telnenoTable.Rows[3][1].ToString(), out Row3Col2);
+                                        int.TryParse(TesztMenu._telnenoTable.Rows[3][2].ToString(), out Row3Col3);
+                                        int.TryParse(TesztMenu._telnenoTable.Rows[3][3].ToString(), out Row3Col4);
+                                        if (TesztMenu.unit)
                                         {
-                                            Row3Col1 = Convert.ToInt32(Math.Round((ushort)Row3Col1 * TelnenoSettingsPanel.oneFtLb));
-                                            Row3Col2 = Convert.ToInt32(Math.Round((ushort)Row3Col2 * TelnenoSettingsPanel.oneFtLb));
-                                            Row3Col3 = Convert.ToInt32(Math.Round((ushort)Row3Col3 * TelnenoSettingsPanel.oneFtLb));
-                                            Row3Col4 = Convert.ToInt32(Math.Round((ushort)Row3Col4 * TelnenoSettingsPanel.oneFtLb));
+                                            Row3Col1 = Convert.ToInt32(Math.Round((ushort)Row3Col1 * TesztMenu.oneFtLb));
+                                            Row3Col2 = Convert.ToInt32(Math.Round((ushort)Row3Col2 * TesztMenu.oneFtLb));
+                                            Row3Col3 = Convert.ToInt32(Math.Round((ushort)Row3Col3 * TesztMenu.oneFtLb));
+                                            Row3Col4 = Convert.ToInt32(Math.Round((ushort)Row3Col4 * TesztMenu.oneFtLb));
                                         }
-                                        TelnenoSettingsPanel._lastSetData = GET_DATA.TableRow4;
-                                        TelnenoSettingsPanel.SetData(TelnenoSettingsPanel._lastSetData, new byte[] { BitConverter.GetBytes(Row3Col1)[1], BitConverter.GetBytes(Row3Col1)[0]
+                                        TesztMenu._lastSetData = GET_DATA.TableRow4;
+                                        TesztMenu.SetData(TesztMenu._lastSetData, new byte[] { BitConverter.GetBytes(Row3Col1)[1], BitConverter.GetBytes(Row3Col1)[0]
                                             , BitConverter.GetBytes(Row3Col2)[1], BitConverter.GetBytes(Row3Col2)[0], BitConverter.GetBytes(Row3Col3)[1], BitConverter.GetBytes(Row3Col3)[0]
                                             , BitConverter.GetBytes(Row3Col4)[1], BitConverter.GetBytes(Row3Col4)[0] });
                                     });
@@ -2216,24 +2216,24 @@ namespace LANBEVIO
 
                             case GET_DATA.TableRow4:
                                 try {
-                                    TelnenoSettingsPanel.Dispatcher.Invoke(() => {
+                                    TesztMenu.Dispatcher.Invoke(() => {
                                         int Row4Col1 = 0;
                                         int Row4Col2 = 0;
                                         int Row4Col3 = 0;
                                         int Row4Col4 = 0;
-                                        int.TryParse(TelnenoSettingsPanel._telnenoTable.Rows[4][0].ToString(), out Row4Col1);
-                                        int.TryParse(TelnenoSettingsPanel._telnenoTable.Rows[4][1].ToString(), out Row4Col2);
-                                        int.TryParse(TelnenoSettingsPanel._telnenoTable.Rows[4][2].ToString(), out Row4Col3);
-                                        int.TryParse(TelnenoSettingsPanel._telnenoTable.Rows[4][3].ToString(), out Row4Col4);
-                                        if (TelnenoSettingsPanel.unit)
+                                        int.TryParse(TesztMenu._telnenoTable.Rows[4][0].ToString(), out Row4Col1);
+                                        int.TryParse(TesztMenu._telnenoTable.Rows[4][1].ToString(), out Row4Col2);
+                                        int.TryParse(TesztMenu._telnenoTable.Rows[4][2].ToString(), out Row4Col3);
+                                        int.TryParse(TesztMenu._telnenoTable.Rows[4][3].ToString(), out Row4Col4);
+                                        if (TesztMenu.unit)
                                         {
-                                            Row4Col1 = Convert.ToInt32(Math.Round((ushort)Row4Col1 * TelnenoSettingsPanel.oneFtLb));
-                                            Row4Col2 = Convert.ToInt32(Math.Round((ushort)Row4Col2 * TelnenoSettingsPanel.oneFtLb));
-                                            Row4Col3 = Convert.ToInt32(Math.Round((ushort)Row4Col3 * TelnenoSettingsPanel.oneFtLb));
-                                            Row4Col4 = Convert.ToInt32(Math.Round((ushort)Row4Col4 * TelnenoSettingsPanel.oneFtLb));
+                                            Row4Col1 = Convert.ToInt32(Math.Round((ushort)Row4Col1 * TesztMenu.oneFtLb));
+                                            Row4Col2 = Convert.ToInt32(Math.Round((ushort)Row4Col2 * TesztMenu.oneFtLb));
+                                            Row4Col3 = Convert.ToInt32(Math.Round((ushort)Row4Col3 * TesztMenu.oneFtLb));
+                                            Row4Col4 = Convert.ToInt32(Math.Round((ushort)Row4Col4 * TesztMenu.oneFtLb));
                                         }
-                                        TelnenoSettingsPanel._lastSetData = GET_DATA.TableRow5;
-                                        TelnenoSettingsPanel.SetData(TelnenoSettingsPanel._lastSetData, new byte[] { BitConverter.GetBytes(Row4Col1)[1], BitConverter.GetBytes(Row4Col1)[0]
+                                        TesztMenu._lastSetData = GET_DATA.TableRow5;
+                                        TesztMenu.SetData(TesztMenu._lastSetData, new byte[] { BitConverter.GetBytes(Row4Col1)[1], BitConverter.GetBytes(Row4Col1)[0]
                                             , BitConverter.GetBytes(Row4Col2)[1], BitConverter.GetBytes(Row4Col2)[0], BitConverter.GetBytes(Row4Col3)[1], BitConverter.GetBytes(Row4Col3)[0]
                                             , BitConverter.GetBytes(Row4Col4)[1], BitConverter.GetBytes(Row4Col4)[0] });
                                     });
@@ -2246,24 +2246,24 @@ namespace LANBEVIO
 
                             case GET_DATA.TableRow5:
                                 try {
-                                    TelnenoSettingsPanel.Dispatcher.Invoke(() => {
+                                    TesztMenu.Dispatcher.Invoke(() => {
                                         int Row5Col1 = 0;
                                         int Row5Col2 = 0;
                                         int Row5Col3 = 0;
                                         int Row5Col4 = 0;
-                                        int.TryParse(TelnenoSettingsPanel._telnenoTable.Rows[5][0].ToString(), out Row5Col1);
-                                        int.TryParse(TelnenoSettingsPanel._telnenoTable.Rows[5][1].ToString(), out Row5Col2);
-                                        int.TryParse(TelnenoSettingsPanel._telnenoTable.Rows[5][2].ToString(), out Row5Col3);
-                                        int.TryParse(TelnenoSettingsPanel._telnenoTable.Rows[5][3].ToString(), out Row5Col4);
-                                        if (TelnenoSettingsPanel.unit)
+                                        int.TryParse(TesztMenu._telnenoTable.Rows[5][0].ToString(), out Row5Col1);
+                                        int.TryParse(TesztMenu._telnenoTable.Rows[5][1].ToString(), out Row5Col2);
+                                        int.TryParse(TesztMenu._telnenoTable.Rows[5][2].ToString(), out Row5Col3);
+                                        int.TryParse(TesztMenu._telnenoTable.Rows[5][3].ToString(), out Row5Col4);
+                                        if (TesztMenu.unit)
                                         {
-                                            Row5Col1 = Convert.ToInt32(Math.Round((ushort)Row5Col1 * TelnenoSettingsPanel.oneFtLb));
-                                            Row5Col2 = Convert.ToInt32(Math.Round((ushort)Row5Col2 * TelnenoSettingsPanel.oneFtLb));
-                                            Row5Col3 = Convert.ToInt32(Math.Round((ushort)Row5Col3 * TelnenoSettingsPanel.oneFtLb));
-                                            Row5Col4 = Convert.ToInt32(Math.Round((ushort)Row5Col4 * TelnenoSettingsPanel.oneFtLb));
+                                            Row5Col1 = Convert.ToInt32(Math.Round((ushort)Row5Col1 * TesztMenu.oneFtLb));
+                                            Row5Col2 = Convert.ToInt32(Math.Round((ushort)Row5Col2 * TesztMenu.oneFtLb));
+                                            Row5Col3 = Convert.ToInt32(Math.Round((ushort)Row5Col3 * TesztMenu.oneFtLb));
+                                            Row5Col4 = Convert.ToInt32(Math.Round((ushort)Row5Col4 * TesztMenu.oneFtLb));
                                         }
-                                        TelnenoSettingsPanel._lastSetData = GET_DATA.TableRow6;
-                                        TelnenoSettingsPanel.SetData(TelnenoSettingsPanel._lastSetData, new byte[] { BitConverter.GetBytes(Row5Col1)[1], BitConverter.GetBytes(Row5Col1)[0]
+                                        TesztMenu._lastSetData = GET_DATA.TableRow6;
+                                        TesztMenu.SetData(TesztMenu._lastSetData, new byte[] { BitConverter.GetBytes(Row5Col1)[1], BitConverter.GetBytes(Row5Col1)[0]
                                             , BitConverter.GetBytes(Row5Col2)[1], BitConverter.GetBytes(Row5Col2)[0], BitConverter.GetBytes(Row5Col3)[1], BitConverter.GetBytes(Row5Col3)[0]
                                             , BitConverter.GetBytes(Row5Col4)[1], BitConverter.GetBytes(Row5Col4)[0] });
                                     });
@@ -2276,24 +2276,24 @@ namespace LANBEVIO
 
                             case GET_DATA.TableRow6:
                                 try {
-                                    TelnenoSettingsPanel.Dispatcher.Invoke(() => {
+                                    TesztMenu.Dispatcher.Invoke(() => {
                                         int Row6Col1 = 0;
                                         int Row6Col2 = 0;
                                         int Row6Col3 = 0;
                                         int Row6Col4 = 0;
-                                        int.TryParse(TelnenoSettingsPanel._telnenoTable.Rows[6][0].ToString(), out Row6Col1);
-                                        int.TryParse(TelnenoSettingsPanel._telnenoTable.Rows[6][1].ToString(), out Row6Col2);
-                                        int.TryParse(TelnenoSettingsPanel._telnenoTable.Rows[6][2].ToString(), out Row6Col3);
-                                        int.TryParse(TelnenoSettingsPanel._telnenoTable.Rows[6][3].ToString(), out Row6Col4);
-                                        if (TelnenoSettingsPanel.unit)
+                                        int.TryParse(TesztMenu._telnenoTable.Rows[6][0].ToString(), out Row6Col1);
+                                        int.TryParse(TesztMenu._telnenoTable.Rows[6][1].ToString(), out Row6Col2);
+                                        int.TryParse(TesztMenu._telnenoTable.Rows[6][2].ToString(), out Row6Col3);
+                                        int.TryParse(TesztMenu._telnenoTable.Rows[6][3].ToString(), out Row6Col4);
+                                        if (TesztMenu.unit)
                                         {
-                                            Row6Col1 = Convert.ToInt32(Math.Round((ushort)Row6Col1 * TelnenoSettingsPanel.oneFtLb));
-                                            Row6Col2 = Convert.ToInt32(Math.Round((ushort)Row6Col2 * TelnenoSettingsPanel.oneFtLb));
-                                            Row6Col3 = Convert.ToInt32(Math.Round((ushort)Row6Col3 * TelnenoSettingsPanel.oneFtLb));
-                                            Row6Col4 = Convert.ToInt32(Math.Round((ushort)Row6Col4 * TelnenoSettingsPanel.oneFtLb));
+                                            Row6Col1 = Convert.ToInt32(Math.Round((ushort)Row6Col1 * TesztMenu.oneFtLb));
+                                            Row6Col2 = Convert.ToInt32(Math.Round((ushort)Row6Col2 * TesztMenu.oneFtLb));
+                                            Row6Col3 = Convert.ToInt32(Math.Round((ushort)Row6Col3 * TesztMenu.oneFtLb));
+                                            Row6Col4 = Convert.ToInt32(Math.Round((ushort)Row6Col4 * TesztMenu.oneFtLb));
                                         }
-                                        TelnenoSettingsPanel._lastSetData = GET_DATA.TableRow7;
-                                        TelnenoSettingsPanel.SetData(TelnenoSettingsPanel._lastSetData, new byte[] { BitConverter.GetBytes(Row6Col1)[1], BitConverter.GetBytes(Row6Col1)[0]
+                                        TesztMenu._lastSetData = GET_DATA.TableRow7;
+                                        TesztMenu.SetData(TesztMenu._lastSetData, new byte[] { BitConverter.GetBytes(Row6Col1)[1], BitConverter.GetBytes(Row6Col1)[0]
                                             , BitConverter.GetBytes(Row6Col2)[1], BitConverter.GetBytes(Row6Col2)[0], BitConverter.GetBytes(Row6Col3)[1], BitConverter.GetBytes(Row6Col3)[0]
                                             , BitConverter.GetBytes(Row6Col4)[1], BitConverter.GetBytes(Row6Col4)[0] });
                                     });
@@ -2306,24 +2306,24 @@ namespace LANBEVIO
 
                             case GET_DATA.TableRow7:
                                 try {
-                                    TelnenoSettingsPanel.Dispatcher.Invoke(() => {
+                                    TesztMenu.Dispatcher.Invoke(() => {
                                         int Row7Col1 = 0;
                                         int Row7Col2 = 0;
                                         int Row7Col3 = 0;
                                         int Row7Col4 = 0;
-                                        int.TryParse(TelnenoSettingsPanel._telnenoTable.Rows[7][0].ToString(), out Row7Col1);
-                                        int.TryParse(TelnenoSettingsPanel._telnenoTable.Rows[7][1].ToString(), out Row7Col2);
-                                        int.TryParse(TelnenoSettingsPanel._telnenoTable.Rows[7][2].ToString(), out Row7Col3);
-                                        int.TryParse(TelnenoSettingsPanel._telnenoTable.Rows[7][3].ToString(), out Row7Col4);
-                                        if (TelnenoSettingsPanel.unit)
+                                        int.TryParse(TesztMenu._telnenoTable.Rows[7][0].ToString(), out Row7Col1);
+                                        int.TryParse(TesztMenu._telnenoTable.Rows[7][1].ToString(), out Row7Col2);
+                                        int.TryParse(TesztMenu._telnenoTable.Rows[7][2].ToString(), out Row7Col3);
+                                        int.TryParse(TesztMenu._telnenoTable.Rows[7][3].ToString(), out Row7Col4);
+                                        if (TesztMenu.unit)
                                         {
-                                            Row7Col1 = Convert.ToInt32(Math.Round((ushort)Row7Col1 * TelnenoSettingsPanel.oneFtLb));
-                                            Row7Col2 = Convert.ToInt32(Math.Round((ushort)Row7Col2 * TelnenoSettingsPanel.oneFtLb));
-                                            Row7Col3 = Convert.ToInt32(Math.Round((ushort)Row7Col3 * TelnenoSettingsPanel.oneFtLb));
-                                            Row7Col4 = Convert.ToInt32(Math.Round((ushort)Row7Col4 * TelnenoSettingsPanel.oneFtLb));
+                                            Row7Col1 = Convert.ToInt32(Math.Round((ushort)Row7Col1 * TesztMenu.oneFtLb));
+                                            Row7Col2 = Convert.ToInt32(Math.Round((ushort)Row7Col2 * TesztMenu.oneFtLb));
+                                            Row7Col3 = Convert.ToInt32(Math.Round((ushort)Row7Col3 * TesztMenu.oneFtLb));
+                                            Row7Col4 = Convert.ToInt32(Math.Round((ushort)Row7Col4 * TesztMenu.oneFtLb));
                                         }
-                                        TelnenoSettingsPanel._lastSetData = GET_DATA.TableRow8;
-                                        TelnenoSettingsPanel.SetData(TelnenoSettingsPanel._lastSetData, new byte[] { BitConverter.GetBytes(Row7Col1)[1], BitConverter.GetBytes(Row7Col1)[0]
+                                        TesztMenu._lastSetData = GET_DATA.TableRow8;
+                                        TesztMenu.SetData(TesztMenu._lastSetData, new byte[] { BitConverter.GetBytes(Row7Col1)[1], BitConverter.GetBytes(Row7Col1)[0]
                                             , BitConverter.GetBytes(Row7Col2)[1], BitConverter.GetBytes(Row7Col2)[0], BitConverter.GetBytes(Row7Col3)[1], BitConverter.GetBytes(Row7Col3)[0]
                                             , BitConverter.GetBytes(Row7Col4)[1], BitConverter.GetBytes(Row7Col4)[0] });
                                     });
@@ -2336,24 +2336,24 @@ namespace LANBEVIO
 
                             case GET_DATA.TableRow8:
                                 try {
-                                    TelnenoSettingsPanel.Dispatcher.Invoke(() => {
+                                    TesztMenu.Dispatcher.Invoke(() => {
                                         int Row8Col1 = 0;
                                         int Row8Col2 = 0;
                                         int Row8Col3 = 0;
                                         int Row8Col4 = 0;
-                                        int.TryParse(TelnenoSettingsPanel._telnenoTable.Rows[8][0].ToString(), out Row8Col1);
-                                        int.TryParse(TelnenoSettingsPanel._telnenoTable.Rows[8][1].ToString(), out Row8Col2);
-                                        int.TryParse(TelnenoSettingsPanel._telnenoTable.Rows[8][2].ToString(), out Row8Col3);
-                                        int.TryParse(TelnenoSettingsPanel._telnenoTable.Rows[8][3].ToString(), out Row8Col4);
-                                        if (TelnenoSettingsPanel.unit)
+                                        int.TryParse(TesztMenu._telnenoTable.Rows[8][0].ToString(), out Row8Col1);
+                                        int.TryParse(TesztMenu._telnenoTable.Rows[8][1].ToString(), out Row8Col2);
+                                        int.TryParse(TesztMenu._telnenoTable.Rows[8][2].ToString(), out Row8Col3);
+                                        int.TryParse(TesztMenu._telnenoTable.Rows[8][3].ToString(), out Row8Col4);
+                                        if (TesztMenu.unit)
                                         {
-                                            Row8Col1 = Convert.ToInt32(Math.Round((ushort)Row8Col1 * TelnenoSettingsPanel.oneFtLb));
-                                            Row8Col2 = Convert.ToInt32(Math.Round((ushort)Row8Col2 * TelnenoSettingsPanel.oneFtLb));
-                                            Row8Col3 = Convert.ToInt32(Math.Round((ushort)Row8Col3 * TelnenoSettingsPanel.oneFtLb));
-                                            Row8Col4 = Convert.ToInt32(Math.Round((ushort)Row8Col4 * TelnenoSettingsPanel.oneFtLb));
+                                            Row8Col1 = Convert.ToInt32(Math.Round((ushort)Row8Col1 * TesztMenu.oneFtLb));
+                                            Row8Col2 = Convert.ToInt32(Math.Round((ushort)Row8Col2 * TesztMenu.oneFtLb));
+                                            Row8Col3 = Convert.ToInt32(Math.Round((ushort)Row8Col3 * TesztMenu.oneFtLb));
+                                            Row8Col4 = Convert.ToInt32(Math.Round((ushort)Row8Col4 * TesztMenu.oneFtLb));
                                         }
-                                        TelnenoSettingsPanel._lastSetData = GET_DATA.TableRow9;
-                                        TelnenoSettingsPanel.SetData(TelnenoSettingsPanel._lastSetData, new byte[] { BitConverter.GetBytes(Row8Col1)[1], BitConverter.GetBytes(Row8Col1)[0]
+                                        TesztMenu._lastSetData = GET_DATA.TableRow9;
+                                        TesztMenu.SetData(TesztMenu._lastSetData, new byte[] { BitConverter.GetBytes(Row8Col1)[1], BitConverter.GetBytes(Row8Col1)[0]
                                             , BitConverter.GetBytes(Row8Col2)[1], BitConverter.GetBytes(Row8Col2)[0], BitConverter.GetBytes(Row8Col3)[1], BitConverter.GetBytes(Row8Col3)[0]
                                             , BitConverter.GetBytes(Row8Col4)[1], BitConverter.GetBytes(Row8Col4)[0] });
                                     });
@@ -2366,24 +2366,24 @@ namespace LANBEVIO
 
                             case GET_DATA.TableRow9:
                                 try {
-                                    TelnenoSettingsPanel.Dispatcher.Invoke(() => {
+                                    TesztMenu.Dispatcher.Invoke(() => {
                                         int Row9Col1 = 0;
                                         int Row9Col2 = 0;
                                         int Row9Col3 = 0;
                                         int Row9Col4 = 0;
-                                        int.TryParse(TelnenoSettingsPanel._telnenoTable.Rows[9][0].ToString(), out Row9Col1);
-                                        int.TryParse(TelnenoSettingsPanel._telnenoTable.Rows[9][1].ToString(), out Row9Col2);
-                                        int.TryParse(TelnenoSettingsPanel._telnenoTable.Rows[9][2].ToString(), out Row9Col3);
-                                        int.TryParse(TelnenoSettingsPanel._telnenoTable.Rows[9][3].ToString(), out Row9Col4);
-                                        if (TelnenoSettingsPanel.unit)
+                                        int.TryParse(TesztMenu._telnenoTable.Rows[9][0].ToString(), out Row9Col1);
+                                        int.TryParse(TesztMenu._telnenoTable.Rows[9][1].ToString(), out Row9Col2);
+                                        int.TryParse(TesztMenu._telnenoTable.Rows[9][2].ToString(), out Row9Col3);
+                                        int.TryParse(TesztMenu._telnenoTable.Rows[9][3].ToString(), out Row9Col4);
+                                        if (TesztMenu.unit)
                                         {
-                                            Row9Col1 = Convert.ToInt32(Math.Round((ushort)Row9Col1 * TelnenoSettingsPanel.oneFtLb));
-                                            Row9Col2 = Convert.ToInt32(Math.Round((ushort)Row9Col2 * TelnenoSettingsPanel.oneFtLb));
-                                            Row9Col3 = Convert.ToInt32(Math.Round((ushort)Row9Col3 * TelnenoSettingsPanel.oneFtLb));
-                                            Row9Col4 = Convert.ToInt32(Math.Round((ushort)Row9Col4 * TelnenoSettingsPanel.oneFtLb));
+                                            Row9Col1 = Convert.ToInt32(Math.Round((ushort)Row9Col1 * TesztMenu.oneFtLb));
+                                            Row9Col2 = Convert.ToInt32(Math.Round((ushort)Row9Col2 * TesztMenu.oneFtLb));
+                                            Row9Col3 = Convert.ToInt32(Math.Round((ushort)Row9Col3 * TesztMenu.oneFtLb));
+                                            Row9Col4 = Convert.ToInt32(Math.Round((ushort)Row9Col4 * TesztMenu.oneFtLb));
                                         }
-                                        TelnenoSettingsPanel._lastSetData = GET_DATA.TableRow10;
-                                        TelnenoSettingsPanel.SetData(TelnenoSettingsPanel._lastSetData, new byte[] { BitConverter.GetBytes(Row9Col1)[1], BitConverter.GetBytes(Row9Col1)[0]
+                                        TesztMenu._lastSetData = GET_DATA.TableRow10;
+                                        TesztMenu.SetData(TesztMenu._lastSetData, new byte[] { BitConverter.GetBytes(Row9Col1)[1], BitConverter.GetBytes(Row9Col1)[0]
                                             , BitConverter.GetBytes(Row9Col2)[1], BitConverter.GetBytes(Row9Col2)[0], BitConverter.GetBytes(Row9Col3)[1], BitConverter.GetBytes(Row9Col3)[0]
                                             , BitConverter.GetBytes(Row9Col4)[1], BitConverter.GetBytes(Row9Col4)[0] });
                                     });
@@ -2396,24 +2396,24 @@ namespace LANBEVIO
 
                             case GET_DATA.TableRow10:
                                 try {
-                                    TelnenoSettingsPanel.Dispatcher.Invoke(() => {
+                                    TesztMenu.Dispatcher.Invoke(() => {
                                         int Row10Col1 = 0;
                                         int Row10Col2 = 0;
                                         int Row10Col3 = 0;
                                         int Row10Col4 = 0;
-                                        int.TryParse(TelnenoSettingsPanel._telnenoTable.Rows[10][0].ToString(), out Row10Col1);
-                                        int.TryParse(TelnenoSettingsPanel._telnenoTable.Rows[10][1].ToString(), out Row10Col2);
-                                        int.TryParse(TelnenoSettingsPanel._telnenoTable.Rows[10][2].ToString(), out Row10Col3);
-                                        int.TryParse(TelnenoSettingsPanel._telnenoTable.Rows[10][3].ToString(), out Row10Col4);
-                                        if (TelnenoSettingsPanel.unit)
+                                        int.TryParse(TesztMenu._telnenoTable.Rows[10][0].ToString(), out Row10Col1);
+                                        int.TryParse(TesztMenu._telnenoTable.Rows[10][1].ToString(), out Row10Col2);
+                                        int.TryParse(TesztMenu._telnenoTable.Rows[10][2].ToString(), out Row10Col3);
+                                        int.TryParse(TesztMenu._telnenoTable.Rows[10][3].ToString(), out Row10Col4);
+                                        if (TesztMenu.unit)
                                         {
-                                            Row10Col1 = Convert.ToInt32(Math.Round((ushort)Row10Col1 * TelnenoSettingsPanel.oneFtLb));
-                                            Row10Col2 = Convert.ToInt32(Math.Round((ushort)Row10Col2 * TelnenoSettingsPanel.oneFtLb));
-                                            Row10Col3 = Convert.ToInt32(Math.Round((ushort)Row10Col3 * TelnenoSettingsPanel.oneFtLb));
-                                            Row10Col4 = Convert.ToInt32(Math.Round((ushort)Row10Col4 * TelnenoSettingsPanel.oneFtLb));
+                                            Row10Col1 = Convert.ToInt32(Math.Round((ushort)Row10Col1 * TesztMenu.oneFtLb));
+                                            Row10Col2 = Convert.ToInt32(Math.Round((ushort)Row10Col2 * TesztMenu.oneFtLb));
+                                            Row10Col3 = Convert.ToInt32(Math.Round((ushort)Row10Col3 * TesztMenu.oneFtLb));
+                                            Row10Col4 = Convert.ToInt32(Math.Round((ushort)Row10Col4 * TesztMenu.oneFtLb));
                                         }
-                                        TelnenoSettingsPanel._lastSetData = GET_DATA.TableRow11;
-                                        TelnenoSettingsPanel.SetData(TelnenoSettingsPanel._lastSetData, new byte[] { BitConverter.GetBytes(Row10Col1)[1], BitConverter.GetBytes(Row10Col1)[0]
+                                        TesztMenu._lastSetData = GET_DATA.TableRow11;
+                                        TesztMenu.SetData(TesztMenu._lastSetData, new byte[] { BitConverter.GetBytes(Row10Col1)[1], BitConverter.GetBytes(Row10Col1)[0]
                                             , BitConverter.GetBytes(Row10Col2)[1], BitConverter.GetBytes(Row10Col2)[0], BitConverter.GetBytes(Row10Col3)[1], BitConverter.GetBytes(Row10Col3)[0]
                                             , BitConverter.GetBytes(Row10Col4)[1], BitConverter.GetBytes(Row10Col4)[0] });
                                     });
@@ -2427,24 +2427,24 @@ namespace LANBEVIO
                             case GET_DATA.TableRow11:
                                 try
                                 {
-                                    TelnenoSettingsPanel.Dispatcher.Invoke(() => {
+                                    TesztMenu.Dispatcher.Invoke(() => {
                                         int Row11Col1 = 0;
                                         int Row11Col2 = 0;
                                         int Row11Col3 = 0;
                                         int Row11Col4 = 0;
-                                        int.TryParse(TelnenoSettingsPanel._telnenoTable.Rows[11][0].ToString(), out Row11Col1);
-                                        int.TryParse(TelnenoSettingsPanel._telnenoTable.Rows[11][1].ToString(), out Row11Col2);
-                                        int.TryParse(TelnenoSettingsPanel._telnenoTable.Rows[11][2].ToString(), out Row11Col3);
-                                        int.TryParse(TelnenoSettingsPanel._telnenoTable.Rows[11][3].ToString(), out Row11Col4);
-                                        if (TelnenoSettingsPanel.unit)
+                                        int.TryParse(TesztMenu._telnenoTable.Rows[11][0].ToString(), out Row11Col1);
+                                        int.TryParse(TesztMenu._telnenoTable.Rows[11][1].ToString(), out Row11Col2);
+                                        int.TryParse(TesztMenu._telnenoTable.Rows[11][2].ToString(), out Row11Col3);
+                                        int.TryParse(TesztMenu._telnenoTable.Rows[11][3].ToString(), out Row11Col4);
+                                        if (TesztMenu.unit)
                                         {
-                                            Row11Col1 = Convert.ToInt32(Math.Round((ushort)Row11Col1 * TelnenoSettingsPanel.oneFtLb));
-                                            Row11Col2 = Convert.ToInt32(Math.Round((ushort)Row11Col2 * TelnenoSettingsPanel.oneFtLb));
-                                            Row11Col3 = Convert.ToInt32(Math.Round((ushort)Row11Col3 * TelnenoSettingsPanel.oneFtLb));
-                                            Row11Col4 = Convert.ToInt32(Math.Round((ushort)Row11Col4 * TelnenoSettingsPanel.oneFtLb));
+                                            Row11Col1 = Convert.ToInt32(Math.Round((ushort)Row11Col1 * TesztMenu.oneFtLb));
+                                            Row11Col2 = Convert.ToInt32(Math.Round((ushort)Row11Col2 * TesztMenu.oneFtLb));
+                                            Row11Col3 = Convert.ToInt32(Math.Round((ushort)Row11Col3 * TesztMenu.oneFtLb));
+                                            Row11Col4 = Convert.ToInt32(Math.Round((ushort)Row11Col4 * TesztMenu.oneFtLb));
                                         }
-                                        TelnenoSettingsPanel._lastSetData = GET_DATA.TableRow12;
-                                        TelnenoSettingsPanel.SetData(TelnenoSettingsPanel._lastSetData, new byte[] { BitConverter.GetBytes(Row11Col1)[1], BitConverter.GetBytes(Row11Col1)[0]
+                                        TesztMenu._lastSetData = GET_DATA.TableRow12;
+                                        TesztMenu.SetData(TesztMenu._lastSetData, new byte[] { BitConverter.GetBytes(Row11Col1)[1], BitConverter.GetBytes(Row11Col1)[0]
                                             , BitConverter.GetBytes(Row11Col2)[1], BitConverter.GetBytes(Row11Col2)[0], BitConverter.GetBytes(Row11Col3)[1], BitConverter.GetBytes(Row11Col3)[0]
                                             , BitConverter.GetBytes(Row11Col4)[1], BitConverter.GetBytes(Row11Col4)[0] });
                                     });
@@ -2457,24 +2457,24 @@ namespace LANBEVIO
 
                             case GET_DATA.TableRow12:
                                 try {
-                                    TelnenoSettingsPanel.Dispatcher.Invoke(() => {
+                                    TesztMenu.Dispatcher.Invoke(() => {
                                         int Row12Col1 = 0;
                                         int Row12Col2 = 0;
                                         int Row12Col3 = 0;
                                         int Row12Col4 = 0;
-                                        int.TryParse(TelnenoSettingsPanel._telnenoTable.Rows[12][0].ToString(), out Row12Col1);
-                                        int.TryParse(TelnenoSettingsPanel._telnenoTable.Rows[12][1].ToString(), out Row12Col2);
-                                        int.TryParse(TelnenoSettingsPanel._telnenoTable.Rows[12][2].ToString(), out Row12Col3);
-                                        int.TryParse(TelnenoSettingsPanel._telnenoTable.Rows[12][3].ToString(), out Row12Col4);
-                                        if (TelnenoSettingsPanel.unit)
+                                        int.TryParse(TesztMenu._telnenoTable.Rows[12][0].ToString(), out Row12Col1);
+                                        int.TryParse(TesztMenu._telnenoTable.Rows[12][1].ToString(), out Row12Col2);
+                                        int.TryParse(TesztMenu._telnenoTable.Rows[12][2].ToString(), out Row12Col3);
+                                        int.TryParse(TesztMenu._telnenoTable.Rows[12][3].ToString(), out Row12Col4);
+                                        if (TesztMenu.unit)
                                         {
-                                            Row12Col1 = Convert.ToInt32(Math.Round((ushort)Row12Col1 * TelnenoSettingsPanel.oneFtLb));
-                                            Row12Col2 = Convert.ToInt32(Math.Round((ushort)Row12Col2 * TelnenoSettingsPanel.oneFtLb));
-                                            Row12Col3 = Convert.ToInt32(Math.Round((ushort)Row12Col3 * TelnenoSettingsPanel.oneFtLb));
-                                            Row12Col4 = Convert.ToInt32(Math.Round((ushort)Row12Col4 * TelnenoSettingsPanel.oneFtLb));
+                                            Row12Col1 = Convert.ToInt32(Math.Round((ushort)Row12Col1 * TesztMenu.oneFtLb));
+                                            Row12Col2 = Convert.ToInt32(Math.Round((ushort)Row12Col2 * TesztMenu.oneFtLb));
+                                            Row12Col3 = Convert.ToInt32(Math.Round((ushort)Row12Col3 * TesztMenu.oneFtLb));
+                                            Row12Col4 = Convert.ToInt32(Math.Round((ushort)Row12Col4 * TesztMenu.oneFtLb));
                                         }
-                                        TelnenoSettingsPanel._lastSetData = GET_DATA.TableRow13;
-                                        TelnenoSettingsPanel.SetData(TelnenoSettingsPanel._lastSetData, new byte[] { BitConverter.GetBytes(Row12Col1)[1], BitConverter.GetBytes(Row12Col1)[0]
+                                        TesztMenu._lastSetData = GET_DATA.TableRow13;
+                                        TesztMenu.SetData(TesztMenu._lastSetData, new byte[] { BitConverter.GetBytes(Row12Col1)[1], BitConverter.GetBytes(Row12Col1)[0]
                                             , BitConverter.GetBytes(Row12Col2)[1], BitConverter.GetBytes(Row12Col2)[0], BitConverter.GetBytes(Row12Col3)[1], BitConverter.GetBytes(Row12Col3)[0]
                                             , BitConverter.GetBytes(Row12Col4)[1], BitConverter.GetBytes(Row12Col4)[0] });
                                     });
@@ -2487,24 +2487,24 @@ namespace LANBEVIO
 
                             case GET_DATA.TableRow13:
                                 try {
-                                    TelnenoSettingsPanel.Dispatcher.Invoke(() => {
+                                    TesztMenu.Dispatcher.Invoke(() => {
                                         int Row13Col1 = 0;
                                         int Row13Col2 = 0;
                                         int Row13Col3 = 0;
                                         int Row13Col4 = 0;
-                                        int.TryParse(TelnenoSettingsPanel._telnenoTable.Rows[13][0].ToString(), out Row13Col1);
-                                        int.TryParse(TelnenoSettingsPanel._telnenoTable.Rows[13][1].ToString(), out Row13Col2);
-                                        int.TryParse(TelnenoSettingsPanel._telnenoTable.Rows[13][2].ToString(), out Row13Col3);
-                                        int.TryParse(TelnenoSettingsPanel._telnenoTable.Rows[13][3].ToString(), out Row13Col4);
-                                        if (TelnenoSettingsPanel.unit)
+                                        int.TryParse(TesztMenu._telnenoTable.Rows[13][0].ToString(), out Row13Col1);
+                                        int.TryParse(TesztMenu._telnenoTable.Rows[13][1].ToString(), out Row13Col2);
+                                        int.TryParse(TesztMenu._telnenoTable.Rows[13][2].ToString(), out Row13Col3);
+                                        int.TryParse(TesztMenu._telnenoTable.Rows[13][3].ToString(), out Row13Col4);
+                                        if (TesztMenu.unit)
                                         {
-                                            Row13Col1 = Convert.ToInt32(Math.Round((ushort)Row13Col1 * TelnenoSettingsPanel.oneFtLb));
-                                            Row13Col2 = Convert.ToInt32(Math.Round((ushort)Row13Col2 * TelnenoSettingsPanel.oneFtLb));
-                                            Row13Col3 = Convert.ToInt32(Math.Round((ushort)Row13Col3 * TelnenoSettingsPanel.oneFtLb));
-                                            Row13Col4 = Convert.ToInt32(Math.Round((ushort)Row13Col4 * TelnenoSettingsPanel.oneFtLb));
+                                            Row13Col1 = Convert.ToInt32(Math.Round((ushort)Row13Col1 * TesztMenu.oneFtLb));
+                                            Row13Col2 = Convert.ToInt32(Math.Round((ushort)Row13Col2 * TesztMenu.oneFtLb));
+                                            Row13Col3 = Convert.ToInt32(Math.Round((ushort)Row13Col3 * TesztMenu.oneFtLb));
+                                            Row13Col4 = Convert.ToInt32(Math.Round((ushort)Row13Col4 * TesztMenu.oneFtLb));
                                         }
-                                        TelnenoSettingsPanel._lastSetData = GET_DATA.TableRow14;
-                                        TelnenoSettingsPanel.SetData(TelnenoSettingsPanel._lastSetData, new byte[] { BitConverter.GetBytes(Row13Col1)[1], BitConverter.GetBytes(Row13Col1)[0]
+                                        TesztMenu._lastSetData = GET_DATA.TableRow14;
+                                        TesztMenu.SetData(TesztMenu._lastSetData, new byte[] { BitConverter.GetBytes(Row13Col1)[1], BitConverter.GetBytes(Row13Col1)[0]
                                             , BitConverter.GetBytes(Row13Col2)[1], BitConverter.GetBytes(Row13Col2)[0], BitConverter.GetBytes(Row13Col3)[1], BitConverter.GetBytes(Row13Col3)[0]
                                             , BitConverter.GetBytes(Row13Col4)[1], BitConverter.GetBytes(Row13Col4)[0] });
                                     });
@@ -2517,24 +2517,24 @@ namespace LANBEVIO
 
                             case GET_DATA.TableRow14:
                                 try {
-                                    TelnenoSettingsPanel.Dispatcher.Invoke(() => {
+                                    TesztMenu.Dispatcher.Invoke(() => {
                                         int Row14Col1 = 0;
                                         int Row14Col2 = 0;
                                         int Row14Col3 = 0;
                                         int Row14Col4 = 0;
-                                        int.TryParse(TelnenoSettingsPanel._telnenoTable.Rows[14][0].ToString(), out Row14Col1);
-                                        int.TryParse(TelnenoSettingsPanel._telnenoTable.Rows[14][1].ToString(), out Row14Col2);
-                                        int.TryParse(TelnenoSettingsPanel._telnenoTable.Rows[14][2].ToString(), out Row14Col3);
-                                        int.TryParse(TelnenoSettingsPanel._telnenoTable.Rows[14][3].ToString(), out Row14Col4);
-                                        if (TelnenoSettingsPanel.unit)
+                                        int.TryParse(TesztMenu._telnenoTable.Rows[14][0].ToString(), out Row14Col1);
+                                        int.TryParse(TesztMenu._telnenoTable.Rows[14][1].ToString(), out Row14Col2);
+                                        int.TryParse(TesztMenu._telnenoTable.Rows[14][2].ToString(), out Row14Col3);
+                                        int.TryParse(TesztMenu._telnenoTable.Rows[14][3].ToString(), out Row14Col4);
+                                        if (TesztMenu.unit)
                                         {
-                                            Row14Col1 = Convert.ToInt32(Math.Round((ushort)Row14Col1 * TelnenoSettingsPanel.oneFtLb));
-                                            Row14Col2 = Convert.ToInt32(Math.Round((ushort)Row14Col2 * TelnenoSettingsPanel.oneFtLb));
-                                            Row14Col3 = Convert.ToInt32(Math.Round((ushort)Row14Col3 * TelnenoSettingsPanel.oneFtLb));
-                                            Row14Col4 = Convert.ToInt32(Math.Round((ushort)Row14Col4 * TelnenoSettingsPanel.oneFtLb));
+                                            Row14Col1 = Convert.ToInt32(Math.Round((ushort)Row14Col1 * TesztMenu.oneFtLb));
+                                            Row14Col2 = Convert.ToInt32(Math.Round((ushort)Row14Col2 * TesztMenu.oneFtLb));
+                                            Row14Col3 = Convert.ToInt32(Math.Round((ushort)Row14Col3 * TesztMenu.oneFtLb));
+                                            Row14Col4 = Convert.ToInt32(Math.Round((ushort)Row14Col4 * TesztMenu.oneFtLb));
                                         }
-                                        TelnenoSettingsPanel._lastSetData = GET_DATA.TableRow15;
-                                        TelnenoSettingsPanel.SetData(TelnenoSettingsPanel._lastSetData, new byte[] { BitConverter.GetBytes(Row14Col1)[1], BitConverter.GetBytes(Row14Col1)[0]
+                                        TesztMenu._lastSetData = GET_DATA.TableRow15;
+                                        TesztMenu.SetData(TesztMenu._lastSetData, new byte[] { BitConverter.GetBytes(Row14Col1)[1], BitConverter.GetBytes(Row14Col1)[0]
                                             , BitConverter.GetBytes(Row14Col2)[1], BitConverter.GetBytes(Row14Col2)[0], BitConverter.GetBytes(Row14Col3)[1], BitConverter.GetBytes(Row14Col3)[0]
                                             , BitConverter.GetBytes(Row14Col4)[1], BitConverter.GetBytes(Row14Col4)[0] });
                                     });
@@ -2547,13 +2547,13 @@ namespace LANBEVIO
 
                             case GET_DATA.TableRow15:
                                 try {
-                                    TelnenoSettingsPanel.Dispatcher.Invoke(() => {
+                                    TesztMenu.Dispatcher.Invoke(() => {
                                         // Last table row acknowledged: unitSwitch is enabled and a
                                         // final write addressed to None is sent. Its ack reaches
                                         // the None case at the end of this switch.
-                                        TelnenoSettingsPanel.unitSwitch.IsEnabled = true;
-                                        TelnenoSettingsPanel._lastSetData = GET_DATA.None;
-                                        TelnenoSettingsPanel.SetData(TelnenoSettingsPanel._lastSetData, Encoding.Default.GetBytes(TelnenoSettingsPanel.fwToolTextBox.Text));
+                                        TesztMenu.unitSwitch.IsEnabled = true;
+                                        TesztMenu._lastSetData = GET_DATA.None;
+                                        TesztMenu.SetData(TesztMenu._lastSetData, Encoding.Default.GetBytes(TesztMenu.fwToolTextBox.Text));
                                     });
                                 }
                                 catch (Exception ex)
@@ -2564,7 +2564,7 @@ namespace LANBEVIO
 
                             case GET_DATA.FWTool:
                                 try {
-                                    TelnenoSettingsPanel.Dispatcher.Invoke(() => {
+                                    TesztMenu.Dispatcher.Invoke(() => {
 
                                     });
                                 }
@@ -2575,107 +2575,107 @@ namespace LANBEVIO
                                 break;
 
                             case GET_DATA.TighteningsRow1:
-                                TelnenoSettingsPanel.Dispatcher.Invoke(() => {
-                                    TelnenoSettingsPanel._lastSetData = GET_DATA.TighteningsRow2;
+                                TesztMenu.Dispatcher.Invoke(() => {
+                                    TesztMenu._lastSetData = GET_DATA.TighteningsRow2;
                                     // Clearing chain: each row ack writes eight zero bytes to the
                                     // next row.
-                                    TelnenoSettingsPanel.SetData(TelnenoSettingsPanel._lastSetData, new byte[8]);
+                                    TesztMenu.SetData(TesztMenu._lastSetData, new byte[8]);
                                 });
                                 break;
 
                             case GET_DATA.TighteningsRow2:
-                                TelnenoSettingsPanel.Dispatcher.Invoke(() => {
-                                    TelnenoSettingsPanel._lastSetData = GET_DATA.TighteningsRow3;
-                                    TelnenoSettingsPanel.SetData(TelnenoSettingsPanel._lastSetData, new byte[8]);
+                                TesztMenu.Dispatcher.Invoke(() => {
+                                    TesztMenu._lastSetData = GET_DATA.TighteningsRow3;
+                                    TesztMenu.SetData(TesztMenu._lastSetData, new byte[8]);
                                 });
                                 break;
 
                             case GET_DATA.TighteningsRow3:
-                                TelnenoSettingsPanel.Dispatcher.Invoke(() => {
-                                    TelnenoSettingsPanel._lastSetData = GET_DATA.TighteningsRow4;
-                                    TelnenoSettingsPanel.SetData(TelnenoSettingsPanel._lastSetData, new byte[8]);
+                                TesztMenu.Dispatcher.Invoke(() => {
+                                    TesztMenu._lastSetData = GET_DATA.TighteningsRow4;
+                                    TesztMenu.SetData(TesztMenu._lastSetData, new byte[8]);
                                 });
                                 break;
 
                             case GET_DATA.TighteningsRow4:
-                                TelnenoSettingsPanel.Dispatcher.Invoke(() => {
-                                    TelnenoSettingsPanel._lastSetData = GET_DATA.TighteningsRow5;
-                                    TelnenoSettingsPanel.SetData(TelnenoSettingsPanel._lastSetData, new byte[8]);
+                                TesztMenu.Dispatcher.Invoke(() => {
+                                    TesztMenu._lastSetData = GET_DATA.TighteningsRow5;
+                                    TesztMenu.SetData(TesztMenu._lastSetData, new byte[8]);
                                 });
                                 break;
 
                             case GET_DATA.TighteningsRow5:
-                                TelnenoSettingsPanel.Dispatcher.Invoke(() => {
-                                    TelnenoSettingsPanel._lastSetData = GET_DATA.TighteningsRow6;
-                                    TelnenoSettingsPanel.SetData(TelnenoSettingsPanel._lastSetData, new byte[8]);
+                                TesztMenu.Dispatcher.Invoke(() => {
+                                    TesztMenu._lastSetData = GET_DATA.TighteningsRow6;
+                                    TesztMenu.SetData(TesztMenu._lastSetData, new byte[8]);
                                 });
                                 break;
 
                             case GET_DATA.TighteningsRow6:
-                                TelnenoSettingsPanel.Dispatcher.Invoke(() => {
-                                    TelnenoSettingsPanel._lastSetData = GET_DATA.TighteningsRow7;
-                                    TelnenoSettingsPanel.SetData(TelnenoSettingsPanel._lastSetData, new byte[8]);
+                                TesztMenu.Dispatcher.Invoke(() => {
+                                    TesztMenu._lastSetData = GET_DATA.TighteningsRow7;
+                                    TesztMenu.SetData(TesztMenu._lastSetData, new byte[8]);
                                 });
                                 break;
 
                             case GET_DATA.TighteningsRow7:
-                                TelnenoSettingsPanel.Dispatcher.Invoke(() => {
-                                    TelnenoSettingsPanel._lastSetData = GET_DATA.TighteningsRow8;
-                                    TelnenoSettingsPanel.SetData(TelnenoSettingsPanel._lastSetData, new byte[8]);
+                                TesztMenu.Dispatcher.Invoke(() => {
+                                    TesztMenu._lastSetData = GET_DATA.TighteningsRow8;
+                                    TesztMenu.SetData(TesztMenu._lastSetData, new byte[8]);
                                 });
                                 break;
 
                             case GET_DATA.TighteningsRow8:
-                                TelnenoSettingsPanel.Dispatcher.Invoke(() => {
-                                    TelnenoSettingsPanel._lastSetData = GET_DATA.TighteningsRow9;
-                                    TelnenoSettingsPanel.SetData(TelnenoSettingsPanel._lastSetData, new byte[8]);
+                                TesztMenu.Dispatcher.Invoke(() => {
+                                    TesztMenu._lastSetData = GET_DATA.TighteningsRow9;
+                                    TesztMenu.SetData(TesztMenu._lastSetData, new byte[8]);
                                 });
                                 break;
 
                             case GET_DATA.TighteningsRow9:
-                                TelnenoSettingsPanel.Dispatcher.Invoke(() => {
-                                    TelnenoSettingsPanel._lastSetData = GET_DATA.TighteningsRow10;
-                                    TelnenoSettingsPanel.SetData(TelnenoSettingsPanel._lastSetData, new byte[8]);
+                                TesztMenu.Dispatcher.Invoke(() => {
+                                    TesztMenu._lastSetData = GET_DATA.TighteningsRow10;
+                                    TesztMenu.SetData(TesztMenu._lastSetData, new byte[8]);
                                 });
                                 break;
 
                             case GET_DATA.TighteningsRow10:
-                                TelnenoSettingsPanel.Dispatcher.Invoke(() => {
-                                    TelnenoSettingsPanel._lastSetData = GET_DATA.TighteningsRow11;
-                                    TelnenoSettingsPanel.SetData(TelnenoSettingsPanel._lastSetData, new byte[8]);
+                                TesztMenu.Dispatcher.Invoke(() => {
+                                    TesztMenu._lastSetData = GET_DATA.TighteningsRow11;
+                                    TesztMenu.SetData(TesztMenu._lastSetData, new byte[8]);
                                 });
                                 break;
 
                             case GET_DATA.TighteningsRow11:
-                                TelnenoSettingsPanel.Dispatcher.Invoke(() => {
-                                    TelnenoSettingsPanel._lastSetData = GET_DATA.TighteningsRow12;
-                                    TelnenoSettingsPanel.SetData(TelnenoSettingsPanel._lastSetData, new byte[8]);
+                                TesztMenu.Dispatcher.Invoke(() => {
+                                    TesztMenu._lastSetData = GET_DATA.TighteningsRow12;
+                                    TesztMenu.SetData(TesztMenu._lastSetData, new byte[8]);
                                 });
                                 break;
 
                             case GET_DATA.TighteningsRow12:
-                                TelnenoSettingsPanel.Dispatcher.Invoke(() => {
-                                    TelnenoSettingsPanel._lastSetData = GET_DATA.TighteningsRow13;
-                                    TelnenoSettingsPanel.SetData(TelnenoSettingsPanel._lastSetData, new byte[8]);
+                                TesztMenu.Dispatcher.Invoke(() => {
+                                    TesztMenu._lastSetData = GET_DATA.TighteningsRow13;
+                                    TesztMenu.SetData(TesztMenu._lastSetData, new byte[8]);
                                 });
                                 break;
 
                             case GET_DATA.TighteningsRow13:
-                                TelnenoSettingsPanel.Dispatcher.Invoke(() => {
-                                    TelnenoSettingsPanel._lastSetData = GET_DATA.TighteningsRow14;
-                                    TelnenoSettingsPanel.SetData(TelnenoSettingsPanel._lastSetData, new byte[8]);
+                                TesztMenu.Dispatcher.Invoke(() => {
+                                    TesztMenu._lastSetData = GET_DATA.TighteningsRow14;
+                                    TesztMenu.SetData(TesztMenu._lastSetData, new byte[8]);
                                 });
                                 break;
 
                             case GET_DATA.TighteningsRow14:
-                                TelnenoSettingsPanel.Dispatcher.Invoke(() => {
-                                    TelnenoSettingsPanel._lastSetData = GET_DATA.TighteningsRow15;
-                                    TelnenoSettingsPanel.SetData(TelnenoSettingsPanel._lastSetData, new byte[8]);
+                                TesztMenu.Dispatcher.Invoke(() => {
+                                    TesztMenu._lastSetData = GET_DATA.TighteningsRow15;
+                                    TesztMenu.SetData(TesztMenu._lastSetData, new byte[8]);
                                 });
                                 break;
 
                             case GET_DATA.TighteningsRow15:
-                                TelnenoSettingsPanel.Dispatcher.Invoke(() => {
+                                TesztMenu.Dispatcher.Invoke(() => {
                                     try
                                     {
                                         // After row 15 the reset date is written as today's PC
@@ -2684,8 +2684,8 @@ namespace LANBEVIO
                                         byte Y = (byte)(time.Year - 2000);
                                         byte M = (byte)time.Month;
                                         byte D = (byte)time.Day;
-                                        TelnenoSettingsPanel._lastSetData = GET_DATA.TigthteningsCountResetDate;
-                                        TelnenoSettingsPanel.SetData(TelnenoSettingsPanel._lastSetData, new byte[] { Y, M, D });
+                                        TesztMenu._lastSetData = GET_DATA.TigthteningsCountResetDate;
+                                        TesztMenu.SetData(TesztMenu._lastSetData, new byte[] { Y, M, D });
                                     }
                                     catch (Exception ex)
                                     {
@@ -2697,9 +2697,9 @@ namespace LANBEVIO
                             // End of the service chain: nothing more is written, and the progress
                             // bar is hidden.
                             case GET_DATA.TighteningsCounterSettings:
-                                TelnenoSettingsPanel.Dispatcher.Invoke(() => {
-                                    TelnenoSettingsPanel._lastSetData = GET_DATA.None;
-                                    TelnenoSettingsPanel.progressBar.Visibility = Visibility.Hidden;
+                                TesztMenu.Dispatcher.Invoke(() => {
+                                    TesztMenu._lastSetData = GET_DATA.None;
+                                    TesztMenu.progressBar.Visibility = Visibility.Hidden;
                                 });
                                 break;
 
@@ -2707,44 +2707,44 @@ namespace LANBEVIO
                                 downloadTimeout.Stop();
                                 // _setNextField chooses between reading the service date back for
                                 // display and going on to write the service ID.
-                                if (!TelnenoSettingsPanel._setNextField)
+                                if (!TesztMenu._setNextField)
                                 {
-                                    TelnenoSettingsPanel.Dispatcher.Invoke(() => {
-                                        TelnenoSettingsPanel.progressBar.Visibility = Visibility.Hidden;
-                                        TelnenoSettingsPanel._lastSetData = GET_DATA.None;
-                                        TelnenoSettingsPanel._getNextField = false;
-                                        TelnenoSettingsPanel._lastGetData = GET_DATA.TELNENOServiceDate;
-                                        TelnenoSettingsPanel.GetData(TelnenoSettingsPanel._lastGetData);
+                                    TesztMenu.Dispatcher.Invoke(() => {
+                                        TesztMenu.progressBar.Visibility = Visibility.Hidden;
+                                        TesztMenu._lastSetData = GET_DATA.None;
+                                        TesztMenu._getNextField = false;
+                                        TesztMenu._lastGetData = GET_DATA.TELNENOServiceDate;
+                                        TesztMenu.GetData(TesztMenu._lastGetData);
                                     });
                                 }
-                                else TelnenoSettingsPanel.Dispatcher.Invoke(() => {
-                                    TelnenoSettingsPanel._lastSetData = GET_DATA.TELNENOServiceID;
+                                else TesztMenu.Dispatcher.Invoke(() => {
+                                    TesztMenu._lastSetData = GET_DATA.TELNENOServiceID;
                                     // The ID text must parse as an int. Otherwise Convert.ToInt32
                                     // throws before SetData, and the exception leaves through
                                     // Invoke to the outer catch. Neither the service ID nor the
                                     // counter settings are then written.
-                                    byte[] b = BitConverter.GetBytes(Convert.ToInt32(TelnenoSettingsPanel.telnenoServiceIDTextBox.Text));
-                                    TelnenoSettingsPanel.SetData(TelnenoSettingsPanel._lastSetData, Encoding.Default.GetBytes(TelnenoSettingsPanel.telnenoServiceIDTextBox.Text));
+                                    byte[] b = BitConverter.GetBytes(Convert.ToInt32(TesztMenu.telnenoServiceIDTextBox.Text));
+                                    TesztMenu.SetData(TesztMenu._lastSetData, Encoding.Default.GetBytes(TesztMenu.telnenoServiceIDTextBox.Text));
                                 });
                                 break;
 
                             case GET_DATA.TELNENOServiceID:
-                                TelnenoSettingsPanel.Dispatcher.Invoke(() => {
+                                TesztMenu.Dispatcher.Invoke(() => {
                                     // Packs five flags into one byte. The first array element
                                     // lands in bit 0, because BitArray.CopyTo fills from the low
                                     // bit. The order is OK, NOK, REV, clear-enabled, GPS. With OK,
                                     // REV and GPS set, bits 0, 2 and 4 are set: 0b10101 = 21. Bits
                                     // 5–7 stay 0. The one-byte array holds at most eight flags.
-                                    bool[] b = new bool[] { TelnenoSettingsPanel._tmpCountOK, TelnenoSettingsPanel._tmpCountNOK, TelnenoSettingsPanel._tmpCountREV, TelnenoSettingsPanel._tmpCountClearEnabled
-                                        , TelnenoSettingsPanel.useGpsModuleCheckBox.IsChecked == true };
+                                    bool[] b = new bool[] { TesztMenu._tmpCountOK, TesztMenu._tmpCountNOK, TesztMenu._tmpCountREV, TesztMenu._tmpCountClearEnabled
+                                        , TesztMenu.useGpsModuleCheckBox.IsChecked == true };
                                     BitArray bits = new BitArray(b);
                                     byte[] c = new byte[1];
                                     bits.CopyTo(c, 0);
                                     // The service ID ack sends the counter settings byte, the last
                                     // write of that chain.
-                                    TelnenoSettingsPanel._lastSetData = GET_DATA.TighteningsCounterSettings;
+                                    TesztMenu._lastSetData = GET_DATA.TighteningsCounterSettings;
 
-                                    TelnenoSettingsPanel.SetData(TelnenoSettingsPanel._lastSetData, new byte[] { c[0] });
+                                    TesztMenu.SetData(TesztMenu._lastSetData, new byte[] { c[0] });
                                 });
                                 break;
 
@@ -2757,130 +2757,130 @@ namespace LANBEVIO
                                 break;
 
                             case GET_DATA.TigthteningsCountResetDate:
-                                TelnenoSettingsPanel.Dispatcher.Invoke(() => {
+                                TesztMenu.Dispatcher.Invoke(() => {
                                     // Reached when the write came from deactivation (087 "2"). The
                                     // label shows today's PC date, the value just written, instead
                                     // of reading it back. The flag is cleared so a later
                                     // reset-date write doesn't repeat this.
-                                    if (TelnenoSettingsPanel._tighteningClearing)
+                                    if (TesztMenu._tighteningClearing)
                                     {
-                                        TelnenoSettingsPanel._tighteningClearing = false;
-                                        TelnenoSettingsPanel.lastResetDateText.Text = "Date of last reset: " + DateTime.Now.ToShortDateString();
+                                        TesztMenu._tighteningClearing = false;
+                                        TesztMenu.lastResetDateText.Text = "Date of last reset: " + DateTime.Now.ToShortDateString();
                                     }
                                     // Ends both chains that write the reset date: deactivation
                                     // clearing and the plain date write.
-                                    TelnenoSettingsPanel._lastSetData = GET_DATA.None;
-                                    TelnenoSettingsPanel.progressBar.Visibility = Visibility.Hidden;
+                                    TesztMenu._lastSetData = GET_DATA.None;
+                                    TesztMenu.progressBar.Visibility = Visibility.Hidden;
                                 });
                                 break;
 
                             case GET_DATA.ndTighteningsRow1:
-                                TelnenoSettingsPanel.Dispatcher.Invoke(() => {
-                                    TelnenoSettingsPanel._lastSetData = GET_DATA.ndTighteningsRow2;
-                                    TelnenoSettingsPanel.SetData(TelnenoSettingsPanel._lastSetData, new byte[8]);
+                                TesztMenu.Dispatcher.Invoke(() => {
+                                    TesztMenu._lastSetData = GET_DATA.ndTighteningsRow2;
+                                    TesztMenu.SetData(TesztMenu._lastSetData, new byte[8]);
                                 });
                                 break;
 
                             case GET_DATA.ndTighteningsRow2:
-                                TelnenoSettingsPanel.Dispatcher.Invoke(() => {
-                                    TelnenoSettingsPanel._lastSetData = GET_DATA.ndTighteningsRow3;
-                                    TelnenoSettingsPanel.SetData(TelnenoSettingsPanel._lastSetData, new byte[8]);
+                                TesztMenu.Dispatcher.Invoke(() => {
+                                    TesztMenu._lastSetData = GET_DATA.ndTighteningsRow3;
+                                    TesztMenu.SetData(TesztMenu._lastSetData, new byte[8]);
                                 });
                                 break;
 
                             case GET_DATA.ndTighteningsRow3:
-                                TelnenoSettingsPanel.Dispatcher.Invoke(() => {
-                                    TelnenoSettingsPanel._lastSetData = GET_DATA.ndTighteningsRow4;
-                                    TelnenoSettingsPanel.SetData(TelnenoSettingsPanel._lastSetData, new byte[8]);
+                                TesztMenu.Dispatcher.Invoke(() => {
+                                    TesztMenu._lastSetData = GET_DATA.ndTighteningsRow4;
+                                    TesztMenu.SetData(TesztMenu._lastSetData, new byte[8]);
                                 });
                                 break;
 
                             case GET_DATA.ndTighteningsRow4:
-                                TelnenoSettingsPanel.Dispatcher.Invoke(() => {
-                                    TelnenoSettingsPanel._lastSetData = GET_DATA.ndTighteningsRow5;
-                                    TelnenoSettingsPanel.SetData(TelnenoSettingsPanel._lastSetData, new byte[8]);
+                                TesztMenu.Dispatcher.Invoke(() => {
+                                    TesztMenu._lastSetData = GET_DATA.ndTighteningsRow5;
+                                    TesztMenu.SetData(TesztMenu._lastSetData, new byte[8]);
                                 });
                                 break;
 
                             case GET_DATA.ndTighteningsRow5:
-                                TelnenoSettingsPanel.Dispatcher.Invoke(() => {
-                                    TelnenoSettingsPanel._lastSetData = GET_DATA.ndTighteningsRow6;
-                                    TelnenoSettingsPanel.SetData(TelnenoSettingsPanel._lastSetData, new byte[8]);
+                                TesztMenu.Dispatcher.Invoke(() => {
+                                    TesztMenu._lastSetData = GET_DATA.ndTighteningsRow6;
+                                    TesztMenu.SetData(TesztMenu._lastSetData, new byte[8]);
                                 });
                                 break;
 
                             case GET_DATA.ndTighteningsRow6:
-                                TelnenoSettingsPanel.Dispatcher.Invoke(() => {
-                                    TelnenoSettingsPanel._lastSetData = GET_DATA.ndTighteningsRow7;
-                                    TelnenoSettingsPanel.SetData(TelnenoSettingsPanel._lastSetData, new byte[8]);
+                                TesztMenu.Dispatcher.Invoke(() => {
+                                    TesztMenu._lastSetData = GET_DATA.ndTighteningsRow7;
+                                    TesztMenu.SetData(TesztMenu._lastSetData, new byte[8]);
                                 });
                                 break;
 
                             case GET_DATA.ndTighteningsRow7:
-                                TelnenoSettingsPanel.Dispatcher.Invoke(() => {
-                                    TelnenoSettingsPanel._lastSetData = GET_DATA.ndTighteningsRow8;
-                                    TelnenoSettingsPanel.SetData(TelnenoSettingsPanel._lastSetData, new byte[8]);
+                                TesztMenu.Dispatcher.Invoke(() => {
+                                    TesztMenu._lastSetData = GET_DATA.ndTighteningsRow8;
+                                    TesztMenu.SetData(TesztMenu._lastSetData, new byte[8]);
                                 });
                                 break;
 
                             case GET_DATA.ndTighteningsRow8:
-                                TelnenoSettingsPanel.Dispatcher.Invoke(() => {
-                                    TelnenoSettingsPanel._lastSetData = GET_DATA.ndTighteningsRow9;
-                                    TelnenoSettingsPanel.SetData(TelnenoSettingsPanel._lastSetData, new byte[8]);
+                                TesztMenu.Dispatcher.Invoke(() => {
+                                    TesztMenu._lastSetData = GET_DATA.ndTighteningsRow9;
+                                    TesztMenu.SetData(TesztMenu._lastSetData, new byte[8]);
                                 });
                                 break;
 
                             case GET_DATA.ndTighteningsRow9:
-                                TelnenoSettingsPanel.Dispatcher.Invoke(() => {
-                                    TelnenoSettingsPanel._lastSetData = GET_DATA.ndTighteningsRow10;
-                                    TelnenoSettingsPanel.SetData(TelnenoSettingsPanel._lastSetData, new byte[8]);
+                                TesztMenu.Dispatcher.Invoke(() => {
+                                    TesztMenu._lastSetData = GET_DATA.ndTighteningsRow10;
+                                    TesztMenu.SetData(TesztMenu._lastSetData, new byte[8]);
                                 });
                                 break;
 
                             case GET_DATA.ndTighteningsRow10:
-                                TelnenoSettingsPanel.Dispatcher.Invoke(() => {
-                                    TelnenoSettingsPanel._lastSetData = GET_DATA.ndTighteningsRow11;
-                                    TelnenoSettingsPanel.SetData(TelnenoSettingsPanel._lastSetData, new byte[8]);
+                                TesztMenu.Dispatcher.Invoke(() => {
+                                    TesztMenu._lastSetData = GET_DATA.ndTighteningsRow11;
+                                    TesztMenu.SetData(TesztMenu._lastSetData, new byte[8]);
                                 });
                                 break;
 
                             case GET_DATA.ndTighteningsRow11:
-                                TelnenoSettingsPanel.Dispatcher.Invoke(() => {
-                                    TelnenoSettingsPanel._lastSetData = GET_DATA.ndTighteningsRow12;
-                                    TelnenoSettingsPanel.SetData(TelnenoSettingsPanel._lastSetData, new byte[8]);
+                                TesztMenu.Dispatcher.Invoke(() => {
+                                    TesztMenu._lastSetData = GET_DATA.ndTighteningsRow12;
+                                    TesztMenu.SetData(TesztMenu._lastSetData, new byte[8]);
                                 });
                                 break;
 
                             case GET_DATA.ndTighteningsRow12:
-                                TelnenoSettingsPanel.Dispatcher.Invoke(() => {
-                                    TelnenoSettingsPanel._lastSetData = GET_DATA.ndTighteningsRow13;
-                                    TelnenoSettingsPanel.SetData(TelnenoSettingsPanel._lastSetData, new byte[8]);
+                                TesztMenu.Dispatcher.Invoke(() => {
+                                    TesztMenu._lastSetData = GET_DATA.ndTighteningsRow13;
+                                    TesztMenu.SetData(TesztMenu._lastSetData, new byte[8]);
                                 });
                                 break;
 
                             case GET_DATA.ndTighteningsRow13:
-                                TelnenoSettingsPanel.Dispatcher.Invoke(() => {
-                                    TelnenoSettingsPanel._lastSetData = GET_DATA.ndTighteningsRow14;
-                                    TelnenoSettingsPanel.SetData(TelnenoSettingsPanel._lastSetData, new byte[8]);
+                                TesztMenu.Dispatcher.Invoke(() => {
+                                    TesztMenu._lastSetData = GET_DATA.ndTighteningsRow14;
+                                    TesztMenu.SetData(TesztMenu._lastSetData, new byte[8]);
                                 });
                                 break;
 
                             case GET_DATA.ndTighteningsRow14:
-                                TelnenoSettingsPanel.Dispatcher.Invoke(() => {
-                                    TelnenoSettingsPanel._lastSetData = GET_DATA.ndTighteningsRow15;
-                                    TelnenoSettingsPanel.SetData(TelnenoSettingsPanel._lastSetData, new byte[8]);
+                                TesztMenu.Dispatcher.Invoke(() => {
+                                    TesztMenu._lastSetData = GET_DATA.ndTighteningsRow15;
+                                    TesztMenu.SetData(TesztMenu._lastSetData, new byte[8]);
                                 });
                                 break;
 
                             case GET_DATA.ndTighteningsRow15:
-                                TelnenoSettingsPanel.Dispatcher.Invoke(() => {
+                                TesztMenu.Dispatcher.Invoke(() => {
                                     try
                                     {
-                                        TelnenoSettingsPanel._lastSetData = GET_DATA.None;    
+                                        TesztMenu._lastSetData = GET_DATA.None;    
                                         // Ends the second-table clearing with a read of None, not
                                         // a write. The reply therefore goes to the 085 None case,
                                         // which also re-enables MenuPanel and MenuButton.
-                                        TelnenoSettingsPanel.GetData(TelnenoSettingsPanel._lastSetData);
+                                        TesztMenu.GetData(TesztMenu._lastSetData);
                                     }
                                     catch (Exception ex)
                                     {
@@ -2904,8 +2904,8 @@ namespace LANBEVIO
                                     TesztMenu.ActivatorTabItem.IsEnabled = true;
                                     TesztMenu.unitSwitchT.IsEnabled = true;
                                 });
-                                TelnenoSettingsPanel.Dispatcher.Invoke(() => {
-                                    TelnenoSettingsPanel.progressBar.Visibility = Visibility.Hidden;
+                                TesztMenu.Dispatcher.Invoke(() => {
+                                    TesztMenu.progressBar.Visibility = Visibility.Hidden;
                                 });
                                 break;
                         }
@@ -2918,7 +2918,7 @@ namespace LANBEVIO
                         // stops it again.
                         countSeconds = 120;
                         sleepTimer.Stop();
-                        sleepTimer.Tick += new EventHandler(li);
+                        sleepTimer.Tick += new EventHandler(onSleepTimerTick);
                         sleepTimer.Interval = new TimeSpan(0, 0, 1);
                         sleepTimer.Start();
                         break;

@@ -19,21 +19,6 @@ namespace LANBEVIO
 {
     public partial class MainWindow : Window
     {
-        public enum ProgramState
-        {
-            Login,
-            Connect,
-            Display
-        }
-        public enum UserLevel
-        {
-            Debugger,
-            Worker,
-            Technician,
-            Admin,
-            TelnenoAdmin
-        }
-
         private void Disconnected(object sender, ClientDisconnectedEventArgs e)
         {
             keepAliveTimer.Stop();
@@ -90,10 +75,10 @@ namespace LANBEVIO
                             MenuButton.IsEnabled = true;
                         });
 
-                        this.TelnenoSettingsPanel.Dispatcher.Invoke(() =>
+                        this.TesztMenu.Dispatcher.Invoke(() =>
                         {
-                            this.TelnenoSettingsPanel.progressBar.Visibility = System.Windows.Visibility.Collapsed;
-                            this.TelnenoSettingsPanel.unitSwitch.IsEnabled = true;
+                            this.TesztMenu.progressBar.Visibility = System.Windows.Visibility.Collapsed;
+                            this.TesztMenu.unitSwitch.IsEnabled = true;
                         });
                     }
                 }));
@@ -142,10 +127,10 @@ namespace LANBEVIO
                     MenuButton.IsEnabled = true;
                 });
 
-                this.TelnenoSettingsPanel.Dispatcher.Invoke(() =>
+                this.TesztMenu.Dispatcher.Invoke(() =>
                 {
-                    this.TelnenoSettingsPanel.progressBar.Visibility = System.Windows.Visibility.Collapsed;
-                    this.TelnenoSettingsPanel.unitSwitch.IsEnabled = true;
+                    this.TesztMenu.progressBar.Visibility = System.Windows.Visibility.Collapsed;
+                    this.TesztMenu.unitSwitch.IsEnabled = true;
                 });
             }
         }
@@ -169,49 +154,49 @@ namespace LANBEVIO
                 connectBtn.IsEnabled = true;
             }));
 
-            TelnenoSettingsPanel.Dispatcher.Invoke(new Action(() =>
+            TesztMenu.Dispatcher.Invoke(new Action(() =>
             {
-                TelnenoSettingsPanel.serialNumberTextBox.Text = "";
-                TelnenoSettingsPanel.modelTextBox.Text = "";
-                TelnenoSettingsPanel.dateTextBox.Text = "";
-                TelnenoSettingsPanel.testBoltTextBox.Text = "";
-                TelnenoSettingsPanel.tallevoHWVersionTextBox.Text = "";
-                TelnenoSettingsPanel.tallevoFWVersionTextBox.Text = "";
-                TelnenoSettingsPanel.fwToolTextBox.Text = "";
-                TelnenoSettingsPanel.telnenoServiceIDTextBox.Text = "";
-                TelnenoSettingsPanel.progressBar.Value = 0;
-                TelnenoSettingsPanel.progressBar.Visibility = System.Windows.Visibility.Collapsed;
-                TelnenoSettingsPanel._gpsRecords.Clear();
+                TesztMenu.serialNumberTextBox.Text = "";
+                TesztMenu.modelTextBox.Text = "";
+                TesztMenu.dateTextBox.Text = "";
+                TesztMenu.testBoltTextBox.Text = "";
+                TesztMenu.kvlHWVersionTextBox.Text = "";
+                TesztMenu.kvlFWVersionTextBox.Text = "";
+                TesztMenu.fwToolTextBox.Text = "";
+                TesztMenu.telnenoServiceIDTextBox.Text = "";
+                TesztMenu.progressBar.Value = 0;
+                TesztMenu.progressBar.Visibility = System.Windows.Visibility.Collapsed;
+                TesztMenu._gpsRecords.Clear();
 
-                foreach (DataRow item in TelnenoSettingsPanel._tighteningsTable.Rows)
+                foreach (DataRow item in TesztMenu._tighteningsTable.Rows)
                 {
-                    for (int i = 1; i < TelnenoSettingsPanel._tighteningsTable.Columns.Count; i++)
+                    for (int i = 1; i < TesztMenu._tighteningsTable.Columns.Count; i++)
                     {
                         item[i] = "0";
                     }
                 }
 
-                foreach (DataRow item in TelnenoSettingsPanel._tighteningsTable2.Rows)
+                foreach (DataRow item in TesztMenu._tighteningsTable2.Rows)
                 {
-                    for (int i = 1; i < TelnenoSettingsPanel._tighteningsTable2.Columns.Count; i++)
+                    for (int i = 1; i < TesztMenu._tighteningsTable2.Columns.Count; i++)
                     {
                         item[i] = "0";
                     }
                 }
 
-                foreach (DataRow item in TelnenoSettingsPanel._telnenoTable.Rows)
+                foreach (DataRow item in TesztMenu._telnenoTable.Rows)
                 {
-                    for (int i = 0; i < TelnenoSettingsPanel._telnenoTable.Columns.Count; i++)
+                    for (int i = 0; i < TesztMenu._telnenoTable.Columns.Count; i++)
                     {
                         item[i] = "0";
                     }
                 }
 
 
-                TelnenoSettingsPanel.tabControl.SelectedIndex = 0;
-                TelnenoSettingsPanel._lastGetData = Packet.GET_DATA.None;
-                TelnenoSettingsPanel._lastSetData = Packet.GET_DATA.None;
-                TelnenoSettingsPanel.unitSwitch.IsEnabled = true;
+                TesztMenu.tabControl.SelectedIndex = 0;
+                TesztMenu._lastGetData = Packet.GET_DATA.None;
+                TesztMenu._lastSetData = Packet.GET_DATA.None;
+                TesztMenu.unitSwitch.IsEnabled = true;
 
                 TesztMenu.downloadMemBtn.IsEnabled = true;
                 TesztMenu.setDateBtn.IsEnabled = true;
@@ -276,7 +261,7 @@ namespace LANBEVIO
                 byteList.Add(b);
             byteList.Add(Convert.ToByte('\u0003'));
 
-            var curcrc = Encoding.Default.GetBytes(lt(byteList.ToArray()));
+            var curcrc = Encoding.Default.GetBytes(receiveSign(byteList.ToArray()));
             byteList.RemoveAt(byteList.Count - 2);
             byteList.RemoveAt(byteList.Count - 2);
             byteList.Insert(byteList.Count - 1, curcrc[0]);
@@ -576,21 +561,21 @@ namespace LANBEVIO
                     else
                         TesztMenu.ActivatorTabItem.IsEnabled = false;
                     if (GetPermittedMenus(userLevel).Contains("submenu_Counter Service"))
-                        TelnenoSettingsPanel.tabitem1Text.IsEnabled = true;
+                        TesztMenu.tabitem1Text.IsEnabled = true;
                     else
-                        TelnenoSettingsPanel.tabitem1Text.IsEnabled = false;
+                        TesztMenu.tabitem1Text.IsEnabled = false;
                     if (GetPermittedMenus(userLevel).Contains("submenu_Show screw counters"))
-                        TelnenoSettingsPanel.downloadDataBtn.IsEnabled = true;
+                        TesztMenu.downloadDataBtn.IsEnabled = true;
                     else
-                        TelnenoSettingsPanel.downloadDataBtn.IsEnabled = false;
+                        TesztMenu.downloadDataBtn.IsEnabled = false;
                     if (GetPermittedMenus(userLevel).Contains("submenu_Reset screw counters"))
-                        TelnenoSettingsPanel.resetBtn.IsEnabled = true;
+                        TesztMenu.resetBtn.IsEnabled = true;
                     else
-                        TelnenoSettingsPanel.resetBtn.IsEnabled = false;
+                        TesztMenu.resetBtn.IsEnabled = false;
                     if (GetPermittedMenus(userLevel).Contains("submenu_Setup"))
-                        TelnenoSettingsPanel.setupTabPage.IsEnabled = true;
+                        TesztMenu.setupTabPage.IsEnabled = true;
                     else
-                        TelnenoSettingsPanel.setupTabPage.IsEnabled = false;
+                        TesztMenu.setupTabPage.IsEnabled = false;
 
                     foreach (var item in MenuList.Children)
                     {

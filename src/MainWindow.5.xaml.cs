@@ -23,22 +23,6 @@ namespace LANBEVIO
 {
     public partial class MainWindow : Window
     {
-        public enum UserLevel
-        {
-            Guest,
-            User,
-            Power,
-            Master,
-            Debugger
-		}
-
-        public enum ProgramState
-        {
-            Login,
-            Connect,
-            Display
-        }
-
         /// <summary>
         /// Returns to the login screen: closes the device link and Wi-Fi, resets the user to Guest
         /// and restores every panel to its logged-out state.
@@ -109,9 +93,9 @@ namespace LANBEVIO
                 MenuButton.IsEnabled = true;
             }));
 
-            TelnenoSettingsPanel.Dispatcher.Invoke(new Action(() =>
+            TesztMenu.Dispatcher.Invoke(new Action(() =>
             {
-                TelnenoSettingsPanel.progressBar.Visibility = Visibility.Hidden;
+                TesztMenu.progressBar.Visibility = Visibility.Hidden;
             }));
 
             MenuPanel.Dispatcher.Invoke(new Action(() =>
@@ -137,6 +121,7 @@ namespace LANBEVIO
 
         public static void LOG(string log)
         {
+            LOG2(log);
         }
         
         /// <summary>

@@ -182,38 +182,38 @@ namespace LANBEVIO
                 TesztMenu.deviceTime.Text = languageManager["RECORDPAGE_TOOLDATETIME", lang].Trim().ToString().Replace("\\n", "\n");
                 TesztMenu.keyText.Text = languageManager["DOCU_ACTIVATIONKEYTEXT", lang].Trim().ToString().Replace("\\n", "\n");
 
-                TelnenoSettingsPanel.telnenoSettingsTitle.Text = languageManager["PLARADSETTINGS_PAGETITLE", lang].Trim().ToString().Replace("\\n", "\n");
-                TelnenoSettingsPanel.tabitem1Text.Header = languageManager["PLARADSETTINGS_H1TEXT", lang].Trim().ToString().Replace("\\n", "\n");
-                TelnenoSettingsPanel.setupTabPage.Header = languageManager["PLARADSETTINGS_H2TEXT", lang].Trim().ToString().Replace("\\n", "\n");
-                TelnenoSettingsPanel.programmingPage.Header = languageManager["PLARADSETTINGS_H3TEXT", lang].Trim().ToString().Replace("\\n", "\n");
-                TelnenoSettingsPanel.downloadDataBtn.Content = languageManager["PLARADSETTINGS_DOWNLOADBTNTEXT", lang].Trim().ToString().Replace("\\n", "\n");
-                TelnenoSettingsPanel.setDateBtn.Content = languageManager["PLARADSETTINGS_DATEBTNTEXT", lang].Trim().ToString().Replace("\\n", "\n");
-                TelnenoSettingsPanel.lastServiceDateText.Text = languageManager["PLARADSETTINGS_LASTDATETEXT", lang].Trim().ToString().Replace("\\n", "\n");
-                TelnenoSettingsPanel.lastResetDateText.Text = languageManager["PLARADSETTINGS_LASTRESETDATETEXT", lang].Trim().ToString().Replace("\\n", "\n");
-                TelnenoSettingsPanel.totalBoltingsText.Text = languageManager["PLARADSETTINGS_TOTALBOLTINGSTEXT", lang].Trim().ToString().Replace("\\n", "\n");
-                TelnenoSettingsPanel.resetBtn.Content = languageManager["PLARADSETTINGS_RESETBTNTEXT", lang].Trim().ToString().Replace("\\n", "\n");
-                TelnenoSettingsPanel.serialNText.Text = languageManager["PLARADSETTINGS_SERIALNTEXT", lang].Trim().ToString().Replace("\\n", "\n");
-                TelnenoSettingsPanel.typeText.Text = languageManager["PLARADSETTINGS_TYPETEXT", lang].Trim().ToString().Replace("\\n", "\n");
-                TelnenoSettingsPanel.dateText.Text = languageManager["PLARADSETTINGS_DATETEXT", lang].Trim().ToString().Replace("\\n", "\n");
-                TelnenoSettingsPanel.testBoltText.Text = languageManager["PLARADSETTINGS_TESTBOLTTEXT", lang].Trim().ToString().Replace("\\n", "\n");
-                TelnenoSettingsPanel.hwText.Text = languageManager["PLARADSETTINGS_HWTEXT", lang].Trim().ToString().Replace("\\n", "\n");
-                TelnenoSettingsPanel.fwText.Text = languageManager["PLARADSETTINGS_FWTEXT", lang].Trim().ToString().Replace("\\n", "\n");
-                TelnenoSettingsPanel.fwToolText.Text = languageManager["PLARADSETTINGS_FWTOOLTEXT", lang].Trim().ToString().Replace("\\n", "\n");
-                TelnenoSettingsPanel.torqueShowText.Text = languageManager["PLARADSETTINGS_SHOWTORQUETEXT", lang].Trim().ToString().Replace("\\n", "\n");
-                TelnenoSettingsPanel.programmingText.Text = languageManager["PLARADSETTINGS_PROGRRAMINGTEXT2", lang].Trim().ToString().Replace("\\n", "\n");
-                TelnenoSettingsPanel.programmingBtnText.Content = languageManager["PLARADSETTINGS_PROGRRAMINGBTNTEXT", lang].Trim().ToString().Replace("\\n", "\n");
+                TesztMenu.telnenoSettingsTitle.Text = languageManager["PLARADSETTINGS_PAGETITLE", lang].Trim().ToString().Replace("\\n", "\n");
+                TesztMenu.tabitem1Text.Header = languageManager["PLARADSETTINGS_H1TEXT", lang].Trim().ToString().Replace("\\n", "\n");
+                TesztMenu.setupTabPage.Header = languageManager["PLARADSETTINGS_H2TEXT", lang].Trim().ToString().Replace("\\n", "\n");
+                TesztMenu.programmingPage.Header = languageManager["PLARADSETTINGS_H3TEXT", lang].Trim().ToString().Replace("\\n", "\n");
+                TesztMenu.downloadDataBtn.Content = languageManager["PLARADSETTINGS_DOWNLOADBTNTEXT", lang].Trim().ToString().Replace("\\n", "\n");
+                TesztMenu.setDateBtn.Content = languageManager["PLARADSETTINGS_DATEBTNTEXT", lang].Trim().ToString().Replace("\\n", "\n");
+                TesztMenu.lastServiceDateText.Text = languageManager["PLARADSETTINGS_LASTDATETEXT", lang].Trim().ToString().Replace("\\n", "\n");
+                TesztMenu.lastResetDateText.Text = languageManager["PLARADSETTINGS_LASTRESETDATETEXT", lang].Trim().ToString().Replace("\\n", "\n");
+                TesztMenu.totalBoltingsText.Text = languageManager["PLARADSETTINGS_TOTALBOLTINGSTEXT", lang].Trim().ToString().Replace("\\n", "\n");
+                TesztMenu.resetBtn.Content = languageManager["PLARADSETTINGS_RESETBTNTEXT", lang].Trim().ToString().Replace("\\n", "\n");
+                TesztMenu.serialNText.Text = languageManager["PLARADSETTINGS_SERIALNTEXT", lang].Trim().ToString().Replace("\\n", "\n");
+                TesztMenu.typeText.Text = languageManager["PLARADSETTINGS_TYPETEXT", lang].Trim().ToString().Replace("\\n", "\n");
+                TesztMenu.dateText.Text = languageManager["PLARADSETTINGS_DATETEXT", lang].Trim().ToString().Replace("\\n", "\n");
+                TesztMenu.testBoltText.Text = languageManager["PLARADSETTINGS_TESTBOLTTEXT", lang].Trim().ToString().Replace("\\n", "\n");
+                TesztMenu.hwText.Text = languageManager["PLARADSETTINGS_HWTEXT", lang].Trim().ToString().Replace("\\n", "\n");
+                TesztMenu.fwText.Text = languageManager["PLARADSETTINGS_FWTEXT", lang].Trim().ToString().Replace("\\n", "\n");
+                TesztMenu.fwToolText.Text = languageManager["PLARADSETTINGS_FWTOOLTEXT", lang].Trim().ToString().Replace("\\n", "\n");
+                TesztMenu.torqueShowText.Text = languageManager["PLARADSETTINGS_SHOWTORQUETEXT", lang].Trim().ToString().Replace("\\n", "\n");
+                TesztMenu.programmingText.Text = languageManager["PLARADSETTINGS_PROGRRAMINGTEXT2", lang].Trim().ToString().Replace("\\n", "\n");
+                TesztMenu.programmingBtnText.Content = languageManager["PLARADSETTINGS_PROGRRAMINGBTNTEXT", lang].Trim().ToString().Replace("\\n", "\n");
                 // This renames the first column of the table rather than a header control. From
                 // here down, Trim is not applied, so spaces around the translation are kept.
-                TelnenoSettingsPanel._tighteningsTable.Columns[0].ColumnName = languageManager["PLARADSETTINGS_LDHTEXT", lang].ToString().Replace("\\n", "\n");
-                TelnenoSettingsPanel._tighteningsTable2.Columns[0].ColumnName = languageManager["PLARADSETTINGS_RDHTEXT", lang].ToString().Replace("\\n", "\n");
-                TelnenoSettingsPanel.applySetupDataBtn.Content = languageManager["PLARADSETTINGS_APPLYSETUPBTN", lang].ToString().Replace("\\n", "\n");
-                TelnenoSettingsPanel.importTorqChartBtn.Content = languageManager["PLARADSETTINGS_IMPORTTORQCHART", lang].ToString().Replace("\\n", "\n");
-                TelnenoSettingsPanel.performChart.Text = languageManager["PLARADSETTINGS_PERFORMCHART", lang].ToString().Replace("\\n", "\n");
-                TelnenoSettingsPanel.openedFileName.Text = languageManager["PLARADSETTINGS_IMPORTEDFILE", lang].ToString().Replace("\\n", "\n");
+                TesztMenu._tighteningsTable.Columns[0].ColumnName = languageManager["PLARADSETTINGS_LDHTEXT", lang].ToString().Replace("\\n", "\n");
+                TesztMenu._tighteningsTable2.Columns[0].ColumnName = languageManager["PLARADSETTINGS_RDHTEXT", lang].ToString().Replace("\\n", "\n");
+                TesztMenu.applySetupDataBtn.Content = languageManager["PLARADSETTINGS_APPLYSETUPBTN", lang].ToString().Replace("\\n", "\n");
+                TesztMenu.importTorqChartBtn.Content = languageManager["PLARADSETTINGS_IMPORTTORQCHART", lang].ToString().Replace("\\n", "\n");
+                TesztMenu.performChart.Text = languageManager["PLARADSETTINGS_PERFORMCHART", lang].ToString().Replace("\\n", "\n");
+                TesztMenu.openedFileName.Text = languageManager["PLARADSETTINGS_IMPORTEDFILE", lang].ToString().Replace("\\n", "\n");
 
                 // This assignment runs after the PLARADSETTINGS_H1TEXT one above, so
                 // DOCU_COUNTERSERVICE is the text that stays on this tab header.
-                TelnenoSettingsPanel.tabitem1Text.Header = languageManager["DOCU_COUNTERSERVICE", lang].ToString().Replace("\\n", "\n");
+                TesztMenu.tabitem1Text.Header = languageManager["DOCU_COUNTERSERVICE", lang].ToString().Replace("\\n", "\n");
                 TesztMenu.ActivatorTabItem.Header = languageManager["DOCU_ACTIVATOR", lang].ToString().Replace("\\n", "\n");
                 TesztMenu.manageDocTabItem.Header = languageManager["DOCU_MANAGEDOCU", lang].ToString().Replace("\\n", "\n");
                 settingsBtn.Text = languageManager["SETTINGS_PAGETITLE", lang].ToString().Replace("\\n", "\n");

@@ -31,6 +31,7 @@ namespace LANBEVIO
 
 		public enum UserLevel
 		{
+			NONE,
 			Guest,
 			Worker,
 			Technician,
@@ -41,10 +42,6 @@ namespace LANBEVIO
 
 		public static DateTime _silentTime = DateTime.Now;
 		public static DispatcherTimer sleepTimer = new DispatcherTimer();
-		public static DispatcherTimer timeOutTimer = new DispatcherTimer();
-		public static DispatcherTimer keepAliveTimer = new DispatcherTimer();
-		public static DispatcherTimer downloadTimeout = new DispatcherTimer();
-		public static DispatcherTimer recordTimeout = new DispatcherTimer();
 
 		private static string key = "<encryption-key>";
 

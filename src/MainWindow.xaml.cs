@@ -84,7 +84,6 @@ namespace LANBEVIO
 
 
 
-        static string key = "YOUR_ENCRYPTION_KEY";
         private bool loadingDataTimedOut = false;
 
         private DispatcherTimer checkDevices = new DispatcherTimer();
@@ -214,6 +213,11 @@ namespace LANBEVIO
                 if (!isoStore.DirectoryExists("Jobs"))
                 {
                     isoStore.CreateDirectory("Jobs");
+                }
+
+                if (!isoStore.DirectoryExists("Config"))
+                {
+                    isoStore.CreateDirectory("Config");
                 }
             }
 
@@ -670,10 +674,10 @@ namespace LANBEVIO
             // The timer stops on its first tick and only shows the overlay. Code that starts a
             // download has to start the timer again.
             downloadTimeout.Stop();
-            Console.WriteLine("Timed out: " +  TelnenoSettingsPanel._lastGetData.ToString());
-            TelnenoSettingsPanel.Dispatcher.Invoke(() =>
+            Console.WriteLine("Timed out: " +  TesztMenu._lastGetData.ToString());
+            TesztMenu.Dispatcher.Invoke(() =>
             {
-                TelnenoSettingsPanel.downloadTimeOutOverlay.Visibility = Visibility.Visible;
+                TesztMenu.downloadTimeOutOverlay.Visibility = Visibility.Visible;
             });
         }
 

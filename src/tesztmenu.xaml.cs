@@ -66,7 +66,10 @@ namespace LANBEVIO
 
         private DispatcherTimer sateliteTimer = new DispatcherTimer() { Interval = TimeSpan.FromSeconds(5) };
 
-        private int _setDataCounter = 0;
+        internal int _setDataCounter = 0;
+        public bool unit = false;
+        public bool unitS = false;
+        public CMessageBox programmingBox;
         public Packet.GET_DATA _lastSetData = Packet.GET_DATA.None;
         public Packet.GET_DATA _lastGetData = Packet.GET_DATA.None;
         public int _getDataCounter = 0;
@@ -1109,108 +1112,6 @@ namespace LANBEVIO
             }
         }
 
-        private void Button_Click_3(object sender, RoutedEventArgs e2)
-        {
-            List<byte> rawdata = new List<byte>();
-
-            rawdata.Insert(0, BitConverter.GetBytes((ushort)Packet.GET_DATA.ClearRecords)[0]);
-            rawdata.Insert(0, BitConverter.GetBytes((ushort)Packet.GET_DATA.ClearRecords)[1]);
-
-            Packet pck = new Packet("84", System.Text.Encoding.UTF8.GetString(rawdata.ToArray()));
-            List<byte> outputRawData = new List<byte>();
-
-            outputRawData.Add(Convert.ToByte('\u0002'));
-            foreach (byte b in System.Text.Encoding.Default.GetBytes(pck.Length)) outputRawData.Add(b);
-            foreach (byte b in System.Text.Encoding.Default.GetBytes(pck.Command)) outputRawData.Add(b);
-            foreach (byte b in System.Text.Encoding.Default.GetBytes(pck.RevNumber)) outputRawData.Add(b);
-            foreach (byte b in System.Text.Encoding.Default.GetBytes(pck.MessageID)) outputRawData.Add(b);
-            foreach (byte b in System.Text.Encoding.Default.GetBytes(pck.CRCCheck)) outputRawData.Add(b);
-            foreach (byte b in System.Text.Encoding.Default.GetBytes(pck.NeedACK)) outputRawData.Add(b);
-            foreach (byte b in System.Text.Encoding.Default.GetBytes(pck.Sender)) outputRawData.Add(b);
-            foreach (byte b in System.Text.Encoding.Default.GetBytes(pck.Receiver)) outputRawData.Add(b);
-            foreach (byte b in System.Text.Encoding.Default.GetBytes(pck.Reserved)) outputRawData.Add(b);
-            foreach (byte b in rawdata.ToArray()) outputRawData.Add(b);
-            foreach (byte b in System.Text.Encoding.Default.GetBytes(pck.CRC)) outputRawData.Add(b);
-            outputRawData.Add(Convert.ToByte('\u0003'));
-
-            byte[] crcBytes = Encoding.Default.GetBytes(getRawDataCRC(outputRawData.ToArray()));
-            outputRawData.RemoveAt(outputRawData.Count - 2);
-            outputRawData.RemoveAt(outputRawData.Count - 2);
-            outputRawData.Insert(outputRawData.Count - 1, crcBytes[0]);
-            outputRawData.Insert(outputRawData.Count - 1, crcBytes[1]);
-
-            Console.WriteLine("output raw: " + System.Text.Encoding.ASCII.GetString(outputRawData.ToArray()));
-            MainWindow.Send(outputRawData.ToArray());
-        }
-
-        private void Button_Click_6(object sender, RoutedEventArgs e2)
-        {
-            List<byte> rawdata = new List<byte>();
-
-            rawdata.Insert(0, BitConverter.GetBytes((ushort)Packet.GET_DATA.GetStatusData)[0]);
-            rawdata.Insert(0, BitConverter.GetBytes((ushort)Packet.GET_DATA.GetStatusData)[1]);
-            Packet pck = new Packet("84", System.Text.Encoding.UTF8.GetString(rawdata.ToArray()));
-            List<byte> outputRawData = new List<byte>();
-
-            outputRawData.Add(Convert.ToByte('\u0002'));
-            foreach (byte b in System.Text.Encoding.Default.GetBytes(pck.Length)) outputRawData.Add(b);
-            foreach (byte b in System.Text.Encoding.Default.GetBytes(pck.Command)) outputRawData.Add(b);
-            foreach (byte b in System.Text.Encoding.Default.GetBytes(pck.RevNumber)) outputRawData.Add(b);
-            foreach (byte b in System.Text.Encoding.Default.GetBytes(pck.MessageID)) outputRawData.Add(b);
-            foreach (byte b in System.Text.Encoding.Default.GetBytes(pck.CRCCheck)) outputRawData.Add(b);
-            pck.NeedACK = "0";
-            foreach (byte b in System.Text.Encoding.Default.GetBytes(pck.NeedACK)) outputRawData.Add(b);
-            pck.NeedACK = "1";
-            foreach (byte b in System.Text.Encoding.Default.GetBytes(pck.Sender)) outputRawData.Add(b);
-            foreach (byte b in System.Text.Encoding.Default.GetBytes(pck.Receiver)) outputRawData.Add(b);
-            foreach (byte b in System.Text.Encoding.Default.GetBytes(pck.Reserved)) outputRawData.Add(b);
-            foreach (byte b in rawdata.ToArray()) outputRawData.Add(b);
-            foreach (byte b in System.Text.Encoding.Default.GetBytes(pck.CRC)) outputRawData.Add(b);
-            outputRawData.Add(Convert.ToByte('\u0003'));
-
-            byte[] crcBytes = Encoding.Default.GetBytes(getRawDataCRC(outputRawData.ToArray()));
-            outputRawData.RemoveAt(outputRawData.Count - 2);
-            outputRawData.RemoveAt(outputRawData.Count - 2);
-            outputRawData.Insert(outputRawData.Count - 1, crcBytes[0]);
-            outputRawData.Insert(outputRawData.Count - 1, crcBytes[1]);
-
-            Console.WriteLine("output raw: " + System.Text.Encoding.ASCII.GetString(outputRawData.ToArray()));
-            MainWindow.Send(outputRawData.ToArray());
-        }
-
-        private void Button_Click_7(object sender, RoutedEventArgs e2)
-        {
-            List<byte> rawdata = new List<byte>();
-
-            rawdata.Insert(0, BitConverter.GetBytes((ushort)Packet.GET_DATA.getDeviceMode)[0]);
-            rawdata.Insert(0, BitConverter.GetBytes((ushort)Packet.GET_DATA.getDeviceMode)[1]);
-            Packet pck = new Packet("84", System.Text.Encoding.UTF8.GetString(rawdata.ToArray()));
-            List<byte> outputRawData = new List<byte>();
-
-            outputRawData.Add(Convert.ToByte('\u0002'));
-            foreach (byte b in System.Text.Encoding.Default.GetBytes(pck.Length)) outputRawData.Add(b);
-            foreach (byte b in System.Text.Encoding.Default.GetBytes(pck.Command)) outputRawData.Add(b);
-            foreach (byte b in System.Text.Encoding.Default.GetBytes(pck.RevNumber)) outputRawData.Add(b);
-            foreach (byte b in System.Text.Encoding.Default.GetBytes(pck.MessageID)) outputRawData.Add(b);
-            foreach (byte b in System.Text.Encoding.Default.GetBytes(pck.CRCCheck)) outputRawData.Add(b);
-            foreach (byte b in System.Text.Encoding.Default.GetBytes(pck.NeedACK)) outputRawData.Add(b);
-            foreach (byte b in System.Text.Encoding.Default.GetBytes(pck.Sender)) outputRawData.Add(b);
-            foreach (byte b in System.Text.Encoding.Default.GetBytes(pck.Receiver)) outputRawData.Add(b);
-            foreach (byte b in System.Text.Encoding.Default.GetBytes(pck.Reserved)) outputRawData.Add(b);
-            foreach (byte b in rawdata.ToArray()) outputRawData.Add(b);
-            foreach (byte b in System.Text.Encoding.Default.GetBytes(pck.CRC)) outputRawData.Add(b);
-            outputRawData.Add(Convert.ToByte('\u0003'));
-
-            byte[] crcBytes = Encoding.Default.GetBytes(getRawDataCRC(outputRawData.ToArray()));
-            outputRawData.RemoveAt(outputRawData.Count - 2);
-            outputRawData.RemoveAt(outputRawData.Count - 2);
-            outputRawData.Insert(outputRawData.Count - 1, crcBytes[0]);
-            outputRawData.Insert(outputRawData.Count - 1, crcBytes[1]);
-
-            Console.WriteLine("output raw: " + System.Text.Encoding.ASCII.GetString(outputRawData.ToArray()));
-            MainWindow.Send(outputRawData.ToArray());
-        }
-
         private void getSatellites_Click(object sender, RoutedEventArgs e)
         {
             satText.Text = "";
@@ -1391,6 +1292,55 @@ namespace LANBEVIO
             {
                 Console.WriteLine("[?]" + exception.Message);
             }
+        }
+
+        /// <summary>
+        /// Starts the 085 read chain for the Service and Setup tabs, as the PDF export starts
+        /// its own.
+        /// </summary>
+        private void downloadDataBtn_Click(object sender, RoutedEventArgs e)
+        {
+            dataForPDF = false;
+            _lastGetData = Packet.GET_DATA.SerialNumber;
+            GetData(_lastGetData);
+        }
+
+        /// <summary>
+        /// Asks the tool for programming mode. The 088 reply "1" shows programmingBox, whose
+        /// button leaves programming mode again.
+        /// </summary>
+        private void programmingBtnText_Click(object sender, RoutedEventArgs e)
+        {
+            string lang = MainWindow.mainWindow.Lang;
+            LanguageManager langManager = new LanguageManager();
+
+            CMessageBox mb = new CMessageBox();
+            mb.Owner = System.Windows.Application.Current.MainWindow;
+            mb.WindowStartupLocation = WindowStartupLocation.CenterOwner;
+            mb.title.Content = langManager["PLARADSETTINGS_H3TEXT", lang];
+            mb.message.Text = langManager["PLARADSETTINGS_PROGRRAMINGTEXT2", lang].Replace("\\n", "\n");
+            mb.yesBtn.Content = "OK";
+            mb.noBtn.Visibility = Visibility.Collapsed;
+            mb.textBoxInput.Visibility = Visibility.Collapsed;
+            mb.checkBox01.Visibility = Visibility.Collapsed;
+            mb.yesBtn.Click += (object se, RoutedEventArgs ev) =>
+            {
+                mb.CloseDialog();
+                MainWindow.mainWindow.SetProgrammingMode(0);
+            };
+            programmingBox = mb;
+
+            MainWindow.mainWindow.SetProgrammingMode(1);
+        }
+
+        /// <summary>
+        /// Chooses ft-lb (checked) or Nm for the torque table: unitS when it is read, unit when
+        /// it is written.
+        /// </summary>
+        private void unitSwitch_Click(object sender, RoutedEventArgs e)
+        {
+            unitS = unitSwitch.IsChecked == true;
+            unit = unitS;
         }
 
         private void Button_Click_12(object sender, RoutedEventArgs e)
@@ -1581,7 +1531,7 @@ namespace LANBEVIO
             }
             Console.WriteLine("+");
             //Data Rows
-            table.DefaultCell.BackgroundColor = BaseColor.WHITE;
+            table.DefaultCell.BackgroundColor = BaseColor.White;
 
             foreach (DataRow Row in dt.Rows)
             {
@@ -1596,12 +1546,12 @@ namespace LANBEVIO
                         if (Row[i].ToString().Contains("http"))
                         {
                             chunk = new Chunk("Click");
-                            chunk.Font = new iTextSharp.text.Font(iTextSharp.text.Font.FontFamily.HELVETICA, 10, iTextSharp.text.Font.BOLD, BaseColor.BLUE);
+                            chunk.Font = new iTextSharp.text.Font(iTextSharp.text.Font.HELVETICA, 10, iTextSharp.text.Font.BOLD, BaseColor.Blue);
                         }
                         else
                         {
                             chunk = new Chunk("-");
-                            chunk.Font = new iTextSharp.text.Font(iTextSharp.text.Font.FontFamily.HELVETICA, 10, iTextSharp.text.Font.BOLD, BaseColor.BLUE);
+                            chunk.Font = new iTextSharp.text.Font(iTextSharp.text.Font.HELVETICA, 10, iTextSharp.text.Font.BOLD, BaseColor.Blue);
                         }
 
                         chunk.SetAnchor(Row[i].ToString());
