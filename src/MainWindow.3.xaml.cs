@@ -860,6 +860,7 @@ namespace LANBEVIO
                                         // so later 085 replies take the settings path, and nothing
                                         // more is requested.
                                         TesztMenu.dataForPDF = false;
+                                        downloadTimeout.Stop();
                                     });
                                 }
                                 else TesztMenu.Dispatcher.Invoke(() => {
@@ -2735,7 +2736,7 @@ namespace LANBEVIO
                                     // bit. The order is OK, NOK, REV, clear-enabled, GPS. With OK,
                                     // REV and GPS set, bits 0, 2 and 4 are set: 0b10101 = 21. Bits
                                     // 5–7 stay 0. The one-byte array holds at most eight flags.
-                                    bool[] b = new bool[] { TesztMenu._tmpCountOK, TesztMenu._tmpCountNOK, TesztMenu._tmpCountREV, TesztMenu._tmpCountClearEnabled
+                                    bool[] b = new bool[] { TesztMenu.tighteningsCountOKCheckBox.IsChecked == true, TesztMenu.tighteningsCountNOKCheckBox.IsChecked == true, TesztMenu.tighteningsCountREVCheckBox.IsChecked == true, TesztMenu.tighteningsCountClearEnabledCheckBox.IsChecked == true
                                         , TesztMenu.useGpsModuleCheckBox.IsChecked == true };
                                     BitArray bits = new BitArray(b);
                                     byte[] c = new byte[1];
@@ -2918,6 +2919,7 @@ namespace LANBEVIO
                         // stops it again.
                         countSeconds = 120;
                         sleepTimer.Stop();
+                        sleepTimer.Tick -= new EventHandler(onSleepTimerTick);
                         sleepTimer.Tick += new EventHandler(onSleepTimerTick);
                         sleepTimer.Interval = new TimeSpan(0, 0, 1);
                         sleepTimer.Start();

@@ -576,6 +576,10 @@ namespace LANBEVIO
                         TesztMenu.setupTabPage.IsEnabled = true;
                     else
                         TesztMenu.setupTabPage.IsEnabled = false;
+                    if (GetPermittedMenus(userLevel).Contains("menu_TELNENO Settings"))
+                        TesztMenu.programmingPage.IsEnabled = true;
+                    else
+                        TesztMenu.programmingPage.IsEnabled = false;
 
                     foreach (var item in MenuList.Children)
                     {

@@ -384,13 +384,13 @@ namespace LANBEVIO
                 else if (ssid03.IsChecked == true) discoverSSID = "TALLEVO_119W_";
 
                 // The prefix match guarantees the name is long enough for these substrings. For
-                // the third type the ID is the last 10 characters, otherwise the last 5. For
-                // example "TELNENO_119W_12345" gives "12345".
-                if (ssid03.IsChecked == true)
+                // the two "_WIFI" types the ID is the 5 characters before "_WIFI", otherwise the
+                // last 5. For example "TELNENO_119W_12345_WIFI" gives "12345".
+                if (ssid02.IsChecked == true || ssid03.IsChecked == true)
                 {
                     if (accessPoint.Name.StartsWith(discoverSSID))
                     {
-                        items.Add(accessPoint.Name.Substring(accessPoint.Name.Length - 10));
+                        items.Add(accessPoint.Name.Substring(accessPoint.Name.Length - 10, 5));
                     }
                 }
                 else

@@ -348,6 +348,18 @@ namespace LANBEVIO
                     }
                 }
 
+                if (!isoStore.FileExists("Permissions_new/NONE.txt"))
+                {
+                    using (var isoStream = new IsolatedStorageFileStream("/Permissions_new/NONE.txt", System.IO.FileMode.CreateNew, isoStore))
+                    {
+                        using (var writer = new StreamWriter(isoStream))
+                        {
+                            writer.WriteLine();
+                            writer.Close();
+                        }
+                    }
+                }
+
 
                 if (!isoStore.DirectoryExists("Permissions"))
                 {

@@ -1046,10 +1046,10 @@ namespace LANBEVIO
                 tempSettings[1] = tighteningsCountNOKCheckBox.IsChecked == true;
                 tempSettings[2] = tighteningsCountREVCheckBox.IsChecked == true;
                 tempSettings[3] = tighteningsCountClearEnabledCheckBox.IsChecked == true;
-                tempSettings[4] = _tmpGPSEnabled;
+                tempSettings[4] = useGpsModuleCheckBox.IsChecked == true;
                 // Bit order from bit 0 up is OK, NOK, REV, clear enabled, GPS. For example, OK and
                 // REV checked with GPS off give 0b00101 = 5. The GPS bit comes from
-                // _tmpGPSEnabled, not from a checkbox.
+                // useGpsModuleCheckBox on the Service tab.
                 BitArray bits = new BitArray(tempSettings);
                 byte[] bytes = new byte[1];
                 bits.CopyTo(bytes, 0);
