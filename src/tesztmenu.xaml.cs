@@ -67,8 +67,8 @@ namespace LANBEVIO
         private DispatcherTimer sateliteTimer = new DispatcherTimer() { Interval = TimeSpan.FromSeconds(5) };
 
         internal int _setDataCounter = 0;
-        public bool unit = false;
         public bool unitS = false;
+        public bool unit => unitS;
         public CMessageBox programmingBox;
         public Packet.GET_DATA _lastSetData = Packet.GET_DATA.None;
         public Packet.GET_DATA _lastGetData = Packet.GET_DATA.None;
@@ -1334,13 +1334,12 @@ namespace LANBEVIO
         }
 
         /// <summary>
-        /// Chooses ft-lb (checked) or Nm for the torque table: unitS when it is read, unit when
-        /// it is written.
+        /// Chooses ft-lb (checked) or Nm for the torque table, for its read (unitS) and its write
+        /// (unit, which follows unitS).
         /// </summary>
         private void unitSwitch_Click(object sender, RoutedEventArgs e)
         {
             unitS = unitSwitch.IsChecked == true;
-            unit = unitS;
         }
 
         private void Button_Click_12(object sender, RoutedEventArgs e)
