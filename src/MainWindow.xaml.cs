@@ -715,11 +715,6 @@ namespace LANBEVIO
                     });
                 }
             }
-            mainWindow.Dispatcher.Invoke(()=>
-            {
-                mainWindow.frameWorkCheck.Visibility = Visibility.Hidden;
-            });
-            
         }
 
         private static bool CheckFor45DotVersion(int releaseKey)

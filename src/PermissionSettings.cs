@@ -100,9 +100,10 @@ namespace LANBEVIO
                 using (IsolatedStorageFile storage = IsolatedStorageFile.GetStore(IsolatedStorageScope.User | IsolatedStorageScope.Domain | IsolatedStorageScope.Assembly, null, null))
                 {
                     // FileMode.CreateNew below throws if the file already exists, so the old file
-                    // for this level is removed first. The file is rewritten in full on every
-                    // save.
-                    storage.DeleteFile("Permissions_new/" + userLevel + ".txt");
+                    // for this level, if there is one, is removed first. The file is rewritten in
+                    // full on every save.
+                    if (storage.FileExists("Permissions_new/" + userLevel + ".txt"))
+                        storage.DeleteFile("Permissions_new/" + userLevel + ".txt");
                     // Create settings file for the selected user level
                     using (IsolatedStorageFileStream storageStream = new IsolatedStorageFileStream("/Permissions_new/" + userLevel + ".txt", FileMode.CreateNew, storage))
                     {
@@ -199,10 +200,10 @@ namespace LANBEVIO
                 }
 
                 // Read the level permissions from file
-                IsolatedStorageFile storage = IsolatedStorageFile.GetStore(IsolatedStorageScope.User | IsolatedStorageScope.Domain | IsolatedStorageScope.Assembly, null, null);
-                // FileMode.Open needs the file for this level to exist, so a level must have been
-                // saved before it is selected here.
-                using (IsolatedStorageFileStream r = new IsolatedStorageFileStream("Permissions_new/" + userLevel + ".txt", FileMode.Open, storage))
+                using IsolatedStorageFile storage = IsolatedStorageFile.GetStore(IsolatedStorageScope.User | IsolatedStorageScope.Domain | IsolatedStorageScope.Assembly, null, null);
+                // A level that was never saved gets an empty file here, so all its boxes stay
+                // unticked.
+                using (IsolatedStorageFileStream r = new IsolatedStorageFileStream("Permissions_new/" + userLevel + ".txt", FileMode.OpenOrCreate, storage))
                 {
                     using (StreamReader reader = new StreamReader(r))
                     {

@@ -412,7 +412,6 @@ namespace LANBEVIO
             {
                 List<string> alreadyExistUsers = new List<string>();
                 List<string> newUsers = new List<string>();
-                string separator = EncryptOrDecrypt("\n", key);
                 using (StreamReader reader = new StreamReader(openFileDialog.FileName))
                 {
                     string txt = reader.ReadToEnd();
@@ -432,7 +431,9 @@ namespace LANBEVIO
                         using (StreamReader reader = new StreamReader(fileStream))
                         {
                             string allText = reader.ReadToEnd();
-                            string decAllText = EncryptOrDecrypt(allText.Split(new[] { separator }, StringSplitOptions.None)[0], key);
+                            // The whole entry is decrypted before it is split, since an encrypted
+                            // letter of the name can equal the encrypted '\n'.
+                            string decAllText = EncryptOrDecrypt(allText, key);
                             string usr = decAllText.Split('\n')[0];
                             alreadyExistUsers.Add(usr);
                         }
