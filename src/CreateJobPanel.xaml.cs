@@ -5,6 +5,7 @@ using System.IO;
 using System.IO.IsolatedStorage;
 using System.Linq;
 using System.Text;
+using System.Text.RegularExpressions;
 using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Data;
@@ -183,19 +184,19 @@ namespace LANBEVIO
         /// Keeps the text within 1 to 99: "0" becomes "1", "150" becomes "99", and empty stays
         /// empty. Each assignment raises TextChanged again, and this stops once the text no longer
         /// changes. Replacing Text moves the caret to the start, so it is put back at the end.
-        /// Since every keystroke is clamped, typed text never holds more than three digits, so
-        /// Convert.ToInt32 cannot overflow on it.
+        /// Pasted text bypasses PreviewTextInput, so every character but a digit is dropped here,
+        /// and a number too long for an int counts as above the range.
         /// </summary>
         private void TighteningCount_TextChanged(object sender, TextChangedEventArgs e)
         {
-            TighteningCount.Text = TighteningCount.Text.Replace(" ", "");
+            TighteningCount.Text = Regex.Replace(TighteningCount.Text, "[^0-9]", "");
             TighteningCount.CaretIndex = TighteningCount.Text.Length;
             if (TighteningCount.Text == "")
                 TighteningCount.Text = "";
-            else if (Convert.ToInt32(TighteningCount.Text) <= 0)
-                TighteningCount.Text = "1";
-            else if (Convert.ToInt32(TighteningCount.Text) > 99)
+            else if (!int.TryParse(TighteningCount.Text, out int value) || value > 99)
                 TighteningCount.Text = "99";
+            else if (value <= 0)
+                TighteningCount.Text = "1";
         }
 
         /// <summary>
@@ -203,14 +204,14 @@ namespace LANBEVIO
         /// </summary>
         private void DialPos_TextChanged(object sender, TextChangedEventArgs e)
         {
-            DialPos.Text = DialPos.Text.Replace(" ", "");
+            DialPos.Text = Regex.Replace(DialPos.Text, "[^0-9]", "");
             DialPos.CaretIndex = DialPos.Text.Length;
             if (DialPos.Text == "")
                 DialPos.Text = "";
-            else if (Convert.ToInt32(DialPos.Text) <= 0)
-                DialPos.Text = "1";
-            else if (Convert.ToInt32(DialPos.Text) > 15)
+            else if (!int.TryParse(DialPos.Text, out int value) || value > 15)
                 DialPos.Text = "15";
+            else if (value <= 0)
+                DialPos.Text = "1";
         }
         private void DialPos_PreviewTextInput(object sender, TextCompositionEventArgs e)
         {
@@ -232,14 +233,14 @@ namespace LANBEVIO
         /// </summary>
         private void GearPos_TextChanged(object sender, TextChangedEventArgs e)
         {
-            GearPos.Text = GearPos.Text.Replace(" ", "");
+            GearPos.Text = Regex.Replace(GearPos.Text, "[^0-9]", "");
             GearPos.CaretIndex = GearPos.Text.Length;
             if (GearPos.Text == "")
                 GearPos.Text = "";
-            else if (Convert.ToInt32(GearPos.Text) <= 0)
-                GearPos.Text = "1";
-            else if (Convert.ToInt32(GearPos.Text) > 4)
+            else if (!int.TryParse(GearPos.Text, out int value) || value > 4)
                 GearPos.Text = "4";
+            else if (value <= 0)
+                GearPos.Text = "1";
         }
         /// <summary>
         /// Checks run in this order: name present, at least one step, name free. Each step is
@@ -568,9 +569,15 @@ namespace LANBEVIO
                 foreach (var job in var)
                 {
                     // A record is "name;lines", e.g. "Bolt A;12,3,2,1\n". The lines end with '\n',
-                    // so the last piece after this split is empty and is removed next.
+                    // so the last piece after this split is empty and is removed next. A record
+                    // without the name separator, or with a step that FillJobList can't read as
+                    // four numbers, is skipped, since storing it would break every job list load.
+                    if (!job.Contains(";"))
+                        continue;
                     List<string> jobParts = job.Split(new char[] { ';' })[1].Split(new char[] { '\n' }).ToList();
                     jobParts.RemoveAt(jobParts.Count - 1);
+                    if (jobParts.Any(step => step.Split(',').Length < 4 || step.Split(',').Take(4).Any(value => !int.TryParse(value, out _))))
+                        continue;
                     foreach (var v in names)
                         Console.WriteLine("f " + v);
 

@@ -8,6 +8,7 @@ using System.Windows.Media;
 using System.Windows.Controls.Primitives;
 using System.Windows.Threading;
 using System.Text;
+using System.Text.RegularExpressions;
 
 namespace LANBEVIO
 {
@@ -219,11 +220,12 @@ namespace LANBEVIO
 
         private void sleepTime_TextChanged(object sender, TextChangedEventArgs e)
         {
-            sleepTime.Text = sleepTime.Text.Replace(" ", "");
+            sleepTime.Text = Regex.Replace(sleepTime.Text, "[^0-9]", "");
             sleepTime.CaretIndex = sleepTime.Text.Length;
 
-            // An empty field is left empty so the user can clear it. Other values are clamped to
-            // 0..255, so "300" becomes "255".
+            // Pasted text bypasses PreviewTextInput, so every character but a digit is dropped
+            // above; MaxLength 3 keeps the parse small. An empty field is left empty so the user
+            // can clear it. Other values are clamped to 0..255, so "300" becomes "255".
             if (sleepTime.Text == "") sleepTime.Text = "";
             else if (Convert.ToInt32(sleepTime.Text) <= 0) sleepTime.Text = "0";
             else if (Convert.ToInt32(sleepTime.Text) > 255) sleepTime.Text = "255";
@@ -239,10 +241,11 @@ namespace LANBEVIO
 
         private void wifiChannel_TextChanged(object sender, TextChangedEventArgs e)
         {
-            wifiChannel.Text = wifiChannel.Text.Replace(" ", "");
+            wifiChannel.Text = Regex.Replace(wifiChannel.Text, "[^0-9]", "");
             wifiChannel.CaretIndex = wifiChannel.Text.Length;
 
-            // Clamped to 0..13, so "20" becomes "13". MaxLength 2 keeps the parse small.
+            // Digits only, as for the sleep time. Clamped to 0..13, so "20" becomes "13".
+            // MaxLength 2 keeps the parse small.
             if (wifiChannel.Text == "") wifiChannel.Text = "";
             else if (Convert.ToInt32(wifiChannel.Text) <= 0) wifiChannel.Text = "0";
             else if (Convert.ToInt32(wifiChannel.Text) > 13) wifiChannel.Text = "13";

@@ -67,7 +67,7 @@ namespace LANBEVIO
                 sendJobPanel.SendJobPanelErrorMessage.Text = "";
                 sendJobPanel.JobList.Items.Clear();
 
-                IsolatedStorageFile isoStore = IsolatedStorageFile.GetStore(IsolatedStorageScope.User | IsolatedStorageScope.Domain | IsolatedStorageScope.Assembly, null, null);
+                using IsolatedStorageFile isoStore = IsolatedStorageFile.GetStore(IsolatedStorageScope.User | IsolatedStorageScope.Domain | IsolatedStorageScope.Assembly, null, null);
                 foreach (string file in GetAllFiles("*", isoStore))
                 {
                     using (var stream = new IsolatedStorageFileStream(file, FileMode.Open, isoStore))
@@ -156,6 +156,15 @@ namespace LANBEVIO
                 {
                     Title = "Error",
                     Message = "PID cannot by empty!",
+                    Type = Notification.Wpf.NotificationType.Error
+                }, areaName: "WindowArea");
+            }else if (jobRepeatSwitch.IsChecked == true && this.jobRepeatTimesTextBox.Text == "")
+            {
+                var notificationManager = new Notification.Wpf.NotificationManager();
+                notificationManager.Show(new Notification.Wpf.NotificationContent
+                {
+                    Title = "Error",
+                    Message = "Repeat count cannot be empty!",
                     Type = Notification.Wpf.NotificationType.Error
                 }, areaName: "WindowArea");
             }
@@ -319,15 +328,17 @@ namespace LANBEVIO
         {
             // Writing Text here raises TextChanged again. The second pass finds the value already
             // cleaned and in range, so it stops.
-            this.jobRepeatTimesTextBox.Text = this.jobRepeatTimesTextBox.Text.Replace(" ","");
+            // Pasted text bypasses PreviewTextInput, so every character but a digit is dropped,
+            // and a number too long for an int counts as above the range.
+            this.jobRepeatTimesTextBox.Text = Regex.Replace(this.jobRepeatTimesTextBox.Text, "[^0-9]", "");
             // Replacing Text resets the caret, so it is moved back to the end.
             this.jobRepeatTimesTextBox.CaretIndex = this.jobRepeatTimesTextBox.Text.Length;
             if (this.jobRepeatTimesTextBox.Text == "")
                 this.jobRepeatTimesTextBox.Text = "";
-            else if (Convert.ToInt32(this.jobRepeatTimesTextBox.Text) < 1)
-                this.jobRepeatTimesTextBox.Text = "1";
-            else if (Convert.ToInt32(this.jobRepeatTimesTextBox.Text) > 99)
+            else if (!int.TryParse(this.jobRepeatTimesTextBox.Text, out int times) || times > 99)
                 this.jobRepeatTimesTextBox.Text = "99";
+            else if (times < 1)
+                this.jobRepeatTimesTextBox.Text = "1";
         }
     }
 
