@@ -139,7 +139,7 @@ namespace LANBEVIO
                 {
                     // displayReset is in seconds. Zero switches to the freerun view at once and
                     // returns, which skips the DISABLED step below; that step cannot apply while
-                    // the display reads OK.
+                    // the display reads OK, so the switch positions are shown here instead.
                     if (displayReset == 0)
                     {
                         idTextBlock.Text = _ScrewdriverId;
@@ -152,6 +152,7 @@ namespace LANBEVIO
                         errorTextView.Text = "";
                         errorTextViewLayout.Background = Brushes.Black;
                         pidTextBlock.Text = "";
+                        switchPositions.Visibility = Visibility.Visible;
                         return;
                     }
                     // The due time is displayReset * 1000 ms, so 3 gives 3000 ms. The
@@ -203,7 +204,7 @@ namespace LANBEVIO
                 switchTextView.Text = "";
                 errorTextView.Text = "";
 
-                errorTextView.Background = Brushes.Black;
+                errorTextViewLayout.Background = Brushes.Black;
                 remainingScrewsTextViewLayout.Background = (Brush)new BrushConverter().ConvertFrom("#FFFFD3C5");
             }
         }
@@ -404,6 +405,7 @@ namespace LANBEVIO
                         errorTextView.Text = "";
                         errorTextViewLayout.Background = Brushes.Black;
                         pidTextBlock.Text = "";
+                        switchPositions.Visibility = Visibility.Visible;
                         return;
                     }
                     displayResetTimer = new Timer(new TimerCallback((state) =>
@@ -447,7 +449,7 @@ namespace LANBEVIO
                 switchTextView.Text = "";
                 errorTextView.Text = "";
 
-                errorTextView.Background = Brushes.Black;
+                errorTextViewLayout.Background = Brushes.Black;
                 remainingScrewsTextViewLayout.Background = (Brush)new BrushConverter().ConvertFrom("#FFFFD3C5");
             }
         }

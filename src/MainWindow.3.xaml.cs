@@ -99,9 +99,9 @@ namespace LANBEVIO
                         if (ScrewDriverState.Result == "6" && jobRepeat)
                         {
                             // The counter is written into the job as two digits, so 100 can't be
-                            // encoded. Past 99 the repeat stops by sending the 50 packet instead
-                            // of another job.
-                            if (jobRepeatIndex > 99)
+                            // encoded. Once it reaches 99 the repeat stops by sending the 50
+                            // packet instead of another job.
+                            if (jobRepeatIndex >= 99)
                             {
                                 DeviceSettingsPanel.dviceSettingsPanel.Dispatcher.Invoke(() => 
                                 {
@@ -180,7 +180,7 @@ namespace LANBEVIO
                         // jobRepeatX, and then sends no further job.
                         if (ScrewDriverState.Result == "5" && jobRepeat)
                         {
-                            if (jobRepeatIndex > 99)
+                            if (jobRepeatIndex >= 99)
                             {
                                 DeviceSettingsPanel.dviceSettingsPanel.Dispatcher.Invoke(() =>
                                 {

@@ -482,8 +482,8 @@ namespace LANBEVIO
                         if ((timeSpan -= new TimeSpan(0, 0, 1)) <= TimeSpan.Zero)
                         {
                             _timer.Stop();
-                            // TCP Connection
-                            client.Connect();
+                            // TCP Connection, retried while the device's server starts listening
+                            connectToAP();
                         }
                     }, Application.Current.Dispatcher);
                     _timer.Start();
@@ -491,7 +491,8 @@ namespace LANBEVIO
                 else
                 {
                     connectBtn.IsEnabled = true;
-                    if (apList.Contains(ScrewDriverId.Text.PadLeft(5, '0')) && ScrewDriverId.Text != "")
+                    // The access points carry the padded id inside their full network names.
+                    if (apList.Any(name => name.Contains("_" + ScrewDriverId.Text.PadLeft(5, '0'))) && ScrewDriverId.Text != "")
                     {
                         ConnectionErrorMessage.Foreground = currentColor;
                         ConnectionErrorMessage.Text = languageManager["MAINWINDOW_ACCESSPOINT_NOTREADY", lang];

@@ -89,6 +89,7 @@ namespace LANBEVIO
 						mainWindow.ConnectPanel.Visibility = Visibility.Visible;
 						mainWindow.MenuPanel.Visibility = Visibility.Hidden;
 						mainWindow.DisplayPanel.Visibility = Visibility.Hidden;
+						mainWindow.connectBtn.IsEnabled = true;
 					});
 					programState = ProgramState.Connect;
 				}

@@ -188,11 +188,7 @@ namespace LANBEVIO
 
             private set
             {
-                if (!_parsedPacket)
-                {
-
-                    _length = value;
-                }
+                _length = value;
             }
         }
         public string Command
