@@ -41,6 +41,9 @@ namespace LANBEVIO
         public DataTable _tighteningsTable2;
         public DataTable _tighteningsTable;
         public DataTable _gpsRecords;
+        // The torque in Nm that each record row was read with. The unit switch converts from it,
+        // so no rounded value is converted again.
+        private readonly Dictionary<DataRow, UInt16> _torqueNm = new Dictionary<DataRow, UInt16>();
         public DataTable _telnenoTable;
 
         //////////////////////////
@@ -241,6 +244,7 @@ namespace LANBEVIO
                 progressBar.Visibility = Visibility.Visible;
 
                 _gpsRecords.Rows.Clear();
+                _torqueNm.Clear();
                 gpsRecordsDataGridView.InvalidateVisual();
 
                 MainWindow.SendData(new Packet("82", ""));
@@ -477,10 +481,11 @@ namespace LANBEVIO
                 newRow[8] = packetData[13];
                 newRow[9] = packetData[14];
 
+                _torqueNm[newRow] = (UInt16)(packetData[15] << 8 | packetData[16]);
                 string torq;
                 // The unit is fixed when the row is built. For example, 100 Nm with ft-lb selected
                 // becomes 100 × 0.73756 = 73.756, stored as "74 ft-lb". Torque is kept as text
-                // with the unit appended, so any later conversion must split the number off first.
+                // with the unit appended; a later conversion starts from _torqueNm.
                 if (unitSwitchT.IsChecked == true)
                     torq = Convert.ToInt32(((UInt16)(packetData[15] << 8 | packetData[16]) * oneFtLb)).ToString() + " ft-lb";
                 else
@@ -1582,9 +1587,9 @@ namespace LANBEVIO
         }
 
         /// <summary>
-        /// Rewrites the torque text in column 10. The number before the space is converted and
-        /// rounded; for example, "74 ft-lb" to Nm gives 74 × 1.35581795 ≈ 100.33, stored as "100
-        /// Nm". The current text must hold the other unit.
+        /// Rewrites the torque text in column 10 from the Nm value the row was read with; for
+        /// example, 101 Nm gives 101 × 0.73756 ≈ 74.49, stored as "74 ft-lb", and "101 Nm" again
+        /// when switched back.
         /// </summary>
         private void unitSwitchT_Click(object sender, RoutedEventArgs e)
         {
@@ -1596,13 +1601,11 @@ namespace LANBEVIO
                     {
                         if (unitSwitchT.IsChecked == true)
                         {
-                            var tempValue = row[i].ToString();
-                            row[i] = Convert.ToInt32(Convert.ToUInt32(tempValue.Split(' ')[0]) * oneFtLb).ToString() + " ft-lb";
+                            row[i] = Convert.ToInt32(_torqueNm[row] * oneFtLb).ToString() + " ft-lb";
                         }
                         else
                         {
-                            var tempValue = row[i].ToString();
-                            row[i] = Convert.ToInt32(Convert.ToUInt32(tempValue.Split(' ')[0]) * oneNm).ToString() + " Nm";
+                            row[i] = _torqueNm[row].ToString() + " Nm";
                         }
                     }
                 }
