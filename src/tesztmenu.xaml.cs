@@ -487,9 +487,9 @@ namespace LANBEVIO
                 // becomes 100 × 0.73756 = 73.756, stored as "74 ft-lb". Torque is kept as text
                 // with the unit appended; a later conversion starts from _torqueNm.
                 if (unitSwitchT.IsChecked == true)
-                    torq = Convert.ToInt32(((UInt16)(packetData[15] << 8 | packetData[16]) * oneFtLb)).ToString() + " ft-lb";
+                    torq = Convert.ToInt32(_torqueNm[newRow] * oneFtLb).ToString() + " ft-lb";
                 else
-                    torq = ((UInt16)(packetData[15] << 8 | packetData[16])).ToString() + " Nm";
+                    torq = _torqueNm[newRow].ToString() + " Nm";
 
                 newRow[10] = torq;
                 newRow[11] = packetData[17] == 80 ?
