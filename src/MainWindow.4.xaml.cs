@@ -518,7 +518,7 @@ namespace LANBEVIO
             }));
         }
 
-        private void Timer_Click(object sender, EventArgs e)
+        private void clockTimer_Elapsed(object sender, EventArgs e)
         {
             DateTime dateTime = DateTime.Now;
             this.Dispatcher.Invoke(() =>
@@ -684,7 +684,7 @@ namespace LANBEVIO
                     client.Disconnect();
                 }
                 wifi.Disconnect();
-                tTimer.Stop();
+                clockTimer.Stop();
 
                 LOG("<" + userLevel.ToString() + "> " + userName + " -> EXIT");
                 LOG("PROGRAM STOP");

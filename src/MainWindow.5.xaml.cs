@@ -248,7 +248,7 @@ namespace LANBEVIO
             }
 
             wifi.Disconnect();
-            tTimer.Stop();
+            clockTimer.Stop();
             LOG("PROGRAM STOP (FORCED)");
             // Ends the whole process, including timers and background threads, once the window is
             // closed.

@@ -111,7 +111,7 @@ namespace LANBEVIO
                 });
 
                 UserManager.UserManagerTitle.Text = languageManager["USERMANAGER_PAGETITLE", lang];
-                UserManager.SearchHin32t.Text = languageManager["USERMANAGER_USERLISTTEXT", lang];
+                UserManager.SearchHint.Text = languageManager["USERMANAGER_USERLISTTEXT", lang];
                 UserManager.createBtnText.Text = languageManager["USERMANAGER_CREATEBTN", lang];
                 UserManager.removeBtnText.Text = languageManager["USERMANAGER_REMOVEBTN", lang];
                 UserManager.usernameTextH.Header = languageManager["USERMANAGER_USERNAMETEXT", lang];
@@ -217,8 +217,8 @@ namespace LANBEVIO
                 TesztMenu.ActivatorTabItem.Header = languageManager["DOCU_ACTIVATOR", lang].ToString().Replace("\\n", "\n");
                 TesztMenu.manageDocTabItem.Header = languageManager["DOCU_MANAGEDOCU", lang].ToString().Replace("\\n", "\n");
                 settingsBtn.Text = languageManager["SETTINGS_PAGETITLE", lang].ToString().Replace("\\n", "\n");
-                drsMenuItem.Header = languageManager["SETTINGS_DISPLAYRESETTIMER", lang].ToString().Replace("\\n", "\n");
-                lMenuItem.Header = languageManager["SETTINGS_LANGUAGE", lang].ToString().Replace("\\n", "\n");
+                displayResetMenuItem.Header = languageManager["SETTINGS_DISPLAYRESETTIMER", lang].ToString().Replace("\\n", "\n");
+                languageMenuItem.Header = languageManager["SETTINGS_LANGUAGE", lang].ToString().Replace("\\n", "\n");
                 // The lambda's exceptions come back through Invoke and reach the outer catch. The
                 // inner try only covers the column headers.
                 TesztMenu.Dispatcher.Invoke(() =>

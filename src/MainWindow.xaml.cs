@@ -36,7 +36,7 @@ namespace LANBEVIO
         public static SimpleTcpClient client;
         private DispatcherTimer _timer = new DispatcherTimer();
         static Wifi wifi;
-        private System.Timers.Timer tTimer;
+        private System.Timers.Timer clockTimer;
         public static DispatcherTimer timeOutTimer = new DispatcherTimer();
         public static DispatcherTimer keepAliveTimer = new DispatcherTimer();
         public static DispatcherTimer downloadTimeout = new DispatcherTimer();
@@ -98,10 +98,10 @@ namespace LANBEVIO
             InitializeComponent();
 
             // This must be assigned before anything that reads the static field.
-            // Get45or451FromRegistry and the permission seeding loops both reach the window
+            // CheckFrameworkVersion and the permission seeding loops both reach the window
             // through mainWindow, so moving this line below them throws a NullReferenceException.
             mainWindow = this;
-            PermissionSettings.TheList = new ObservableCollection<CheckBoxDatabase>();
+            PermissionSettings.MenuItems = new ObservableCollection<CheckBoxDatabase>();
             // Runs after InitializeComponent because MenuList only exists once the XAML is loaded.
             foreach (var child in mainWindow.MenuList.Children)
             {
@@ -114,7 +114,7 @@ namespace LANBEVIO
                         // out of the list of assignable permissions.
                         if (((child as Button).Content as TextBlock).Text != "TELNENO Settings")
                         {
-                            PermissionSettings.TheList.Add(new CheckBoxDatabase()
+                            PermissionSettings.MenuItems.Add(new CheckBoxDatabase()
                             {
                                 IsChecked = false,
                                 Name = ((child as Button).Content as TextBlock).Text
@@ -132,7 +132,7 @@ namespace LANBEVIO
             client.Events.Disconnected += Disconnected;
             client.Events.DataReceived += DataReceived;
 
-            Get45or451FromRegistry();
+            CheckFrameworkVersion();
 
             keepAliveTimer.Interval = TimeSpan.FromSeconds(30);
             keepAliveTimer.Tick += keepAliveTimer_Tick;
@@ -482,11 +482,11 @@ namespace LANBEVIO
             wifi.ConnectionStatusChanged += Wifi_ConnectionStatusChanged;
             wifi.Disconnect();
 
-            // Elapsed fires on a thread-pool thread every second, so Timer_Click must marshal any
+            // Elapsed fires on a thread-pool thread every second, so clockTimer_Elapsed must marshal any
             // control access to the dispatcher.
-            tTimer = new System.Timers.Timer(1000);
-            tTimer.Elapsed += Timer_Click;
-            tTimer.Start();
+            clockTimer = new System.Timers.Timer(1000);
+            clockTimer.Elapsed += clockTimer_Elapsed;
+            clockTimer.Start();
 
 
 
@@ -532,7 +532,7 @@ namespace LANBEVIO
                         DeviceInfoPanel.MACAddress.Text = languageManager["DEVICEINFO_MAC", lang] + ControllerDatas.MACAddress;
                         // Language texts store line breaks as a literal backslash followed by n,
                         // which is turned into a real newline here.
-                        DeviceInfoPanel.DocuFunc.Text = (languageManager["DEVICEINFO_DOCUFUNC", lang]).ToString().Replace("\\n", "\n") ?? "";
+                        DeviceInfoPanel.DocuFunc.Text = languageManager["DEVICEINFO_DOCUFUNC", lang].Replace("\\n", "\n") ?? "";
                     });
                 }
                 if (s == "ScrewDriverStatusSettings")
@@ -675,9 +675,9 @@ namespace LANBEVIO
             // however long the send took.
             keepAliveTimer.Stop();
             Console.WriteLine("KeepAlive sended");
-            Packet asd = new Packet("017", "");
-            asd.NeedACK = "0";
-            SendData(asd);
+            Packet keepAlive = new Packet("017", "");
+            keepAlive.NeedACK = "0";
+            SendData(keepAlive);
             keepAliveTimer.Start();
         }
 
@@ -693,14 +693,14 @@ namespace LANBEVIO
             });
         }
 
-        private static void Get45or451FromRegistry()
+        private static void CheckFrameworkVersion()
         {
             using (RegistryKey ndpKey = RegistryKey.OpenBaseKey(RegistryHive.LocalMachine, RegistryView.Registry32).OpenSubKey("SOFTWARE\\Microsoft\\NET Framework Setup\\NDP\\v4\\Full\\"))
             {
                 // OpenSubKey gives null when the key is missing, and the next call then throws. A
                 // missing Release value converts to 0 and counts as too old.
                 int releaseKey = Convert.ToInt32(ndpKey.GetValue("Release"));
-                if (!CheckFor45DotVersion(releaseKey))
+                if (!IsFramework472OrLater(releaseKey))
                 {
                     mainWindow.Dispatcher.Invoke(() =>
                     {
@@ -717,7 +717,7 @@ namespace LANBEVIO
             }
         }
 
-        private static bool CheckFor45DotVersion(int releaseKey)
+        private static bool IsFramework472OrLater(int releaseKey)
         {
             // Any release number at or above the 4.7.2 threshold passes, which matches the
             // framework the program targets.

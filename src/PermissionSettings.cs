@@ -13,7 +13,7 @@ namespace LANBEVIO
         private LanguageManager languageManager=new LanguageManager();
         private string lang = MainWindow.lang;
 
-        public static System.Collections.ObjectModel.ObservableCollection<CheckBoxDatabase> TheList
+        public static System.Collections.ObjectModel.ObservableCollection<CheckBoxDatabase> MenuItems
         {
             get; set;
         }
@@ -22,9 +22,9 @@ namespace LANBEVIO
         {
             InitializeComponent();
 
-            // TheList is static, so each new window replaces the list that any earlier window
+            // MenuItems is static, so each new window replaces the list that any earlier window
             // held.
-            TheList = new System.Collections.ObjectModel.ObservableCollection<CheckBoxDatabase>();
+            MenuItems = new System.Collections.ObjectModel.ObservableCollection<CheckBoxDatabase>();
            
             // Create list entries from the MainWindow menu buttons
             foreach (object obj in MainWindow.mainWindow.MenuList.Children)
@@ -35,7 +35,7 @@ namespace LANBEVIO
                     // dont add TELNENO Settings to the list
                     if (((obj as System.Windows.Controls.Button).Content as System.Windows.Controls.TextBlock).Text!="TELNENO Settings")
                     {
-                        TheList.Add(new CheckBoxDatabase { IsChecked = false, Name = ((obj as System.Windows.Controls.Button).Content as System.Windows.Controls.TextBlock).Text });
+                        MenuItems.Add(new CheckBoxDatabase { IsChecked = false, Name = ((obj as System.Windows.Controls.Button).Content as System.Windows.Controls.TextBlock).Text });
                     }
                    
                 }
@@ -57,7 +57,7 @@ namespace LANBEVIO
             (ActivatorTVI.Header as System.Windows.Controls.CheckBox).Content = languageManager["DOCU_ACTIVATOR", lang];
 
             // Bindings in the XAML resolve against the window itself, including the static
-            // TheList.
+            // MenuItems.
             this.DataContext = this; 
         }
 
@@ -74,7 +74,7 @@ namespace LANBEVIO
             this.DragMove();
         }
 
-        private void Button_Click(object sender, System.Windows.RoutedEventArgs e)
+        private void SaveBtn_Click(object sender, System.Windows.RoutedEventArgs e)
         {
             NotificationManager notificationManager = new NotificationManager();
 
@@ -168,7 +168,7 @@ namespace LANBEVIO
             if (Level.SelectedItem != null)
             {
                 // Reset all checkboxes
-                foreach (var t in TheList)
+                foreach (var t in MenuItems)
                 {
                     // The menu list entries start unchecked for each level; the tree checkboxes
                     // are set from the file below.
@@ -203,9 +203,9 @@ namespace LANBEVIO
                 using IsolatedStorageFile storage = IsolatedStorageFile.GetStore(IsolatedStorageScope.User | IsolatedStorageScope.Domain | IsolatedStorageScope.Assembly, null, null);
                 // A level that was never saved gets an empty file here, so all its boxes stay
                 // unticked.
-                using (IsolatedStorageFileStream r = new IsolatedStorageFileStream("Permissions_new/" + userLevel + ".txt", FileMode.OpenOrCreate, storage))
+                using (IsolatedStorageFileStream storageStream = new IsolatedStorageFileStream("Permissions_new/" + userLevel + ".txt", FileMode.OpenOrCreate, storage))
                 {
-                    using (StreamReader reader = new StreamReader(r))
+                    using (StreamReader reader = new StreamReader(storageStream))
                     {
                         string filecontent = reader.ReadToEnd();
                         // Matching is by substring, so the order of lines in the file does not

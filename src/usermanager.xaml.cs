@@ -29,13 +29,13 @@ namespace LANBEVIO
         {
             Visibility = Visibility.Hidden;
         }
-        private void Button_Click(object sender, RoutedEventArgs e)
+        private void createBtn_Click(object sender, RoutedEventArgs e)
         {
             UserManagerErrorMessage.Text = "";
             EditUser.Visibility = Visibility.Hidden;
             AddUser.Visibility = Visibility.Visible;
         }
-        private void Button_Click_1(object sender, RoutedEventArgs e)
+        private void addBtn_Click(object sender, RoutedEventArgs e)
         {
             Console.WriteLine("s1");
             bool filled = true;
@@ -153,7 +153,7 @@ namespace LANBEVIO
             var result = new StringBuilder();
 
             for (int c = 0; c < text.Length; c++)
-                result.Append((char)((uint)text[c] ^ (uint)key[c % key.Length]));
+                result.Append((char)(text[c] ^ key[c % key.Length]));
 
             return result.ToString();
         }
@@ -201,7 +201,7 @@ namespace LANBEVIO
             }
             
         }
-        private void Button_Click_2(object sender, RoutedEventArgs e)
+        private void saveBtn_Click(object sender, RoutedEventArgs e)
         {
             bool success = false;
             userManager.Dispatcher.Invoke(() =>
@@ -273,7 +273,7 @@ namespace LANBEVIO
             });
         }
 
-        private void Button_Click_3(object sender, RoutedEventArgs e)
+        private void removeBtn_Click(object sender, RoutedEventArgs e)
         {
             if (UserList.SelectedIndex == -1)
             {
@@ -282,16 +282,16 @@ namespace LANBEVIO
             else
             {
                 string lang = MainWindow.mainWindow.Lang;
-                LanguageManager l = new LanguageManager();
+                LanguageManager languageManager = new LanguageManager();
 
                 CMessageBox cMessageBox = new CMessageBox();
                 cMessageBox.Owner = Application.Current.MainWindow;
                 cMessageBox.WindowStartupLocation = WindowStartupLocation.CenterOwner;
 
-                cMessageBox.title.Content = l["USERMANAGER_DELUSERTITLE", lang];
-                cMessageBox.message.Text = l["USERMANAGER_DELUSERTEXT", lang];
-                cMessageBox.yesBtn.Content = l["USERMANAGER_DELUSERBTNYES", lang];
-                cMessageBox.noBtn.Content = l["USERMANAGER_DELUSERBTNNO", lang];
+                cMessageBox.title.Content = languageManager["USERMANAGER_DELUSERTITLE", lang];
+                cMessageBox.message.Text = languageManager["USERMANAGER_DELUSERTEXT", lang];
+                cMessageBox.yesBtn.Content = languageManager["USERMANAGER_DELUSERBTNYES", lang];
+                cMessageBox.noBtn.Content = languageManager["USERMANAGER_DELUSERBTNNO", lang];
 
                 cMessageBox.yesBtn.Click += (se, ev) =>
                 {
@@ -341,7 +341,7 @@ namespace LANBEVIO
             }
         }
 
-        private void Button_Click_4(object sender, RoutedEventArgs e)
+        private void permissionBtn_Click(object sender, RoutedEventArgs e)
         {
             PermissionSettings permissionSettings = new PermissionSettings();
             permissionSettings.Owner = Application.Current.MainWindow;
@@ -370,7 +370,7 @@ namespace LANBEVIO
             permissionSettings.ShowDialog();
         }
 
-        private void Button_Click_5(object sender, RoutedEventArgs e)
+        private void exportUsersBtn_Click(object sender, RoutedEventArgs e)
         {
             userManager.Dispatcher.Invoke(() =>
             {
@@ -401,7 +401,7 @@ namespace LANBEVIO
 
         private static string selectedLevel = "";
 
-        private void Button_Click_6(object sender, RoutedEventArgs e)
+        private void importUsersBtn_Click(object sender, RoutedEventArgs e)
         {
             bool skipAll = false;
             bool overwriteAll = false;
@@ -478,16 +478,16 @@ namespace LANBEVIO
                                 EditUser.Visibility = Visibility.Hidden;
                                 AddUser.Visibility = Visibility.Hidden;
 
-                                string user2 = user.Split('\n')[0];
+                                string userName = user.Split('\n')[0];
                                 string pass = user.Split('\n')[1];
                                 string level = user.Split('\n')[2].Substring(0, user.Split('\n')[2].Length - 2);
 
-                                isoStore.DeleteFile("Users/" + user2 + ".txt");
-                                using (IsolatedStorageFileStream fileStream = new IsolatedStorageFileStream("/Users/" + user2 + ".txt", FileMode.CreateNew, isoStore))
+                                isoStore.DeleteFile("Users/" + userName + ".txt");
+                                using (IsolatedStorageFileStream fileStream = new IsolatedStorageFileStream("/Users/" + userName + ".txt", FileMode.CreateNew, isoStore))
                                 {
                                     using (StreamWriter writer = new StreamWriter(fileStream))
                                     {
-                                        writer.WriteLine(EncryptOrDecrypt(user2 + "\n" + pass + "\n" + level, key));
+                                        writer.WriteLine(EncryptOrDecrypt(userName + "\n" + pass + "\n" + level, key));
                                         writer.Close();
                                     }
                                 }
@@ -518,24 +518,24 @@ namespace LANBEVIO
                             EditUser.Visibility = Visibility.Hidden;
                             AddUser.Visibility = Visibility.Hidden;
 
-                            string user2 = user.Split('\n')[0];
+                            string userName = user.Split('\n')[0];
                             string pass = user.Split('\n')[1];
                             string level = user.Split('\n')[2].Substring(0, user.Split('\n')[2].Length - 2);
 
                             try
                             {
-                                isoStore.DeleteFile("Users/" + user2 + ".txt");
+                                isoStore.DeleteFile("Users/" + userName + ".txt");
                             }
                             catch
                             {
 
                             }
 
-                            using (IsolatedStorageFileStream fileStream = new IsolatedStorageFileStream("/Users/" + user2 + ".txt", FileMode.CreateNew, isoStore))
+                            using (IsolatedStorageFileStream fileStream = new IsolatedStorageFileStream("/Users/" + userName + ".txt", FileMode.CreateNew, isoStore))
                             {
                                 using (StreamWriter writer = new StreamWriter(fileStream))
                                 {
-                                    writer.WriteLine(EncryptOrDecrypt(user2 + "\n" + pass + "\n" + level, key));
+                                    writer.WriteLine(EncryptOrDecrypt(userName + "\n" + pass + "\n" + level, key));
                                     writer.Close();
                                 }
                             }
@@ -548,24 +548,24 @@ namespace LANBEVIO
                         EditUser.Visibility = Visibility.Hidden;
                         AddUser.Visibility = Visibility.Hidden;
 
-                        string user2 = user.Split('\n')[0];
+                        string userName = user.Split('\n')[0];
                         string pass = user.Split('\n')[1];
                         string level = user.Split('\n')[2].Substring(0, user.Split('\n')[2].Length - 2);
 
                         try
                         {
-                            isoStore.DeleteFile("Users/" + user2 + ".txt");
+                            isoStore.DeleteFile("Users/" + userName + ".txt");
                         }
                         catch
                         {
 
                         }
 
-                        using (IsolatedStorageFileStream fileStream = new IsolatedStorageFileStream("/Users/" + user2 + ".txt", FileMode.CreateNew, isoStore))
+                        using (IsolatedStorageFileStream fileStream = new IsolatedStorageFileStream("/Users/" + userName + ".txt", FileMode.CreateNew, isoStore))
                         {
                             using (StreamWriter writer = new StreamWriter(fileStream))
                             {
-                                writer.WriteLine(EncryptOrDecrypt(user2 + "\n" + pass + "\n" + level, key));
+                                writer.WriteLine(EncryptOrDecrypt(userName + "\n" + pass + "\n" + level, key));
                                 writer.Close();
                             }
                         }
