@@ -31,7 +31,7 @@ namespace LANBEVIO
         /// Working copy of the sub-jobs shown in SubJobList. SubJobList.SelectedIndex is used as an
         /// index into it.
         /// </summary>
-        ObservableCollection<JobItem> testList = new ObservableCollection<JobItem>();
+        ObservableCollection<JobItem> subJobs = new ObservableCollection<JobItem>();
 
         public CreateJobPanel() {
             InitializeComponent(); createJobPanel = this;
@@ -86,12 +86,12 @@ namespace LANBEVIO
             if (TighteningCount.Text == "") TighteningHint.Visibility = Visibility.Visible;
         }
 
-        private void DealPos_LostFocus(object sender, RoutedEventArgs e)
+        private void DialPos_LostFocus(object sender, RoutedEventArgs e)
         {
             if (DialPos.Text == "") DialPosHint.Visibility = Visibility.Visible;
         }
 
-        private void DealPos_GotFocus(object sender, RoutedEventArgs e)
+        private void DialPos_GotFocus(object sender, RoutedEventArgs e)
         {
             DialPosHint.Visibility = Visibility.Hidden;
         }
@@ -126,7 +126,7 @@ namespace LANBEVIO
             if (Search.Text == "") SearchHint.Text = "Search";
         }
 
-        private void Button_Click(object sender, RoutedEventArgs e)
+        private void CreateBtn_Click(object sender, RoutedEventArgs e)
         {
             CreateJobPanelErrorMessage.Text = "";
             if (SubJobList.Items.Count == 9)
@@ -160,14 +160,14 @@ namespace LANBEVIO
                 freeValue = 0;
             }
 
-            testList.Add(new JobItem { T = Convert.ToInt32(TighteningCount.Text), D = Convert.ToInt32(DialPos.Text), G = Convert.ToInt32(GearPos.Text), FreeValue = freeValue });
+            subJobs.Add(new JobItem { T = Convert.ToInt32(TighteningCount.Text), D = Convert.ToInt32(DialPos.Text), G = Convert.ToInt32(GearPos.Text), FreeValue = freeValue });
 
             // Items.Clear throws while ItemsSource is set, so ItemsSource is detached first.
-            // Reassigning it also binds the list to testList when testList was replaced by a new
+            // Reassigning it also binds the list to subJobs when subJobs was replaced by a new
             // collection.
             SubJobList.ItemsSource = null;
             SubJobList.Items.Clear();
-            SubJobList.ItemsSource = testList;
+            SubJobList.ItemsSource = subJobs;
         }
         private void TighteningCount_PreviewTextInput(object sender, TextCompositionEventArgs e)
         {
@@ -305,7 +305,7 @@ namespace LANBEVIO
                     {
                         using (StreamReader objfile = new StreamReader(isoStream))
                         {
-                            List<JobItem> Jobs = new List<JobItem>();
+                            List<JobItem> items = new List<JobItem>();
                             string val = objfile.ReadToEnd();
                             // Strips "/Jobs/" (6 characters) and ".txt" (4 characters); e.g.
                             // "/Jobs/Bolt A.txt" gives "Bolt A".
@@ -317,7 +317,7 @@ namespace LANBEVIO
                             {
                                 string item = val.Split(new char[] { '\n' })[i];
 
-                                Jobs.Add(new JobItem
+                                items.Add(new JobItem
                                 {
                                     T = Convert.ToInt32(item.Split(new char[] { ',' })[0]),
                                     D = Convert.ToInt32(item.Split(new char[] { ',' })[1]),
@@ -325,7 +325,7 @@ namespace LANBEVIO
                                     FreeValue = Convert.ToInt32(item.Split(new char[] { ',' })[3]),
                                 });
                             }
-                            createJobPanel.JobList.Items.Add(new Job { Name = name, Count = val.Split(new char[] { '\n' }).Length - 1, Items = Jobs });
+                            createJobPanel.JobList.Items.Add(new Job { Name = name, Count = val.Split(new char[] { '\n' }).Length - 1, Items = items });
                         }
                     }
                 }
@@ -340,9 +340,9 @@ namespace LANBEVIO
         {
             string patternFile = Path.GetFileName(pattern);
             List<string> fileNames = new List<string>(storeFile.GetFileNames(pattern));
-            foreach (string susbet in storeFile.GetFileNames("/Jobs/" + patternFile))
+            foreach (string jobFileName in storeFile.GetFileNames("/Jobs/" + patternFile))
             {
-                fileNames.Add("/Jobs/" + susbet);
+                fileNames.Add("/Jobs/" + jobFileName);
             }
             return fileNames;
         }
@@ -360,7 +360,7 @@ namespace LANBEVIO
                 result.Append((char)(text[c] ^ key[c % key.Length]));
             return result.ToString();
         }
-        private void Button_Click_1(object sender, RoutedEventArgs e)
+        private void RemoveBtn_Click(object sender, RoutedEventArgs e)
         {
             CreateJobPanelErrorMessage.Text = "";
             if (SubJobList.SelectedIndex == -1)
@@ -368,11 +368,11 @@ namespace LANBEVIO
                 CreateJobPanelErrorMessage.Text = "Please select a sub-item!";
                 return;
             }
-            // testList backs SubJobList, so the selected index is the same position in testList.
-            testList.RemoveAt(SubJobList.SelectedIndex);
+            // subJobs backs SubJobList, so the selected index is the same position in subJobs.
+            subJobs.RemoveAt(SubJobList.SelectedIndex);
             SubJobList.ItemsSource = null;
             SubJobList.Items.Clear();
-            SubJobList.ItemsSource = testList;
+            SubJobList.ItemsSource = subJobs;
         }
 
         private void RemoveJobButton_Click(object sender, RoutedEventArgs e)
@@ -419,7 +419,7 @@ namespace LANBEVIO
             // create mode.
             if (JobList.SelectedIndex == -1)
             {
-                testList = new ObservableCollection<JobItem>();
+                subJobs = new ObservableCollection<JobItem>();
                 SubJobList.ItemsSource = null;
                 SubJobList.Items.Clear();
                 SaveBtn.Visibility = Visibility.Hidden;
@@ -433,9 +433,9 @@ namespace LANBEVIO
             AddBtn.Visibility = Visibility.Hidden;
             SaveBtn.Visibility = Visibility.Visible;
             // ObservableCollection copies the job's list. Adding or removing sub-jobs therefore
-            // changes only testList, and the stored file changes only on Save.
-            testList = new ObservableCollection<JobItem>((JobList.Items[JobList.SelectedIndex] as Job).Items);
-            SubJobList.ItemsSource = testList;
+            // changes only subJobs, and the stored file changes only on Save.
+            subJobs = new ObservableCollection<JobItem>((JobList.Items[JobList.SelectedIndex] as Job).Items);
+            SubJobList.ItemsSource = subJobs;
             JobName.Text = (JobList.Items[JobList.SelectedIndex] as Job).Name;
         }
 
@@ -452,12 +452,12 @@ namespace LANBEVIO
         }
 
         /// <summary>
-        /// Clearing the selection raises SelectionChanged with -1, which also resets testList and
+        /// Clearing the selection raises SelectionChanged with -1, which also resets subJobs and
         /// the buttons.
         /// </summary>
-        private void Button_Click_2(object sender, RoutedEventArgs e)
+        private void NewJobButton_Click(object sender, RoutedEventArgs e)
         {
-            testList = new ObservableCollection<JobItem>();
+            subJobs = new ObservableCollection<JobItem>();
             SubJobList.ItemsSource = null;
             JobList.SelectedItem = null;
             SaveBtn.Visibility = Visibility.Hidden;
@@ -475,7 +475,7 @@ namespace LANBEVIO
             TighteningCount.Text = "";
         }
 
-        private void Button_Click_3(object sender, RoutedEventArgs e)
+        private void SaveBtn_Click(object sender, RoutedEventArgs e)
         {
             CreateJobPanelErrorMessage.Text = "";
             if (JobName.Text != "")
@@ -524,7 +524,7 @@ namespace LANBEVIO
             }
         }
 
-        private void Button_Click_4(object sender, RoutedEventArgs e)
+        private void ImportJobsBtn_Click(object sender, RoutedEventArgs e)
         {
             bool skipAll = false;
             bool overwriteAll = false;
@@ -535,7 +535,7 @@ namespace LANBEVIO
             if (fd.ShowDialog() == true)
             {
                 List<string> names = new List<string>();
-                List<string> var = new List<string>();
+                List<string> records = new List<string>();
                 using (StreamReader objfile = new StreamReader(fd.FileName))
                 {
                     string text = objfile.ReadToEnd();
@@ -544,7 +544,7 @@ namespace LANBEVIO
 
                     foreach (var job in jobs)
                     {
-                        var.Add(job);
+                        records.Add(job);
                     }
                 }
 
@@ -565,8 +565,8 @@ namespace LANBEVIO
                 // Export writes "?-?" after every job, so the last split piece is the empty tail
                 // and is dropped. An empty import file splits into one empty piece, which this
                 // removes, leaving nothing to import.
-                var.RemoveAt(var.Count - 1);
-                foreach (var job in var)
+                records.RemoveAt(records.Count - 1);
+                foreach (var job in records)
                 {
                     // A record is "name;lines", e.g. "Bolt A;12,3,2,1\n". The lines end with '\n',
                     // so the last piece after this split is empty and is removed next. A record
@@ -714,7 +714,7 @@ namespace LANBEVIO
         /// Writes every job as "name;content?-?", e.g. "Bolt A;12,3,2,1\n?-?", which is the format
         /// import reads back.
         /// </summary>
-        private void Button_Click_5(object sender, RoutedEventArgs e)
+        private void ExportJobsBtn_Click(object sender, RoutedEventArgs e)
         {
             createJobPanel.Dispatcher.Invoke(() =>
             {

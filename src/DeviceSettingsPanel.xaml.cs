@@ -18,13 +18,13 @@ namespace LANBEVIO
         /// Holds the most recently constructed panel, because the constructor overwrites it every
         /// time.
         /// </summary>
-        public static DeviceSettingsPanel dviceSettingsPanel = null;
+        public static DeviceSettingsPanel deviceSettingsPanel = null;
 
         public DeviceSettingsPanel()
         {
             InitializeComponent();
 
-            dviceSettingsPanel = this;
+            deviceSettingsPanel = this;
         }
 
         private void CloseMenuSubPanel(object sender, RoutedEventArgs e)
@@ -36,7 +36,7 @@ namespace LANBEVIO
         /// Each settings group goes out as its own packet, staggered 20 ms apart. Packet ids in
         /// send order: 50, 71, 72, 70, 74. The disconnect follows last.
         /// </summary>
-        private void Button_Click(object sender, RoutedEventArgs e)
+        private void applyBtn_Click(object sender, RoutedEventArgs e)
         {
             MainWindow.manualDisconnect = true;
             DeviceSettingsErrorMessage.Foreground = new SolidColorBrush(Color.FromArgb(255, 255, 94, 94));
@@ -58,7 +58,7 @@ namespace LANBEVIO
             {
                 // Shared by every delayed callback below. Each callback clears it before building
                 // its own payload.
-                string tmpStr = "";
+                string data = "";
 
                 // The continuation runs on a pool thread, so the controls are read inside
                 // Dispatcher.Invoke.
@@ -69,10 +69,10 @@ namespace LANBEVIO
                         // Station id is padded to 8 digits, then the lock and loosening flags
                         // follow. For example, "123" with lock on and loosening off gives
                         // "0000012310".
-                        tmpStr += userStationId.Text.PadLeft(8, '0');
-                        tmpStr += lockFunction.IsChecked == true ? "1" : "0";
-                        tmpStr += screwLoosening.IsChecked == true ? "1" : "0";
-                        Packet packet = new Packet("50", tmpStr);
+                        data += userStationId.Text.PadLeft(8, '0');
+                        data += lockFunction.IsChecked == true ? "1" : "0";
+                        data += screwLoosening.IsChecked == true ? "1" : "0";
+                        Packet packet = new Packet("50", data);
                         MainWindow.SendData(packet);
                     });
                 });
@@ -81,14 +81,14 @@ namespace LANBEVIO
                 {
                     Dispatcher.Invoke(() =>
                     {
-                        tmpStr = "";
+                        data = "";
                         // Flag order is direction, Wi-Fi, GPS logging, safety trigger. For
                         // example, on, off, on, off gives "1010".
-                        tmpStr += screwDirection.IsChecked == true ? "1" : "0";
-                        tmpStr += wifiStatus.IsChecked == true ? "1" : "0";
-                        tmpStr += GpsLogging.IsChecked == true ? "1" : "0";
-                        tmpStr += safetyTrigger.IsChecked == true ? "1" : "0";
-                        Packet packet = new Packet("71", tmpStr);
+                        data += screwDirection.IsChecked == true ? "1" : "0";
+                        data += wifiStatus.IsChecked == true ? "1" : "0";
+                        data += GpsLogging.IsChecked == true ? "1" : "0";
+                        data += safetyTrigger.IsChecked == true ? "1" : "0";
+                        Packet packet = new Packet("71", data);
                         MainWindow.SendData(packet);
                     });
                 });
@@ -97,11 +97,11 @@ namespace LANBEVIO
                 {
                     Dispatcher.Invoke(() =>
                     {
-                        tmpStr = "";
+                        data = "";
                         // The validation above guarantees at least 5, and TextChanged caps it at
                         // 255. Padding to 3 digits makes "5" into "005".
-                        tmpStr = sleepTime.Text.PadLeft(3, '0');
-                        Packet packet = new Packet("72", tmpStr);
+                        data = sleepTime.Text.PadLeft(3, '0');
+                        Packet packet = new Packet("72", data);
                         MainWindow.SendData(packet);
                     });
                 });
@@ -110,14 +110,14 @@ namespace LANBEVIO
                 {
                     Dispatcher.Invoke(() =>
                     {
-                        tmpStr = "";
+                        data = "";
                         // Flag order is screw logging, OK, NG, REV, RESET, always five characters.
-                        tmpStr += ScrewLogging.IsChecked == true ? "1" : "0";
-                        tmpStr += OKCount.IsChecked == true ? "1" : "0";
-                        tmpStr += NGCount.IsChecked == true ? "1" : "0";
-                        tmpStr += REVCount.IsChecked == true ? "1" : "0";
-                        tmpStr += RESETCount.IsChecked == true ? "1" : "0";
-                        Packet packet = new Packet("70", tmpStr);
+                        data += ScrewLogging.IsChecked == true ? "1" : "0";
+                        data += OKCount.IsChecked == true ? "1" : "0";
+                        data += NGCount.IsChecked == true ? "1" : "0";
+                        data += REVCount.IsChecked == true ? "1" : "0";
+                        data += RESETCount.IsChecked == true ? "1" : "0";
+                        Packet packet = new Packet("70", data);
                         MainWindow.SendData(packet);
                     });
                 });
@@ -126,11 +126,11 @@ namespace LANBEVIO
                 {
                     Dispatcher.Invoke(() =>
                     {
-                        tmpStr = "";
+                        data = "";
                         // TextChanged keeps the channel within 0..13. Padding to 2 digits makes
                         // "7" into "07".
-                        tmpStr = wifiChannel.Text.PadLeft(2, '0');
-                        Packet packet = new Packet("74", tmpStr);
+                        data = wifiChannel.Text.PadLeft(2, '0');
+                        Packet packet = new Packet("74", data);
                         MainWindow.SendData(packet);
 
                         // Shown as soon as the last packet is handed to SendData. No reply from
@@ -158,7 +158,7 @@ namespace LANBEVIO
         /// Sends packet 11 with a group id as its data, for groups 50, 71, 72 and 70 in turn. These
         /// callbacks touch no controls, so no Dispatcher is used.
         /// </summary>
-        private void Button_Click_1(object sender, RoutedEventArgs e)
+        private void resetBtn_Click(object sender, RoutedEventArgs e)
         {
             DeviceSettingsErrorMessage.Foreground = new SolidColorBrush(Color.FromArgb(255, 255, 94, 94));
             DeviceSettingsErrorMessage.Text = "";
@@ -251,7 +251,7 @@ namespace LANBEVIO
             else if (Convert.ToInt32(wifiChannel.Text) > 13) wifiChannel.Text = "13";
         }
 
-        private void Rectangle_MouseMove(object sender, MouseEventArgs e)
+        private void rect_MouseMove(object sender, MouseEventArgs e)
         {
             if (!floatingTip.IsOpen)
             {
@@ -263,7 +263,7 @@ namespace LANBEVIO
             floatingTip.VerticalOffset = pos.Y;
         }
 
-        private void Rectangle_MouseLeave(object sender, MouseEventArgs e)
+        private void rect_MouseLeave(object sender, MouseEventArgs e)
         {
             floatingTip.IsOpen = false;
         }

@@ -103,7 +103,7 @@ namespace LANBEVIO
                             // packet instead of another job.
                             if (jobRepeatIndex >= 99)
                             {
-                                DeviceSettingsPanel.dviceSettingsPanel.Dispatcher.Invoke(() => 
+                                DeviceSettingsPanel.deviceSettingsPanel.Dispatcher.Invoke(() => 
                                 {
                                     // Builds the 50 packet body. It is the station ID left-padded
                                     // with '0' to 8 characters, then SendJobPanel.disabled, then
@@ -111,9 +111,9 @@ namespace LANBEVIO
                                     // an ID longer than 8 goes out whole. ID "42" with loosening
                                     // on: "00000042" + disabled + "1".
                                     string b = "";
-                                    b += DeviceSettingsPanel.dviceSettingsPanel.userStationId.Text.PadLeft(8, '0');
+                                    b += DeviceSettingsPanel.deviceSettingsPanel.userStationId.Text.PadLeft(8, '0');
                                     b += SendJobPanel.disabled;
-                                    b += (DeviceSettingsPanel.dviceSettingsPanel.screwLoosening.IsChecked == true ? "1" : "0").ToString();
+                                    b += (DeviceSettingsPanel.deviceSettingsPanel.screwLoosening.IsChecked == true ? "1" : "0").ToString();
 
                                     Packet r = new Packet("50", b);
 
@@ -137,12 +137,12 @@ namespace LANBEVIO
                             // repeat.
                             if (jobRepeatX == jobRepeatIndex + 1)
                             {
-                                DeviceSettingsPanel.dviceSettingsPanel.Dispatcher.Invoke(() =>
+                                DeviceSettingsPanel.deviceSettingsPanel.Dispatcher.Invoke(() =>
                                 {
                                     string b = "";
-                                    b += DeviceSettingsPanel.dviceSettingsPanel.userStationId.Text.PadLeft(8, '0');
+                                    b += DeviceSettingsPanel.deviceSettingsPanel.userStationId.Text.PadLeft(8, '0');
                                     b += SendJobPanel.disabled;
-                                    b += (DeviceSettingsPanel.dviceSettingsPanel.screwLoosening.IsChecked == true ? "1" : "0").ToString();
+                                    b += (DeviceSettingsPanel.deviceSettingsPanel.screwLoosening.IsChecked == true ? "1" : "0").ToString();
 
                                     Packet r = new Packet("50", b);
 
@@ -182,12 +182,12 @@ namespace LANBEVIO
                         {
                             if (jobRepeatIndex >= 99)
                             {
-                                DeviceSettingsPanel.dviceSettingsPanel.Dispatcher.Invoke(() =>
+                                DeviceSettingsPanel.deviceSettingsPanel.Dispatcher.Invoke(() =>
                                 {
                                     string b = "";
-                                    b += DeviceSettingsPanel.dviceSettingsPanel.userStationId.Text.PadLeft(8, '0');
+                                    b += DeviceSettingsPanel.deviceSettingsPanel.userStationId.Text.PadLeft(8, '0');
                                     b += SendJobPanel.disabled;
-                                    b += (DeviceSettingsPanel.dviceSettingsPanel.screwLoosening.IsChecked == true ? "1" : "0").ToString();
+                                    b += (DeviceSettingsPanel.deviceSettingsPanel.screwLoosening.IsChecked == true ? "1" : "0").ToString();
 
                                     Packet r = new Packet("50", b);
 
@@ -203,12 +203,12 @@ namespace LANBEVIO
                             // and the return keeps another job from going out.
                             if (jobRepeatX == jobRepeatIndex)
                             {
-                                DeviceSettingsPanel.dviceSettingsPanel.Dispatcher.Invoke(() =>
+                                DeviceSettingsPanel.deviceSettingsPanel.Dispatcher.Invoke(() =>
                                 {
                                     string b = "";
-                                    b += DeviceSettingsPanel.dviceSettingsPanel.userStationId.Text.PadLeft(8, '0');
+                                    b += DeviceSettingsPanel.deviceSettingsPanel.userStationId.Text.PadLeft(8, '0');
                                     b += SendJobPanel.disabled;
-                                    b += (DeviceSettingsPanel.dviceSettingsPanel.screwLoosening.IsChecked == true ? "1" : "0").ToString();
+                                    b += (DeviceSettingsPanel.deviceSettingsPanel.screwLoosening.IsChecked == true ? "1" : "0").ToString();
 
                                     Packet r = new Packet("50", b);
 

@@ -208,14 +208,14 @@ namespace LANBEVIO
                 {
                     // Invoke is synchronous, so the station settings packet "50" goes out before
                     // the job packet "40".
-                    DeviceSettingsPanel.dviceSettingsPanel.Dispatcher.Invoke(new Action(() =>
+                    DeviceSettingsPanel.deviceSettingsPanel.Dispatcher.Invoke(new Action(() =>
                     {
                        
-                        disabled = (DeviceSettingsPanel.dviceSettingsPanel.lockFunction.IsChecked == true)?"1":"0";
+                        disabled = (DeviceSettingsPanel.deviceSettingsPanel.lockFunction.IsChecked == true)?"1":"0";
                         String data = "";
                         // Station ID left-padded to 8 digits, then a fixed "0", then the loosening
                         // flag. ID "42" with loosening on gives "0000004201".
-                        data += DeviceSettingsPanel.dviceSettingsPanel.userStationId.Text.PadLeft(8, '0') + "0" + (DeviceSettingsPanel.dviceSettingsPanel.screwLoosening.IsChecked == true?"1":"0");
+                        data += DeviceSettingsPanel.deviceSettingsPanel.userStationId.Text.PadLeft(8, '0') + "0" + (DeviceSettingsPanel.deviceSettingsPanel.screwLoosening.IsChecked == true?"1":"0");
                         Packet packet = new Packet("50", data);
                         MainWindow.SendData(packet);
                     }));
@@ -314,7 +314,7 @@ namespace LANBEVIO
             }
         }
 
-        private void TextBox_PreviewTextInput(object sender, TextCompositionEventArgs e)
+        private void jobRepeatTimesTextBox_PreviewTextInput(object sender, TextCompositionEventArgs e)
         {
             // Only the first typed character is checked. Non-ASCII characters become '?' in ASCII,
             // so they are rejected.
@@ -324,7 +324,7 @@ namespace LANBEVIO
             }
         }
 
-        private void TextBox_TextChanged(object sender, TextChangedEventArgs e)
+        private void jobRepeatTimesTextBox_TextChanged(object sender, TextChangedEventArgs e)
         {
             // Writing Text here raises TextChanged again. The second pass finds the value already
             // cleaned and in range, so it stops.
