@@ -261,7 +261,7 @@ namespace LANBEVIO
                 byteList.Add(b);
             byteList.Add(Convert.ToByte('\u0003'));
 
-            var curcrc = Encoding.Default.GetBytes(receiveSign(byteList.ToArray()));
+            var curcrc = Encoding.Default.GetBytes(getRawDataCRC(byteList.ToArray()));
             byteList.RemoveAt(byteList.Count - 2);
             byteList.RemoveAt(byteList.Count - 2);
             byteList.Insert(byteList.Count - 1, curcrc[0]);

@@ -359,7 +359,7 @@ namespace LANBEVIO
                 {
                     List<byte> rawData_tmp = new List<byte>();
 
-                    rawData_tmp.Add(2);
+                    rawData_tmp.Add(STX);
                     rawData_tmp.AddRange(Encoding.Default.GetBytes(Length));
                     rawData_tmp.AddRange(Encoding.Default.GetBytes(Command));
                     rawData_tmp.AddRange(Encoding.Default.GetBytes(RevNumber));
@@ -371,7 +371,7 @@ namespace LANBEVIO
                     rawData_tmp.AddRange(Encoding.Default.GetBytes(Reserved));
                     rawData_tmp.AddRange(Encoding.Default.GetBytes(Data));
                     rawData_tmp.AddRange(Encoding.Default.GetBytes(CRC));
-                    rawData_tmp.Add(3);
+                    rawData_tmp.Add(ETX);
 
                     return rawData_tmp.ToArray();
                 }
@@ -390,7 +390,7 @@ namespace LANBEVIO
                 {
                     List<byte> rawData_tmp = new List<byte>();
 
-                    rawData_tmp.Add(2);
+                    rawData_tmp.Add(STX);
                     rawData_tmp.AddRange(Encoding.Default.GetBytes(Length));
                     rawData_tmp.AddRange(Encoding.Default.GetBytes(Command));
                     rawData_tmp.AddRange(Encoding.Default.GetBytes(RevNumber));
@@ -402,7 +402,7 @@ namespace LANBEVIO
                     rawData_tmp.AddRange(Encoding.Default.GetBytes(Reserved));
                     rawData_tmp.AddRange(Convert.FromBase64String(Data));
                     rawData_tmp.AddRange(Encoding.Default.GetBytes(CRC));
-                    rawData_tmp.Add(3);
+                    rawData_tmp.Add(ETX);
 
                     return rawData_tmp.ToArray();
                 }
@@ -573,7 +573,7 @@ namespace LANBEVIO
         {
             List<byte> ACKBytes = new List<byte>();
 
-            ACKBytes.Add(2);
+            ACKBytes.Add(STX);
             ACKBytes.AddRange(Encoding.Default.GetBytes("010"));
             ACKBytes.AddRange(Encoding.Default.GetBytes(RevNumber));
             ACKBytes.AddRange(Encoding.Default.GetBytes(MessageID));
@@ -589,7 +589,7 @@ namespace LANBEVIO
             ACKBytes.AddRange(CheckCRC() ? Encoding.Default.GetBytes("01") : Encoding.Default.GetBytes("02"));
             // Only reserves two bytes for the checksum; they are overwritten below.
             ACKBytes.AddRange(Encoding.Default.GetBytes(CRC));
-            ACKBytes.Add(3);
+            ACKBytes.Add(ETX);
 
             // The length is inserted after STX once the rest is built. The list holds 27 bytes at
             // that point, so 27 + 3 = "030", the total frame size.
@@ -723,20 +723,20 @@ namespace LANBEVIO
                 else
                 {
                     VINLength = dataString.Substring(0, 2);
-                    int tmp_int;
+                    int vinLength;
                     // A non-numeric length parses as 0, which leaves VIN empty and reads the
                     // following fields from index 2.
-                    int.TryParse(VINLength, out tmp_int);
-                    VIN = dataString.Substring(2, tmp_int);
-                    FreeValue = dataString.Substring(2 + tmp_int, 1);
-                    Result = dataString.Substring(3 + tmp_int, 1);
-                    ScrewsCount = dataString.Substring(4 + tmp_int, 2);
-                    RequiredDialSwitchPosition = dataString.Substring(6 + tmp_int, 2);
-                    RequiredGearPosition = dataString.Substring(8 + tmp_int, 2);
-                    ActualDialSwitchPosition = dataString.Substring(10 + tmp_int, 2);
+                    int.TryParse(VINLength, out vinLength);
+                    VIN = dataString.Substring(2, vinLength);
+                    FreeValue = dataString.Substring(2 + vinLength, 1);
+                    Result = dataString.Substring(3 + vinLength, 1);
+                    ScrewsCount = dataString.Substring(4 + vinLength, 2);
+                    RequiredDialSwitchPosition = dataString.Substring(6 + vinLength, 2);
+                    RequiredGearPosition = dataString.Substring(8 + vinLength, 2);
+                    ActualDialSwitchPosition = dataString.Substring(10 + vinLength, 2);
                     // Layout ends at 14 + VIN length. For example, a VIN length of "17" needs 31
                     // characters.
-                    ActualGearPosition = dataString.Substring(12 + tmp_int, 2);
+                    ActualGearPosition = dataString.Substring(12 + vinLength, 2);
                 }
             }
         }
@@ -769,19 +769,19 @@ namespace LANBEVIO
                 ServerIP = dataString.Substring(51, 15).Replace("\0", "");
                 ServerPort = dataString.Substring(66, 5).Replace("\0", "");
                 SSIDLength = dataString.Substring(71, 2);
-                int tmp_int;
-                int.TryParse(SSIDLength, out tmp_int);
-                SSID = dataString.Substring(73, tmp_int);
-                PasswordLength = dataString.Substring(73 + tmp_int, 2);
+                int ssidLength;
+                int.TryParse(SSIDLength, out ssidLength);
+                SSID = dataString.Substring(73, ssidLength);
+                PasswordLength = dataString.Substring(73 + ssidLength, 2);
                 int passwordLength;
                 int.TryParse(PasswordLength, out passwordLength);
-                Password = dataString.Substring(75 + tmp_int, passwordLength);
+                Password = dataString.Substring(75 + ssidLength, passwordLength);
                 // The flag defaults to "0" when the string ends before it, through the swallowed
                 // Substring exception.
                 AutomaticConnection = "0";
                 try
                 {
-                    AutomaticConnection = dataString.Substring(75 + tmp_int + passwordLength, 1);
+                    AutomaticConnection = dataString.Substring(75 + ssidLength + passwordLength, 1);
                 }
                 catch { }
             }

@@ -221,7 +221,7 @@ namespace LANBEVIO
                     }));
 
                     MainWindow.jobRepeatIndex = 1;
-                    MainWindow.jobRepeatX = Convert.ToInt32(this.jobRepeatTimesTextBox.Text);
+                    MainWindow.jobRepeatCount = Convert.ToInt32(this.jobRepeatTimesTextBox.Text);
 
                     // The first two characters hold the text length plus 3, which is also the
                     // offset of the repeat counter: 2 prefix chars + text + "/". For text "AB12"

@@ -92,7 +92,7 @@ namespace LANBEVIO
                         RefreshProperties?.Invoke("ScrewDriverState");
 
                         // Job repeat. While jobRepeat is set, each 043 with result 6 or 5 resends
-                        // prevJob with its counter advanced. This continues until jobRepeatX is
+                        // prevJob with its counter advanced. This continues until jobRepeatCount is
                         // reached or the two-digit counter would overflow. The result-6 and
                         // result-5 blocks are separate ifs, but Result holds a single value, so at
                         // most one runs per frame.
@@ -113,16 +113,16 @@ namespace LANBEVIO
                                     string b = "";
                                     b += DeviceSettingsPanel.deviceSettingsPanel.userStationId.Text.PadLeft(8, '0');
                                     b += SendJobPanel.disabled;
-                                    b += (DeviceSettingsPanel.deviceSettingsPanel.screwLoosening.IsChecked == true ? "1" : "0").ToString();
+                                    b += (DeviceSettingsPanel.deviceSettingsPanel.screwLoosening.IsChecked == true ? "1" : "0");
 
                                     Packet r = new Packet("50", b);
 
                                     // Clearing jobRepeat stops later 043 replies from starting
-                                    // repeats. jRepeatR makes the "050" reply take its short path
+                                    // repeats. jobRepeatStopSent makes the "050" reply take its short path
                                     // instead of the full 070–080 chain: stop timeOutTimer,
                                     // request 11/43, hide the overlay.
                                     jobRepeat = false;
-                                    jRepeatR = true;
+                                    jobRepeatStopSent = true;
 
                                     SendData(r);
                                 });
@@ -130,33 +130,33 @@ namespace LANBEVIO
                             }
 
                             // For result 6, the stop packet goes out when the next counter value
-                            // equals jobRepeatX. There is no return after it, so the code carries
-                            // on and still sends the job with counter jobRepeatX. Invoke is
+                            // equals jobRepeatCount. There is no return after it, so the code carries
+                            // on and still sends the job with counter jobRepeatCount. Invoke is
                             // synchronous, so the 50 packet leaves before that last job. jobRepeat
                             // is already false by then, so the reply to that job starts no further
                             // repeat.
-                            if (jobRepeatX == jobRepeatIndex + 1)
+                            if (jobRepeatCount == jobRepeatIndex + 1)
                             {
                                 DeviceSettingsPanel.deviceSettingsPanel.Dispatcher.Invoke(() =>
                                 {
                                     string b = "";
                                     b += DeviceSettingsPanel.deviceSettingsPanel.userStationId.Text.PadLeft(8, '0');
                                     b += SendJobPanel.disabled;
-                                    b += (DeviceSettingsPanel.deviceSettingsPanel.screwLoosening.IsChecked == true ? "1" : "0").ToString();
+                                    b += (DeviceSettingsPanel.deviceSettingsPanel.screwLoosening.IsChecked == true ? "1" : "0");
 
                                     Packet r = new Packet("50", b);
 
                                     jobRepeat = false;
-                                    jRepeatR = true;
+                                    jobRepeatStopSent = true;
 
                                     SendData(r);
                                 });
                             }
 
-                            // After the block above, jobRepeatX is jobRepeatIndex + 1. This return
-                            // therefore only fires when the counter already equalled jobRepeatX on
+                            // After the block above, jobRepeatCount is jobRepeatIndex + 1. This return
+                            // therefore only fires when the counter already equalled jobRepeatCount on
                             // entry.
-                            if (jobRepeatX == jobRepeatIndex) return;
+                            if (jobRepeatCount == jobRepeatIndex) return;
 
                             // prevJob is left unchanged. Strings are immutable, so every repeat
                             // edits a fresh copy of the original job.
@@ -177,7 +177,7 @@ namespace LANBEVIO
                         }
 
                         // Result-5 path. Unlike result 6, it stops only once the counter equals
-                        // jobRepeatX, and then sends no further job.
+                        // jobRepeatCount, and then sends no further job.
                         if (ScrewDriverState.Result == "5" && jobRepeat)
                         {
                             if (jobRepeatIndex >= 99)
@@ -187,33 +187,33 @@ namespace LANBEVIO
                                     string b = "";
                                     b += DeviceSettingsPanel.deviceSettingsPanel.userStationId.Text.PadLeft(8, '0');
                                     b += SendJobPanel.disabled;
-                                    b += (DeviceSettingsPanel.deviceSettingsPanel.screwLoosening.IsChecked == true ? "1" : "0").ToString();
+                                    b += (DeviceSettingsPanel.deviceSettingsPanel.screwLoosening.IsChecked == true ? "1" : "0");
 
                                     Packet r = new Packet("50", b);
 
                                     jobRepeat = false;
-                                    jRepeatR = true;
+                                    jobRepeatStopSent = true;
 
                                     SendData(r);
                                 });
                                 return;
                             }
 
-                            // The counter has reached jobRepeatX: the 50 packet ends the repeat,
+                            // The counter has reached jobRepeatCount: the 50 packet ends the repeat,
                             // and the return keeps another job from going out.
-                            if (jobRepeatX == jobRepeatIndex)
+                            if (jobRepeatCount == jobRepeatIndex)
                             {
                                 DeviceSettingsPanel.deviceSettingsPanel.Dispatcher.Invoke(() =>
                                 {
                                     string b = "";
                                     b += DeviceSettingsPanel.deviceSettingsPanel.userStationId.Text.PadLeft(8, '0');
                                     b += SendJobPanel.disabled;
-                                    b += (DeviceSettingsPanel.deviceSettingsPanel.screwLoosening.IsChecked == true ? "1" : "0").ToString();
+                                    b += (DeviceSettingsPanel.deviceSettingsPanel.screwLoosening.IsChecked == true ? "1" : "0");
 
                                     Packet r = new Packet("50", b);
 
                                     jobRepeat = false;
-                                    jRepeatR = true;
+                                    jobRepeatStopSent = true;
 
                                     SendData(r);
                                 });
@@ -242,13 +242,13 @@ namespace LANBEVIO
                     case "050":
                         ScrewDriverSettings = new Packet.ScrewDriverSettings(packet.Data);
                         RefreshProperties?.Invoke("ScrewDriverSettings");
-                        // jRepeatR comes from the job-repeat stop in the 043 case. That 050 only
+                        // jobRepeatStopSent comes from the job-repeat stop in the 043 case. That 050 only
                         // refreshes the state; it doesn't reload the 70–80 blocks.
-                        if (jRepeatR)
+                        if (jobRepeatStopSent)
                         {
                             timeOutTimer.Stop();
                             loadingDataTimedOut = false;
-                            jRepeatR = false;
+                            jobRepeatStopSent = false;
                             SendData(new Packet("11", "43"));
                             // Hides the overlay for the job-repeat stop. In the full load chain,
                             // the 080 case hides it instead.
@@ -389,8 +389,6 @@ namespace LANBEVIO
                                     DateTime systemTime = DateTime.Now;
                                     Console.WriteLine(string.Format("device time: {0}\nsystem time: {1}", toolTime, systemTime));
 
-                                    DateTime date1 = systemTime;
-                                    DateTime date2 = toolTime;
                                     // days is the tool clock minus the PC clock, rounded to the
                                     // nearest whole day; Convert.ToInt32 rounds halves to even. It
                                     // is positive when the tool is ahead, and left = 365 − days. A
@@ -398,7 +396,7 @@ namespace LANBEVIO
                                     // warning first fires at 336 days ahead (left 29). A tool more
                                     // than 365 days ahead gives a negative left and also warns. A
                                     // tool behind the PC gives left above 365 and never warns.
-                                    int days = Convert.ToInt32((date2 - date1).TotalDays);
+                                    int days = Convert.ToInt32((toolTime - systemTime).TotalDays);
                                     int left = 365 - days;
                                     Console.WriteLine(days);
                                     Console.WriteLine(left);
@@ -686,8 +684,8 @@ namespace LANBEVIO
                         // GET_DATA; 0x00, 0x05 → (GET_DATA)5. Field data starts at byte 27. An ID
                         // with no case here does nothing, and downloadTimeout, just restarted,
                         // keeps running.
-                        ushort modul = (ushort)((e.Data[25] << 8) | e.Data[26]);
-                        Console.WriteLine("Success read: " + ((GET_DATA)modul).ToString());
+                        ushort fieldId = (ushort)((e.Data[25] << 8) | e.Data[26]);
+                        Console.WriteLine("Success read: " + ((GET_DATA)fieldId).ToString());
 
                         // Two read chains share these cases. With TesztMenu.dataForPDF set, the
                         // order is SerialNumber → Model → Date → HWVersion → FWVersion; the last
@@ -697,7 +695,7 @@ namespace LANBEVIO
                         // TighteningsRow1–15 → ndTighteningsRow1–15 → TigthteningsCountResetDate →
                         // None. Each case decodes its field and requests the next one, and the
                         // None reply ends the chain.
-                        switch ((GET_DATA)modul)
+                        switch ((GET_DATA)fieldId)
                         {
                             case GET_DATA.SerialNumber:
                                 // dataForPDF decides which panel receives the field and which
@@ -709,7 +707,7 @@ namespace LANBEVIO
                                         // any byte above 127 becomes '?'. Every NUL is removed,
                                         // not just trailing padding: "AB" followed by six NULs →
                                         // "AB".
-                                        string data = Encoding.ASCII.GetString(new byte[] { e.Data[27], e.Data[28], e.Data[29], e.Data[30], e.Data[31], e.Data[32], e.Data[33], e.Data[34] }).ToString();
+                                        string data = Encoding.ASCII.GetString(new byte[] { e.Data[27], e.Data[28], e.Data[29], e.Data[30], e.Data[31], e.Data[32], e.Data[33], e.Data[34] });
                                         data = data.Replace(Encoding.ASCII.GetString(new byte[] { 0 }), string.Empty);
                                         TesztMenu.serialNum = data;
                                         TesztMenu._lastGetData = GET_DATA.Model;
@@ -720,7 +718,7 @@ namespace LANBEVIO
                                 {
                                     Console.WriteLine("asd");
                                     TesztMenu.Dispatcher.Invoke(() => {
-                                        TesztMenu.serialNumberTextBox.Text = Encoding.ASCII.GetString(new byte[] { e.Data[27], e.Data[28], e.Data[29], e.Data[30], e.Data[31], e.Data[32], e.Data[33], e.Data[34] }).ToString();
+                                        TesztMenu.serialNumberTextBox.Text = Encoding.ASCII.GetString(new byte[] { e.Data[27], e.Data[28], e.Data[29], e.Data[30], e.Data[31], e.Data[32], e.Data[33], e.Data[34] });
                                         TesztMenu.serialNumberTextBox.Text = TesztMenu.serialNumberTextBox.Text.Replace(Encoding.ASCII.GetString(new byte[] { 0 }), string.Empty);
                                         TesztMenu._lastGetData = GET_DATA.Model;
                                         TesztMenu.GetData(TesztMenu._lastGetData);
@@ -737,7 +735,7 @@ namespace LANBEVIO
                                         // rules as the serial number.
                                         string data = Encoding.ASCII.GetString(new byte[] { e.Data[27], e.Data[28], e.Data[29], e.Data[30], e.Data[31], e.Data[32], e.Data[33], e.Data[34], e.Data[35], e.Data[36], e.Data[37], e.Data[38], e.Data[39],
                         e.Data[40], e.Data[41], e.Data[42], e.Data[43], e.Data[44], e.Data[45], e.Data[46], e.Data[47], e.Data[48], e.Data[49], e.Data[50], e.Data[51], e.Data[52], e.Data[53], e.Data[54], e.Data[55], e.Data[56], e.Data[57],
-                        e.Data[58], e.Data[59], e.Data[60], e.Data[61], e.Data[62], e.Data[63], e.Data[64], e.Data[65], e.Data[66] }).ToString();
+                        e.Data[58], e.Data[59], e.Data[60], e.Data[61], e.Data[62], e.Data[63], e.Data[64], e.Data[65], e.Data[66] });
                                         data = data.Replace(Encoding.ASCII.GetString(new byte[] { 0 }), string.Empty);
                                         TesztMenu.model = data;
                                         TesztMenu._lastGetData = GET_DATA.Date;
@@ -751,7 +749,7 @@ namespace LANBEVIO
                         e.Data[58], e.Data[59], e.Data[60], e.Data[61], e.Data[62], e.Data[63], e.Data[64], e.Data[65], e.Data[66] }));
                                         TesztMenu.modelTextBox.Text = Encoding.ASCII.GetString(new byte[] { e.Data[27], e.Data[28], e.Data[29], e.Data[30], e.Data[31], e.Data[32], e.Data[33], e.Data[34], e.Data[35], e.Data[36], e.Data[37], e.Data[38], e.Data[39],
                         e.Data[40], e.Data[41], e.Data[42], e.Data[43], e.Data[44], e.Data[45], e.Data[46], e.Data[47], e.Data[48], e.Data[49], e.Data[50], e.Data[51], e.Data[52], e.Data[53], e.Data[54], e.Data[55], e.Data[56], e.Data[57],
-                        e.Data[58], e.Data[59], e.Data[60], e.Data[61], e.Data[62], e.Data[63], e.Data[64], e.Data[65], e.Data[66] }).ToString();
+                        e.Data[58], e.Data[59], e.Data[60], e.Data[61], e.Data[62], e.Data[63], e.Data[64], e.Data[65], e.Data[66] });
                                         TesztMenu.modelTextBox.Text = TesztMenu.modelTextBox.Text.Replace(Encoding.ASCII.GetString(new byte[] { 0 }), string.Empty);
                                         TesztMenu._lastGetData = GET_DATA.Date;
                                         TesztMenu.GetData(TesztMenu._lastGetData);
@@ -809,7 +807,7 @@ namespace LANBEVIO
                                     Console.WriteLine("MODEL: " + Encoding.ASCII.GetString(new byte[] { e.Data[27], e.Data[28], e.Data[29] }));
                                     // Test bolt: 20 bytes at 27–46.
                                     TesztMenu.testBoltTextBox.Text = Encoding.ASCII.GetString(new byte[] { e.Data[27], e.Data[28], e.Data[29], e.Data[30], e.Data[31], e.Data[32], e.Data[33], e.Data[34], e.Data[35], 
-                                        e.Data[36], e.Data[37], e.Data[38], e.Data[39], e.Data[40], e.Data[41], e.Data[42], e.Data[43], e.Data[44], e.Data[45], e.Data[46] }).ToString();
+                                        e.Data[36], e.Data[37], e.Data[38], e.Data[39], e.Data[40], e.Data[41], e.Data[42], e.Data[43], e.Data[44], e.Data[45], e.Data[46] });
                                     TesztMenu.testBoltTextBox.Text = TesztMenu.testBoltTextBox.Text.Replace(Encoding.ASCII.GetString(new byte[] { 0 }), string.Empty);
                                     TesztMenu._lastGetData = GET_DATA.FWTool;
                                     TesztMenu.GetData(TesztMenu._lastGetData);
@@ -822,7 +820,7 @@ namespace LANBEVIO
                                         , e.Data[33], e.Data[34], e.Data[35], e.Data[36] }));
                                     // FW tool: 10 bytes at 27–36.
                                     TesztMenu.fwToolTextBox.Text = Encoding.ASCII.GetString(new byte[] { e.Data[27], e.Data[28], e.Data[29], e.Data[30], e.Data[31], e.Data[32]
-                                        , e.Data[33], e.Data[34], e.Data[35], e.Data[36] }).ToString();
+                                        , e.Data[33], e.Data[34], e.Data[35], e.Data[36] });
                                     TesztMenu.fwToolTextBox.Text = TesztMenu.fwToolTextBox.Text.Replace(Encoding.ASCII.GetString(new byte[] { 0 }), string.Empty);
                                     TesztMenu._lastGetData = GET_DATA.HWVersion;
                                     TesztMenu.GetData(TesztMenu._lastGetData);
@@ -836,8 +834,7 @@ namespace LANBEVIO
                                         // The PDF path pads the minor part to two digits: bytes 1
                                         // and 5 → "1.05". The settings path below doesn't pad, so
                                         // the same bytes show as "1.5" there.
-                                        string data = e.Data[27].ToString() + "." + e.Data[28].ToString().PadLeft(2, '0');
-                                        TesztMenu.hwNum = data;
+                                        TesztMenu.hwNum = e.Data[27].ToString() + "." + e.Data[28].ToString().PadLeft(2, '0');
                                         TesztMenu._lastGetData = GET_DATA.FWVersion;
                                         TesztMenu.GetData(TesztMenu._lastGetData);
                                     });
@@ -854,8 +851,7 @@ namespace LANBEVIO
                                 if (TesztMenu.dataForPDF)
                                 {
                                     TesztMenu.Dispatcher.Invoke(() => {
-                                        string data = e.Data[27].ToString() + "." + e.Data[28].ToString().PadLeft(2, '0');
-                                        TesztMenu.swNum = data;
+                                        TesztMenu.swNum = e.Data[27].ToString() + "." + e.Data[28].ToString().PadLeft(2, '0');
                                         // FWVersion is the last PDF field. dataForPDF is cleared
                                         // so later 085 replies take the settings path, and nothing
                                         // more is requested.
@@ -880,10 +876,10 @@ namespace LANBEVIO
                                         // 0x01, 0xF4 → 500. TableRowN fills _telnenoTable.Rows[N −
                                         // 1], columns 0–3, so the table must already hold 15 rows
                                         // before the read starts.
-                                        int Row1Col1 = (int)BitConverter.ToUInt16(new byte[] { e.Data[28], e.Data[27] }, 0);
-                                        int Row1Col2 = (int)BitConverter.ToUInt16(new byte[] { e.Data[30], e.Data[29] }, 0);
-                                        int Row1Col3 = (int)BitConverter.ToUInt16(new byte[] { e.Data[32], e.Data[31] }, 0);
-                                        int Row1Col4 = (int)BitConverter.ToUInt16(new byte[] { e.Data[34], e.Data[33] }, 0);
+                                        int Row1Col1 = BitConverter.ToUInt16(new byte[] { e.Data[28], e.Data[27] }, 0);
+                                        int Row1Col2 = BitConverter.ToUInt16(new byte[] { e.Data[30], e.Data[29] }, 0);
+                                        int Row1Col3 = BitConverter.ToUInt16(new byte[] { e.Data[32], e.Data[31] }, 0);
+                                        int Row1Col4 = BitConverter.ToUInt16(new byte[] { e.Data[34], e.Data[33] }, 0);
                                         // With unitS set, each value is multiplied by oneFtLb and
                                         // rounded. Math.Round rounds halves to even, so 2.5 → 2
                                         // and 3.5 → 4. The cell then holds the converted value,
@@ -913,10 +909,10 @@ namespace LANBEVIO
                             case GET_DATA.TableRow2:
                                 try {
                                     TesztMenu.Dispatcher.Invoke(() => {
-                                        int Row2Col1 = (int)BitConverter.ToUInt16(new byte[] { e.Data[28], e.Data[27] }, 0);
-                                        int Row2Col2 = (int)BitConverter.ToUInt16(new byte[] { e.Data[30], e.Data[29] }, 0);
-                                        int Row2Col3 = (int)BitConverter.ToUInt16(new byte[] { e.Data[32], e.Data[31] }, 0);
-                                        int Row2Col4 = (int)BitConverter.ToUInt16(new byte[] { e.Data[34], e.Data[33] }, 0);
+                                        int Row2Col1 = BitConverter.ToUInt16(new byte[] { e.Data[28], e.Data[27] }, 0);
+                                        int Row2Col2 = BitConverter.ToUInt16(new byte[] { e.Data[30], e.Data[29] }, 0);
+                                        int Row2Col3 = BitConverter.ToUInt16(new byte[] { e.Data[32], e.Data[31] }, 0);
+                                        int Row2Col4 = BitConverter.ToUInt16(new byte[] { e.Data[34], e.Data[33] }, 0);
                                         if (TesztMenu.unitS)
                                         {
                                             Row2Col1 = Convert.ToInt32(Math.Round((ushort)Row2Col1 * TesztMenu.oneFtLb));
@@ -942,10 +938,10 @@ namespace LANBEVIO
                             case GET_DATA.TableRow3:
                                 try {
                                     TesztMenu.Dispatcher.Invoke(() => {
-                                        int Row3Col1 = (int)BitConverter.ToUInt16(new byte[] { e.Data[28], e.Data[27] }, 0);
-                                        int Row3Col2 = (int)BitConverter.ToUInt16(new byte[] { e.Data[30], e.Data[29] }, 0);
-                                        int Row3Col3 = (int)BitConverter.ToUInt16(new byte[] { e.Data[32], e.Data[31] }, 0);
-                                        int Row3Col4 = (int)BitConverter.ToUInt16(new byte[] { e.Data[34], e.Data[33] }, 0);
+                                        int Row3Col1 = BitConverter.ToUInt16(new byte[] { e.Data[28], e.Data[27] }, 0);
+                                        int Row3Col2 = BitConverter.ToUInt16(new byte[] { e.Data[30], e.Data[29] }, 0);
+                                        int Row3Col3 = BitConverter.ToUInt16(new byte[] { e.Data[32], e.Data[31] }, 0);
+                                        int Row3Col4 = BitConverter.ToUInt16(new byte[] { e.Data[34], e.Data[33] }, 0);
                                         if (TesztMenu.unitS)
                                         {
                                             Row3Col1 = Convert.ToInt32(Math.Round((ushort)Row3Col1 * TesztMenu.oneFtLb));
@@ -971,10 +967,10 @@ namespace LANBEVIO
                             case GET_DATA.TableRow4:
                                 try {
                                     TesztMenu.Dispatcher.Invoke(() => {
-                                        int Row4Col1 = (int)BitConverter.ToUInt16(new byte[] { e.Data[28], e.Data[27] }, 0);
-                                        int Row4Col2 = (int)BitConverter.ToUInt16(new byte[] { e.Data[30], e.Data[29] }, 0);
-                                        int Row4Col3 = (int)BitConverter.ToUInt16(new byte[] { e.Data[32], e.Data[31] }, 0);
-                                        int Row4Col4 = (int)BitConverter.ToUInt16(new byte[] { e.Data[34], e.Data[33] }, 0);
+                                        int Row4Col1 = BitConverter.ToUInt16(new byte[] { e.Data[28], e.Data[27] }, 0);
+                                        int Row4Col2 = BitConverter.ToUInt16(new byte[] { e.Data[30], e.Data[29] }, 0);
+                                        int Row4Col3 = BitConverter.ToUInt16(new byte[] { e.Data[32], e.Data[31] }, 0);
+                                        int Row4Col4 = BitConverter.ToUInt16(new byte[] { e.Data[34], e.Data[33] }, 0);
                                         if (TesztMenu.unitS)
                                         {
                                             Row4Col1 = Convert.ToInt32(Math.Round((ushort)Row4Col1 * TesztMenu.oneFtLb));
@@ -1000,10 +996,10 @@ namespace LANBEVIO
                             case GET_DATA.TableRow5:
                                 try {
                                     TesztMenu.Dispatcher.Invoke(() => {
-                                        int Row5Col1 = (int)BitConverter.ToUInt16(new byte[] { e.Data[28], e.Data[27] }, 0);
-                                        int Row5Col2 = (int)BitConverter.ToUInt16(new byte[] { e.Data[30], e.Data[29] }, 0);
-                                        int Row5Col3 = (int)BitConverter.ToUInt16(new byte[] { e.Data[32], e.Data[31] }, 0);
-                                        int Row5Col4 = (int)BitConverter.ToUInt16(new byte[] { e.Data[34], e.Data[33] }, 0);
+                                        int Row5Col1 = BitConverter.ToUInt16(new byte[] { e.Data[28], e.Data[27] }, 0);
+                                        int Row5Col2 = BitConverter.ToUInt16(new byte[] { e.Data[30], e.Data[29] }, 0);
+                                        int Row5Col3 = BitConverter.ToUInt16(new byte[] { e.Data[32], e.Data[31] }, 0);
+                                        int Row5Col4 = BitConverter.ToUInt16(new byte[] { e.Data[34], e.Data[33] }, 0);
                                         if (TesztMenu.unitS)
                                         {
                                             Row5Col1 = Convert.ToInt32(Math.Round((ushort)Row5Col1 * TesztMenu.oneFtLb));
@@ -1029,10 +1025,10 @@ namespace LANBEVIO
                             case GET_DATA.TableRow6:
                                 try {
                                     TesztMenu.Dispatcher.Invoke(() => {
-                                        int Row6Col1 = (int)BitConverter.ToUInt16(new byte[] { e.Data[28], e.Data[27] }, 0);
-                                        int Row6Col2 = (int)BitConverter.ToUInt16(new byte[] { e.Data[30], e.Data[29] }, 0);
-                                        int Row6Col3 = (int)BitConverter.ToUInt16(new byte[] { e.Data[32], e.Data[31] }, 0);
-                                        int Row6Col4 = (int)BitConverter.ToUInt16(new byte[] { e.Data[34], e.Data[33] }, 0);
+                                        int Row6Col1 = BitConverter.ToUInt16(new byte[] { e.Data[28], e.Data[27] }, 0);
+                                        int Row6Col2 = BitConverter.ToUInt16(new byte[] { e.Data[30], e.Data[29] }, 0);
+                                        int Row6Col3 = BitConverter.ToUInt16(new byte[] { e.Data[32], e.Data[31] }, 0);
+                                        int Row6Col4 = BitConverter.ToUInt16(new byte[] { e.Data[34], e.Data[33] }, 0);
                                         if (TesztMenu.unitS)
                                         {
                                             Row6Col1 = Convert.ToInt32(Math.Round((ushort)Row6Col1 * TesztMenu.oneFtLb));
@@ -1058,10 +1054,10 @@ namespace LANBEVIO
                             case GET_DATA.TableRow7:
                                 try {
                                     TesztMenu.Dispatcher.Invoke(() => {
-                                        int Row7Col1 = (int)BitConverter.ToUInt16(new byte[] { e.Data[28], e.Data[27] }, 0);
-                                        int Row7Col2 = (int)BitConverter.ToUInt16(new byte[] { e.Data[30], e.Data[29] }, 0);
-                                        int Row7Col3 = (int)BitConverter.ToUInt16(new byte[] { e.Data[32], e.Data[31] }, 0);
-                                        int Row7Col4 = (int)BitConverter.ToUInt16(new byte[] { e.Data[34], e.Data[33] }, 0);
+                                        int Row7Col1 = BitConverter.ToUInt16(new byte[] { e.Data[28], e.Data[27] }, 0);
+                                        int Row7Col2 = BitConverter.ToUInt16(new byte[] { e.Data[30], e.Data[29] }, 0);
+                                        int Row7Col3 = BitConverter.ToUInt16(new byte[] { e.Data[32], e.Data[31] }, 0);
+                                        int Row7Col4 = BitConverter.ToUInt16(new byte[] { e.Data[34], e.Data[33] }, 0);
                                         if (TesztMenu.unitS)
                                         {
                                             Row7Col1 = Convert.ToInt32(Math.Round((ushort)Row7Col1 * TesztMenu.oneFtLb));
@@ -1087,10 +1083,10 @@ namespace LANBEVIO
                             case GET_DATA.TableRow8:
                                 try {
                                     TesztMenu.Dispatcher.Invoke(() => {
-                                        int Row8Col1 = (int)BitConverter.ToUInt16(new byte[] { e.Data[28], e.Data[27] }, 0);
-                                        int Row8Col2 = (int)BitConverter.ToUInt16(new byte[] { e.Data[30], e.Data[29] }, 0);
-                                        int Row8Col3 = (int)BitConverter.ToUInt16(new byte[] { e.Data[32], e.Data[31] }, 0);
-                                        int Row8Col4 = (int)BitConverter.ToUInt16(new byte[] { e.Data[34], e.Data[33] }, 0);
+                                        int Row8Col1 = BitConverter.ToUInt16(new byte[] { e.Data[28], e.Data[27] }, 0);
+                                        int Row8Col2 = BitConverter.ToUInt16(new byte[] { e.Data[30], e.Data[29] }, 0);
+                                        int Row8Col3 = BitConverter.ToUInt16(new byte[] { e.Data[32], e.Data[31] }, 0);
+                                        int Row8Col4 = BitConverter.ToUInt16(new byte[] { e.Data[34], e.Data[33] }, 0);
                                         if (TesztMenu.unitS)
                                         {
                                             Row8Col1 = Convert.ToInt32(Math.Round((ushort)Row8Col1 * TesztMenu.oneFtLb));
@@ -1116,10 +1112,10 @@ namespace LANBEVIO
                             case GET_DATA.TableRow9:
                                 try {
                                     TesztMenu.Dispatcher.Invoke(() => {
-                                        int Row9Col1 = (int)BitConverter.ToUInt16(new byte[] { e.Data[28], e.Data[27] }, 0);
-                                        int Row9Col2 = (int)BitConverter.ToUInt16(new byte[] { e.Data[30], e.Data[29] }, 0);
-                                        int Row9Col3 = (int)BitConverter.ToUInt16(new byte[] { e.Data[32], e.Data[31] }, 0);
-                                        int Row9Col4 = (int)BitConverter.ToUInt16(new byte[] { e.Data[34], e.Data[33] }, 0);
+                                        int Row9Col1 = BitConverter.ToUInt16(new byte[] { e.Data[28], e.Data[27] }, 0);
+                                        int Row9Col2 = BitConverter.ToUInt16(new byte[] { e.Data[30], e.Data[29] }, 0);
+                                        int Row9Col3 = BitConverter.ToUInt16(new byte[] { e.Data[32], e.Data[31] }, 0);
+                                        int Row9Col4 = BitConverter.ToUInt16(new byte[] { e.Data[34], e.Data[33] }, 0);
                                         if (TesztMenu.unitS)
                                         {
                                             Row9Col1 = Convert.ToInt32(Math.Round((ushort)Row9Col1 * TesztMenu.oneFtLb));
@@ -1145,10 +1141,10 @@ namespace LANBEVIO
                             case GET_DATA.TableRow10:
                                 try {
                                     TesztMenu.Dispatcher.Invoke(() => {
-                                        int Row10Col1 = (int)BitConverter.ToUInt16(new byte[] { e.Data[28], e.Data[27] }, 0);
-                                        int Row10Col2 = (int)BitConverter.ToUInt16(new byte[] { e.Data[30], e.Data[29] }, 0);
-                                        int Row10Col3 = (int)BitConverter.ToUInt16(new byte[] { e.Data[32], e.Data[31] }, 0);
-                                        int Row10Col4 = (int)BitConverter.ToUInt16(new byte[] { e.Data[34], e.Data[33] }, 0);
+                                        int Row10Col1 = BitConverter.ToUInt16(new byte[] { e.Data[28], e.Data[27] }, 0);
+                                        int Row10Col2 = BitConverter.ToUInt16(new byte[] { e.Data[30], e.Data[29] }, 0);
+                                        int Row10Col3 = BitConverter.ToUInt16(new byte[] { e.Data[32], e.Data[31] }, 0);
+                                        int Row10Col4 = BitConverter.ToUInt16(new byte[] { e.Data[34], e.Data[33] }, 0);
                                         if (TesztMenu.unitS)
                                         {
                                             Row10Col1 = Convert.ToInt32(Math.Round((ushort)Row10Col1 * TesztMenu.oneFtLb));
@@ -1174,10 +1170,10 @@ namespace LANBEVIO
                             case GET_DATA.TableRow11:
                                 try {
                                     TesztMenu.Dispatcher.Invoke(() => {
-                                        int Row11Col1 = (int)BitConverter.ToUInt16(new byte[] { e.Data[28], e.Data[27] }, 0);
-                                        int Row11Col2 = (int)BitConverter.ToUInt16(new byte[] { e.Data[30], e.Data[29] }, 0);
-                                        int Row11Col3 = (int)BitConverter.ToUInt16(new byte[] { e.Data[32], e.Data[31] }, 0);
-                                        int Row11Col4 = (int)BitConverter.ToUInt16(new byte[] { e.Data[34], e.Data[33] }, 0);
+                                        int Row11Col1 = BitConverter.ToUInt16(new byte[] { e.Data[28], e.Data[27] }, 0);
+                                        int Row11Col2 = BitConverter.ToUInt16(new byte[] { e.Data[30], e.Data[29] }, 0);
+                                        int Row11Col3 = BitConverter.ToUInt16(new byte[] { e.Data[32], e.Data[31] }, 0);
+                                        int Row11Col4 = BitConverter.ToUInt16(new byte[] { e.Data[34], e.Data[33] }, 0);
                                         if (TesztMenu.unitS)
                                         {
                                             Row11Col1 = Convert.ToInt32(Math.Round((ushort)Row11Col1 * TesztMenu.oneFtLb));
@@ -1203,10 +1199,10 @@ namespace LANBEVIO
                             case GET_DATA.TableRow12:
                                 try {
                                     TesztMenu.Dispatcher.Invoke(() => {
-                                        int Row12Col1 = (int)BitConverter.ToUInt16(new byte[] { e.Data[28], e.Data[27] }, 0);
-                                        int Row12Col2 = (int)BitConverter.ToUInt16(new byte[] { e.Data[30], e.Data[29] }, 0);
-                                        int Row12Col3 = (int)BitConverter.ToUInt16(new byte[] { e.Data[32], e.Data[31] }, 0);
-                                        int Row12Col4 = (int)BitConverter.ToUInt16(new byte[] { e.Data[34], e.Data[33] }, 0);
+                                        int Row12Col1 = BitConverter.ToUInt16(new byte[] { e.Data[28], e.Data[27] }, 0);
+                                        int Row12Col2 = BitConverter.ToUInt16(new byte[] { e.Data[30], e.Data[29] }, 0);
+                                        int Row12Col3 = BitConverter.ToUInt16(new byte[] { e.Data[32], e.Data[31] }, 0);
+                                        int Row12Col4 = BitConverter.ToUInt16(new byte[] { e.Data[34], e.Data[33] }, 0);
                                         if (TesztMenu.unitS)
                                         {
                                             Row12Col1 = Convert.ToInt32(Math.Round((ushort)Row12Col1 * TesztMenu.oneFtLb));
@@ -1232,10 +1228,10 @@ namespace LANBEVIO
                             case GET_DATA.TableRow13:
                                 try {
                                     TesztMenu.Dispatcher.Invoke(() => {
-                                        int Row13Col1 = (int)BitConverter.ToUInt16(new byte[] { e.Data[28], e.Data[27] }, 0);
-                                        int Row13Col2 = (int)BitConverter.ToUInt16(new byte[] { e.Data[30], e.Data[29] }, 0);
-                                        int Row13Col3 = (int)BitConverter.ToUInt16(new byte[] { e.Data[32], e.Data[31] }, 0);
-                                        int Row13Col4 = (int)BitConverter.ToUInt16(new byte[] { e.Data[34], e.Data[33] }, 0);
+                                        int Row13Col1 = BitConverter.ToUInt16(new byte[] { e.Data[28], e.Data[27] }, 0);
+                                        int Row13Col2 = BitConverter.ToUInt16(new byte[] { e.Data[30], e.Data[29] }, 0);
+                                        int Row13Col3 = BitConverter.ToUInt16(new byte[] { e.Data[32], e.Data[31] }, 0);
+                                        int Row13Col4 = BitConverter.ToUInt16(new byte[] { e.Data[34], e.Data[33] }, 0);
                                         if (TesztMenu.unitS)
                                         {
                                             Row13Col1 = Convert.ToInt32(Math.Round((ushort)Row13Col1 * TesztMenu.oneFtLb));
@@ -1261,10 +1257,10 @@ namespace LANBEVIO
                             case GET_DATA.TableRow14:
                                 try {
                                     TesztMenu.Dispatcher.Invoke(() => {
-                                        int Row14Col1 = (int)BitConverter.ToUInt16(new byte[] { e.Data[28], e.Data[27] }, 0);
-                                        int Row14Col2 = (int)BitConverter.ToUInt16(new byte[] { e.Data[30], e.Data[29] }, 0);
-                                        int Row14Col3 = (int)BitConverter.ToUInt16(new byte[] { e.Data[32], e.Data[31] }, 0);
-                                        int Row14Col4 = (int)BitConverter.ToUInt16(new byte[] { e.Data[34], e.Data[33] }, 0);
+                                        int Row14Col1 = BitConverter.ToUInt16(new byte[] { e.Data[28], e.Data[27] }, 0);
+                                        int Row14Col2 = BitConverter.ToUInt16(new byte[] { e.Data[30], e.Data[29] }, 0);
+                                        int Row14Col3 = BitConverter.ToUInt16(new byte[] { e.Data[32], e.Data[31] }, 0);
+                                        int Row14Col4 = BitConverter.ToUInt16(new byte[] { e.Data[34], e.Data[33] }, 0);
                                         if (TesztMenu.unitS)
                                         {
                                             Row14Col1 = Convert.ToInt32(Math.Round((ushort)Row14Col1 * TesztMenu.oneFtLb));
@@ -1290,10 +1286,10 @@ namespace LANBEVIO
                             case GET_DATA.TableRow15:
                                 try {
                                     TesztMenu.Dispatcher.Invoke(() => {
-                                        int Row15Col1 = (int)BitConverter.ToUInt16(new byte[] { e.Data[28], e.Data[27] }, 0);
-                                        int Row15Col2 = (int)BitConverter.ToUInt16(new byte[] { e.Data[30], e.Data[29] }, 0);
-                                        int Row15Col3 = (int)BitConverter.ToUInt16(new byte[] { e.Data[32], e.Data[31] }, 0);
-                                        int Row15Col4 = (int)BitConverter.ToUInt16(new byte[] { e.Data[34], e.Data[33] }, 0);
+                                        int Row15Col1 = BitConverter.ToUInt16(new byte[] { e.Data[28], e.Data[27] }, 0);
+                                        int Row15Col2 = BitConverter.ToUInt16(new byte[] { e.Data[30], e.Data[29] }, 0);
+                                        int Row15Col3 = BitConverter.ToUInt16(new byte[] { e.Data[32], e.Data[31] }, 0);
+                                        int Row15Col4 = BitConverter.ToUInt16(new byte[] { e.Data[34], e.Data[33] }, 0);
                                         if (TesztMenu.unitS)
                                         {
                                             Row15Col1 = Convert.ToInt32(Math.Round((ushort)Row15Col1 * TesztMenu.oneFtLb));
@@ -1627,7 +1623,7 @@ namespace LANBEVIO
                                 }
                                 catch (Exception ex)
                                 {
-                                    Console.WriteLine("ERROR: " + ex.Message.ToString());
+                                    Console.WriteLine("ERROR: " + ex.Message);
                                 }
                                 break;
 
@@ -1956,12 +1952,12 @@ namespace LANBEVIO
 
                     case "086":
                         Console.WriteLine(e.Data[25] + " " + e.Data[26]);
-                        // modul is the variable declared in the "085" section. All sections of a
+                        // fieldId is the variable declared in the "085" section. All sections of a
                         // switch share one scope, so it is reused here, and this assignment gives
                         // it its value on this path. The field ID layout is the same as for reads:
                         // big-endian in bytes 25–26.
-                        modul = (ushort)((e.Data[25] << 8) | e.Data[26]);
-                        Console.WriteLine("Success write: " + ((GET_DATA)modul).ToString());
+                        fieldId = (ushort)((e.Data[25] << 8) | e.Data[26]);
+                        Console.WriteLine("Success write: " + ((GET_DATA)fieldId).ToString());
 
                         // Write acks. Each ack for one field sends the next write, so fields go
                         // out strictly in this order. Settings form: SerialNumber → Model → Date →
@@ -1970,7 +1966,7 @@ namespace LANBEVIO
                         // TigthteningsCountResetDate. Service: TELNENOServiceDate →
                         // TELNENOServiceID → TighteningsCounterSettings. Second table:
                         // ndTighteningsRow1–15 with zeros, then a None read.
-                        switch ((GET_DATA)modul)
+                        switch ((GET_DATA)fieldId)
                         {
                             case GET_DATA.SerialNumber:
                                 TesztMenu._lastSetData = GET_DATA.Model;

@@ -99,13 +99,13 @@ namespace LANBEVIO
 		private static bool _connecting = true;
 
 		public static int jobRepeatIndex = 1;
-		public static int jobRepeatX = 2;
+		public static int jobRepeatCount = 2;
 
 		public static bool dontShowAgain1Yr = false;
 		public static bool dontShowAgainNotSameDate = false;
 		public static bool dontShowAgainNotActivated = false;
 
-		public static bool jRepeatR = false;
+		public static bool jobRepeatStopSent = false;
 		public static bool jRepeatR2 = false;
 
 		public static bool manualDisconnect = false;
@@ -136,7 +136,7 @@ namespace LANBEVIO
 		/// Example: {02,10,20,x,y,z} gives FF+10+20 = 12F, kept as "2F". Arrays of four bytes or
 		/// fewer return "FF".
 		/// </summary>
-		internal static string receiveSign(byte[] rawData)
+		internal static string getRawDataCRC(byte[] rawData)
 		{
 			byte CRC = 0xFF;
 
