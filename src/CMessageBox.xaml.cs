@@ -22,7 +22,7 @@ namespace LANBEVIO
         {
             DragMove();
         }
-        public void ShowDialog2()
+        public void ShowDialogWithOverlay()
         {
             try
             {

@@ -410,7 +410,7 @@ namespace LANBEVIO
             {
                 CMessageBox.CloseDialog();
             };
-            CMessageBox.ShowDialog2();
+            CMessageBox.ShowDialogWithOverlay();
         }
 
         private void JobList_SelectionChanged(object sender, SelectionChangedEventArgs e)

@@ -413,9 +413,9 @@ namespace LANBEVIO
                                         // added here.
                                         cMessageBox.message.Text = languageManager["MAINWINDOW_DATETEXT", lang] + " " + left  + ")";
                                         cMessageBox.yesBtn.Content = languageManager["MAINWINDOW_DATEBTNYES", lang];
-                                        cMessageBox.checkBox01.Content = languageManager["MAINWINDOW_DATECHECKBOX", lang];
+                                        cMessageBox.dontShowAgainCheckBox.Content = languageManager["MAINWINDOW_DATECHECKBOX", lang];
                                         cMessageBox.noBtn.Visibility = Visibility.Collapsed;
-                                        cMessageBox.checkBox01.Visibility = Visibility.Visible;
+                                        cMessageBox.dontShowAgainCheckBox.Visibility = Visibility.Visible;
 
                                         cMessageBox.yesBtn.Click += (se, ev) => {
                                             // The checkbox is read when Yes is clicked. Ticking it
@@ -423,11 +423,11 @@ namespace LANBEVIO
                                             // on later 080 replies while the flag stays set. When
                                             // suppressed, the box is still built and the console
                                             // line is still written.
-                                            if (cMessageBox.checkBox01.IsChecked == true) dontShowAgain1Yr = true;
+                                            if (cMessageBox.dontShowAgainCheckBox.IsChecked == true) dontShowAgain1Yr = true;
                                             cMessageBox.CloseDialog();
                                         };
 
-                                        if (dontShowAgain1Yr is false) cMessageBox.ShowDialog2();
+                                        if (dontShowAgain1Yr is false) cMessageBox.ShowDialogWithOverlay();
 
                                         Console.WriteLine("almost 1 year since last date modification (remaining day(s): " + left + ")");
                                     }
@@ -447,18 +447,18 @@ namespace LANBEVIO
                                         cMessageBox.message.Text = languageManager["MAINWINDOW_DATETEXT2", lang] + "\n" + languageManager["MAINWINDOW_DATETEXT2DEVICE", lang] + " "
                                                                     + toolTime.ToString("HH:mm") + "\n" + languageManager["MAINWINDOW_DATETEXT2SYSTEM", lang] + " " + systemTime.ToString("HH:mm");
                                         cMessageBox.yesBtn.Content = languageManager["MAINWINDOW_DATEBTNYES2", lang];
-                                        cMessageBox.checkBox01.Content = languageManager["MAINWINDOW_DATECHECKBOX2", lang];
+                                        cMessageBox.dontShowAgainCheckBox.Content = languageManager["MAINWINDOW_DATECHECKBOX2", lang];
                                         cMessageBox.noBtn.Visibility = Visibility.Collapsed;
-                                        cMessageBox.checkBox01.Visibility = Visibility.Visible;
+                                        cMessageBox.dontShowAgainCheckBox.Visibility = Visibility.Visible;
 
                                         cMessageBox.yesBtn.Click += (se, ev) => {
-                                            if (cMessageBox.checkBox01.IsChecked == true) dontShowAgainNotSameDate = true;
+                                            if (cMessageBox.dontShowAgainCheckBox.IsChecked == true) dontShowAgainNotSameDate = true;
                                             cMessageBox.CloseDialog();
                                         };
 
                                         // Uses its own flag, so each warning is silenced
                                         // separately. Both dialogs can appear for one reply.
-                                        if (dontShowAgainNotSameDate is false) cMessageBox.ShowDialog2();
+                                        if (dontShowAgainNotSameDate is false) cMessageBox.ShowDialogWithOverlay();
                                     }
                                 }
                             }
@@ -487,7 +487,7 @@ namespace LANBEVIO
                                 {
                                     if (TesztMenu.programmingBox != null)
                                     {
-                                        TesztMenu.programmingBox.ShowDialog2();                                   
+                                        TesztMenu.programmingBox.ShowDialogWithOverlay();                                   
                                     }
                                 });
                             }

@@ -39,7 +39,7 @@ namespace LANBEVIO
             }
 
             languageSelect.ItemsSource = Languages;
-            // Setting the index here fires Level_SelectionChanged while the panel is still being
+            // Setting the index here fires languageSelect_SelectionChanged while the panel is still being
             // built. At least two language files must exist, or SelectedItem stays null and the
             // next line throws.
             languageSelect.SelectedIndex = 1;
@@ -47,12 +47,12 @@ namespace LANBEVIO
             MainWindow.lang = (languageSelect.SelectedItem as ComboBoxLangItem).LName;
         }
 
-        private void Level_SelectionChanged(object sender, SelectionChangedEventArgs e)
+        private void languageSelect_SelectionChanged(object sender, SelectionChangedEventArgs e)
         {
             try
             {
                 if (MainWindow.mainWindow != null) 
-                MainWindow.mainWindow.ComboBox_SelectionChanged(sender, e); 
+                MainWindow.mainWindow.languageSelect_SelectionChanged(sender, e); 
                 else 
                     Console.WriteLine("k");
             }
@@ -60,7 +60,7 @@ namespace LANBEVIO
             { }
         }
 
-        private void ComboBox_SelectionChanged(object sender, SelectionChangedEventArgs e)
+        private void displayReset_SelectionChanged(object sender, SelectionChangedEventArgs e)
         {
             // The Tag of the selected item must convert to an integer. A null Tag gives 0.
             displayReset = Convert.ToInt32(((sender as System.Windows.Controls.ComboBox).SelectedItem as System.Windows.Controls.ComboBoxItem).Tag);

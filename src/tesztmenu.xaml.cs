@@ -653,7 +653,7 @@ namespace LANBEVIO
                 mb.CloseDialog();
             };
 
-            mb.ShowDialog2();
+            mb.ShowDialogWithOverlay();
         }
 
         private void gpsRecordsDataGridView_AutoGeneratingColumn(object sender, DataGridAutoGeneratingColumnEventArgs e)
@@ -1327,7 +1327,7 @@ namespace LANBEVIO
             mb.yesBtn.Content = "OK";
             mb.noBtn.Visibility = Visibility.Collapsed;
             mb.textBoxInput.Visibility = Visibility.Collapsed;
-            mb.checkBox01.Visibility = Visibility.Collapsed;
+            mb.dontShowAgainCheckBox.Visibility = Visibility.Collapsed;
             mb.yesBtn.Click += (object se, RoutedEventArgs ev) =>
             {
                 mb.CloseDialog();
@@ -1652,17 +1652,17 @@ namespace LANBEVIO
                     mb.title.Content = langManager["DOCU_NOTACTIVATEDTITLE", lang];
                     mb.message.Text = langManager["DOCU_NOTACTIVATETEXT", lang];
                     mb.yesBtn.Content = langManager["DOCU_NOTACTIVATEBTNYES", lang];
-                    mb.checkBox01.Content = langManager["DOCU_NOTACTIVATECHECKBOX", lang];
+                    mb.dontShowAgainCheckBox.Content = langManager["DOCU_NOTACTIVATECHECKBOX", lang];
                     mb.noBtn.Visibility = Visibility.Collapsed;
-                    mb.checkBox01.Visibility = Visibility.Visible;
+                    mb.dontShowAgainCheckBox.Visibility = Visibility.Visible;
 
                     mb.yesBtn.Click += (object se, RoutedEventArgs ev) =>
                     {
-                        if (mb.checkBox01.IsChecked == true) MainWindow.dontShowAgainNotActivated = true;  //dont show again
+                        if (mb.dontShowAgainCheckBox.IsChecked == true) MainWindow.dontShowAgainNotActivated = true;  //dont show again
 
                         mb.CloseDialog();
                     };
-                    if (!MainWindow.dontShowAgainNotActivated) mb.ShowDialog2();
+                    if (!MainWindow.dontShowAgainNotActivated) mb.ShowDialogWithOverlay();
                 }
             }
         }

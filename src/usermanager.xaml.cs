@@ -337,7 +337,7 @@ namespace LANBEVIO
                     cMessageBox.CloseDialog();
                 };
 
-                cMessageBox.ShowDialog2();
+                cMessageBox.ShowDialogWithOverlay();
             }
         }
 

@@ -497,7 +497,7 @@ namespace LANBEVIO
                 {
                     Console.WriteLine(e.Message);
                     LOG2($"TCP TX ERROR: {e} Data: {string.Join(" ", bytes)}");
-                    // Any send failure disconnects the Wi-Fi and calls lh. The packet itself is
+                    // Any send failure disconnects the Wi-Fi and calls connectToAP. The packet itself is
                     // not retried.
                     wifi.Disconnect();
                     connectToAP();

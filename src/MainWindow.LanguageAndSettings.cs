@@ -16,7 +16,7 @@ namespace LANBEVIO
         /// <summary>
         /// The change in value: when language changed in combobox, update the UI.
         /// </summary>
-        public void ComboBox_SelectionChanged(object sender, SelectionChangedEventArgs e)
+        public void languageSelect_SelectionChanged(object sender, SelectionChangedEventArgs e)
         {
             // When the settings dropdown is hidden, the current lang is kept and all texts are set
             // again in that language. Only a visible dropdown lets the combobox choice replace
@@ -139,86 +139,86 @@ namespace LANBEVIO
                 // "\\n" is a backslash followed by n in the stored text, and it becomes a real
                 // line break here. Trim runs first and removes only whitespace, so an escape at
                 // either end survives and turns into a leading or trailing line break.
-                DeviceSettingsPanel.deviceSettingsTitle.Text = languageManager["DEVICESETTINGS_PAGETTTLE", lang].Trim().ToString().Replace("\\n", "\n");
-                DeviceSettingsPanel.userStationIdText.Text = languageManager["DEVICESETTINGS_USERSTATIONIDTEXT", lang].Trim().ToString().Replace("\\n", "\n");
-                DeviceSettingsPanel.sleepTimeText.Text = languageManager["DEVICESETTINGS_SLEEPTIMETEXT", lang].Trim().ToString().Replace("\\n", "\n");
-                DeviceSettingsPanel.wifiChannelText.Text = languageManager["DEVICESETTINGS_WIFICHANNELTEXT", lang].Trim().ToString().Replace("\\n", "\n");
-                DeviceSettingsPanel.lockFunctionText.Text = languageManager["DEVICESETTINGS_LOCKFUNCTIONTEXT", lang].Trim().ToString().Replace("\\n", "\n");
-                DeviceSettingsPanel.screwLooseningText.Text = languageManager["DEVICESETTINGS_SCREWLOOSENINGTEXT", lang].Trim().ToString().Replace("\\n", "\n");
-                DeviceSettingsPanel.screwDirectionText.Text = languageManager["DEVICESETTINGS_SCREWDIRECTIONTEXT", lang].Trim().ToString().Replace("\\n", "\n");
-                DeviceSettingsPanel.wifiStatusText.Text = languageManager["DEVICESETTINGS_WIFISTATUSTEXT", lang].Trim().ToString().Replace("\\n", "\n");
-                DeviceSettingsPanel.safetyTriggerText.Text = languageManager["DEVICESETTINGS_SAFETYTRIGGERTEXT", lang].Trim().ToString().Replace("\\n", "\n");
-                DeviceSettingsPanel.gpsLoggingText.Text = languageManager["DEVICESETTINGS_GPSLOGGINGTEXT", lang].Trim().ToString().Replace("\\n", "\n");
-                DeviceSettingsPanel.documentLoggingText.Text = languageManager["DEVICESETTINGS_DOCUMENTLOGGINGTEXT", lang].Trim().ToString().Replace("\\n", "\n");
-                DeviceSettingsPanel.countOkText.Text = languageManager["DEVICESETTINGS_COUNTOKTEXT", lang].Trim().ToString().Replace("\\n", "\n");
-                DeviceSettingsPanel.countNgText.Text = languageManager["DEVICESETTINGS_COUNTNGTEXT", lang].Trim().ToString().Replace("\\n", "\n");
-                DeviceSettingsPanel.countRevText.Text = languageManager["DEVICESETTINGS_COUNTREVTEXT", lang].Trim().ToString().Replace("\\n", "\n");
-                DeviceSettingsPanel.countResetText.Text = languageManager["DEVICESETTINGS_COUNTRESETTEXT", lang].Trim().ToString().Replace("\\n", "\n");
-                DeviceSettingsPanel.userStationIdText2.Text = languageManager["DEVICESETTINGS_USERSTATIONIDTEXT2", lang].Trim().ToString().Replace("\\n", "\n");
-                DeviceSettingsPanel.sleepTimeText2.Text = languageManager["DEVICESETTINGS_SLEEPTIMETEXT2", lang].Trim().ToString().Replace("\\n", "\n");
-                DeviceSettingsPanel.wifiChannelText2.Text = languageManager["DEVICESETTINGS_WIFICHANNELTEXT2", lang].Trim().ToString().Replace("\\n", "\n");
-                DeviceSettingsPanel.lockFunctionText2.Text = languageManager["DEVICESETTINGS_LOCKFUNCTIONTEXT2", lang].Trim().ToString().Replace("\\n", "\n");
-                DeviceSettingsPanel.screwLooseningText2.Text = languageManager["DEVICESETTINGS_SCREWLOOSENINGTEXT2", lang].Trim().ToString().Replace("\\n", "\n");
-                DeviceSettingsPanel.screwDirectionText2.Text = languageManager["DEVICESETTINGS_SCREWDIRECTIONTEXT2", lang].Trim().ToString().Replace("\\n", "\n");
-                DeviceSettingsPanel.wifiStatusText2.Text = languageManager["DEVICESETTINGS_WIFISTATUSTEXT2", lang].Trim().ToString().Replace("\\n", "\n");
-                DeviceSettingsPanel.safetyTriggerText2.Text = languageManager["DEVICESETTINGS_SAFETYTRIGGERTEXT2", lang].Trim().ToString().Replace("\\n", "\n");
-                DeviceSettingsPanel.gpsLoggingText2.Text = languageManager["DEVICESETTINGS_GPSLOGGINGTEXT2", lang].Trim().ToString().Replace("\\n", "\n");
-                DeviceSettingsPanel.documentLoggingText2.Text = languageManager["DEVICESETTINGS_DOCUMENTLOGGINGTEXT2", lang].Trim().ToString().Replace("\\n", "\n");
-                DeviceSettingsPanel.countOkText2.Text = languageManager["DEVICESETTINGS_COUNTOKTEXT2", lang].Trim().ToString().Replace("\\n", "\n");
-                DeviceSettingsPanel.countNgText2.Text = languageManager["DEVICESETTINGS_COUNTNGTEXT2", lang].Trim().ToString().Replace("\\n", "\n");
-                DeviceSettingsPanel.countRevText2.Text = languageManager["DEVICESETTINGS_COUNTREVTEXT2", lang].Trim().ToString().Replace("\\n", "\n");
-                DeviceSettingsPanel.countResetText2.Text = languageManager["DEVICESETTINGS_COUNTRESETTEXT2", lang].Trim().ToString().Replace("\\n", "\n");
-                DeviceSettingsPanel.applyBtn.Text = languageManager["DEVICESETTINGS_APPLYBTN", lang].Trim().ToString().Replace("\\n", "\n");
-                DeviceSettingsPanel.resetBtn.Text = languageManager["DEVICESETTINGS_RESETBTN", lang].Trim().ToString().Replace("\\n", "\n");
+                DeviceSettingsPanel.deviceSettingsTitle.Text = languageManager["DEVICESETTINGS_PAGETTTLE", lang].Trim().Replace("\\n", "\n");
+                DeviceSettingsPanel.userStationIdText.Text = languageManager["DEVICESETTINGS_USERSTATIONIDTEXT", lang].Trim().Replace("\\n", "\n");
+                DeviceSettingsPanel.sleepTimeText.Text = languageManager["DEVICESETTINGS_SLEEPTIMETEXT", lang].Trim().Replace("\\n", "\n");
+                DeviceSettingsPanel.wifiChannelText.Text = languageManager["DEVICESETTINGS_WIFICHANNELTEXT", lang].Trim().Replace("\\n", "\n");
+                DeviceSettingsPanel.lockFunctionText.Text = languageManager["DEVICESETTINGS_LOCKFUNCTIONTEXT", lang].Trim().Replace("\\n", "\n");
+                DeviceSettingsPanel.screwLooseningText.Text = languageManager["DEVICESETTINGS_SCREWLOOSENINGTEXT", lang].Trim().Replace("\\n", "\n");
+                DeviceSettingsPanel.screwDirectionText.Text = languageManager["DEVICESETTINGS_SCREWDIRECTIONTEXT", lang].Trim().Replace("\\n", "\n");
+                DeviceSettingsPanel.wifiStatusText.Text = languageManager["DEVICESETTINGS_WIFISTATUSTEXT", lang].Trim().Replace("\\n", "\n");
+                DeviceSettingsPanel.safetyTriggerText.Text = languageManager["DEVICESETTINGS_SAFETYTRIGGERTEXT", lang].Trim().Replace("\\n", "\n");
+                DeviceSettingsPanel.gpsLoggingText.Text = languageManager["DEVICESETTINGS_GPSLOGGINGTEXT", lang].Trim().Replace("\\n", "\n");
+                DeviceSettingsPanel.documentLoggingText.Text = languageManager["DEVICESETTINGS_DOCUMENTLOGGINGTEXT", lang].Trim().Replace("\\n", "\n");
+                DeviceSettingsPanel.countOkText.Text = languageManager["DEVICESETTINGS_COUNTOKTEXT", lang].Trim().Replace("\\n", "\n");
+                DeviceSettingsPanel.countNgText.Text = languageManager["DEVICESETTINGS_COUNTNGTEXT", lang].Trim().Replace("\\n", "\n");
+                DeviceSettingsPanel.countRevText.Text = languageManager["DEVICESETTINGS_COUNTREVTEXT", lang].Trim().Replace("\\n", "\n");
+                DeviceSettingsPanel.countResetText.Text = languageManager["DEVICESETTINGS_COUNTRESETTEXT", lang].Trim().Replace("\\n", "\n");
+                DeviceSettingsPanel.userStationIdText2.Text = languageManager["DEVICESETTINGS_USERSTATIONIDTEXT2", lang].Trim().Replace("\\n", "\n");
+                DeviceSettingsPanel.sleepTimeText2.Text = languageManager["DEVICESETTINGS_SLEEPTIMETEXT2", lang].Trim().Replace("\\n", "\n");
+                DeviceSettingsPanel.wifiChannelText2.Text = languageManager["DEVICESETTINGS_WIFICHANNELTEXT2", lang].Trim().Replace("\\n", "\n");
+                DeviceSettingsPanel.lockFunctionText2.Text = languageManager["DEVICESETTINGS_LOCKFUNCTIONTEXT2", lang].Trim().Replace("\\n", "\n");
+                DeviceSettingsPanel.screwLooseningText2.Text = languageManager["DEVICESETTINGS_SCREWLOOSENINGTEXT2", lang].Trim().Replace("\\n", "\n");
+                DeviceSettingsPanel.screwDirectionText2.Text = languageManager["DEVICESETTINGS_SCREWDIRECTIONTEXT2", lang].Trim().Replace("\\n", "\n");
+                DeviceSettingsPanel.wifiStatusText2.Text = languageManager["DEVICESETTINGS_WIFISTATUSTEXT2", lang].Trim().Replace("\\n", "\n");
+                DeviceSettingsPanel.safetyTriggerText2.Text = languageManager["DEVICESETTINGS_SAFETYTRIGGERTEXT2", lang].Trim().Replace("\\n", "\n");
+                DeviceSettingsPanel.gpsLoggingText2.Text = languageManager["DEVICESETTINGS_GPSLOGGINGTEXT2", lang].Trim().Replace("\\n", "\n");
+                DeviceSettingsPanel.documentLoggingText2.Text = languageManager["DEVICESETTINGS_DOCUMENTLOGGINGTEXT2", lang].Trim().Replace("\\n", "\n");
+                DeviceSettingsPanel.countOkText2.Text = languageManager["DEVICESETTINGS_COUNTOKTEXT2", lang].Trim().Replace("\\n", "\n");
+                DeviceSettingsPanel.countNgText2.Text = languageManager["DEVICESETTINGS_COUNTNGTEXT2", lang].Trim().Replace("\\n", "\n");
+                DeviceSettingsPanel.countRevText2.Text = languageManager["DEVICESETTINGS_COUNTREVTEXT2", lang].Trim().Replace("\\n", "\n");
+                DeviceSettingsPanel.countResetText2.Text = languageManager["DEVICESETTINGS_COUNTRESETTEXT2", lang].Trim().Replace("\\n", "\n");
+                DeviceSettingsPanel.applyBtn.Text = languageManager["DEVICESETTINGS_APPLYBTN", lang].Trim().Replace("\\n", "\n");
+                DeviceSettingsPanel.resetBtn.Text = languageManager["DEVICESETTINGS_RESETBTN", lang].Trim().Replace("\\n", "\n");
 
-                DeviceInfoPanel.DeviceInfoTitle.Text = languageManager["DEVICEINFO_PAGETITLE", lang].Trim().ToString().Replace("\\n", "\n");
+                DeviceInfoPanel.DeviceInfoTitle.Text = languageManager["DEVICEINFO_PAGETITLE", lang].Trim().Replace("\\n", "\n");
 
-                TesztMenu.documentationTitle.Text = languageManager["RECORDPAGE_PAGETITLE", lang].Trim().ToString().Replace("\\n", "\n");
-                TesztMenu.downloadMemBtn.Content = languageManager["RECORDPAGE_DOWNLOADBTN", lang].Trim().ToString().Replace("\\n", "\n");
-                TesztMenu.setDateBtn.Content = languageManager["RECORDPAGE_SETDATEBTN", lang].Trim().ToString().Replace("\\n", "\n");
-                TesztMenu.torqueShowText.Text = languageManager["RECORDPAGE_TORQUESHOWTEXT", lang].Trim().ToString().Replace("\\n", "\n");
-                TesztMenu.clearRecordsBtn.Content = languageManager["RECORDPAGE_CLEARRECORDSBTN", lang].Trim().ToString().Replace("\\n", "\n");
-                TesztMenu.TotalRecordsCountLabel.Text = languageManager["RECORDPAGE_TOTALRECTEXT", lang].Trim().ToString().Replace("\\n", "\n");
-                TesztMenu.deviceTime.Text = languageManager["RECORDPAGE_TOOLDATETIME", lang].Trim().ToString().Replace("\\n", "\n");
-                TesztMenu.keyText.Text = languageManager["DOCU_ACTIVATIONKEYTEXT", lang].Trim().ToString().Replace("\\n", "\n");
+                TesztMenu.documentationTitle.Text = languageManager["RECORDPAGE_PAGETITLE", lang].Trim().Replace("\\n", "\n");
+                TesztMenu.downloadMemBtn.Content = languageManager["RECORDPAGE_DOWNLOADBTN", lang].Trim().Replace("\\n", "\n");
+                TesztMenu.setDateBtn.Content = languageManager["RECORDPAGE_SETDATEBTN", lang].Trim().Replace("\\n", "\n");
+                TesztMenu.torqueShowText.Text = languageManager["RECORDPAGE_TORQUESHOWTEXT", lang].Trim().Replace("\\n", "\n");
+                TesztMenu.clearRecordsBtn.Content = languageManager["RECORDPAGE_CLEARRECORDSBTN", lang].Trim().Replace("\\n", "\n");
+                TesztMenu.TotalRecordsCountLabel.Text = languageManager["RECORDPAGE_TOTALRECTEXT", lang].Trim().Replace("\\n", "\n");
+                TesztMenu.deviceTime.Text = languageManager["RECORDPAGE_TOOLDATETIME", lang].Trim().Replace("\\n", "\n");
+                TesztMenu.keyText.Text = languageManager["DOCU_ACTIVATIONKEYTEXT", lang].Trim().Replace("\\n", "\n");
 
-                TesztMenu.telnenoSettingsTitle.Text = languageManager["PLARADSETTINGS_PAGETITLE", lang].Trim().ToString().Replace("\\n", "\n");
-                TesztMenu.tabitem1Text.Header = languageManager["PLARADSETTINGS_H1TEXT", lang].Trim().ToString().Replace("\\n", "\n");
-                TesztMenu.setupTabPage.Header = languageManager["PLARADSETTINGS_H2TEXT", lang].Trim().ToString().Replace("\\n", "\n");
-                TesztMenu.programmingPage.Header = languageManager["PLARADSETTINGS_H3TEXT", lang].Trim().ToString().Replace("\\n", "\n");
-                TesztMenu.downloadDataBtn.Content = languageManager["PLARADSETTINGS_DOWNLOADBTNTEXT", lang].Trim().ToString().Replace("\\n", "\n");
-                TesztMenu.setDateBtn.Content = languageManager["PLARADSETTINGS_DATEBTNTEXT", lang].Trim().ToString().Replace("\\n", "\n");
-                TesztMenu.lastServiceDateText.Text = languageManager["PLARADSETTINGS_LASTDATETEXT", lang].Trim().ToString().Replace("\\n", "\n");
-                TesztMenu.lastResetDateText.Text = languageManager["PLARADSETTINGS_LASTRESETDATETEXT", lang].Trim().ToString().Replace("\\n", "\n");
-                TesztMenu.totalBoltingsText.Text = languageManager["PLARADSETTINGS_TOTALBOLTINGSTEXT", lang].Trim().ToString().Replace("\\n", "\n");
-                TesztMenu.resetBtn.Content = languageManager["PLARADSETTINGS_RESETBTNTEXT", lang].Trim().ToString().Replace("\\n", "\n");
-                TesztMenu.serialNText.Text = languageManager["PLARADSETTINGS_SERIALNTEXT", lang].Trim().ToString().Replace("\\n", "\n");
-                TesztMenu.typeText.Text = languageManager["PLARADSETTINGS_TYPETEXT", lang].Trim().ToString().Replace("\\n", "\n");
-                TesztMenu.dateText.Text = languageManager["PLARADSETTINGS_DATETEXT", lang].Trim().ToString().Replace("\\n", "\n");
-                TesztMenu.testBoltText.Text = languageManager["PLARADSETTINGS_TESTBOLTTEXT", lang].Trim().ToString().Replace("\\n", "\n");
-                TesztMenu.hwText.Text = languageManager["PLARADSETTINGS_HWTEXT", lang].Trim().ToString().Replace("\\n", "\n");
-                TesztMenu.fwText.Text = languageManager["PLARADSETTINGS_FWTEXT", lang].Trim().ToString().Replace("\\n", "\n");
-                TesztMenu.fwToolText.Text = languageManager["PLARADSETTINGS_FWTOOLTEXT", lang].Trim().ToString().Replace("\\n", "\n");
-                TesztMenu.torqueShowText.Text = languageManager["PLARADSETTINGS_SHOWTORQUETEXT", lang].Trim().ToString().Replace("\\n", "\n");
-                TesztMenu.programmingText.Text = languageManager["PLARADSETTINGS_PROGRRAMINGTEXT2", lang].Trim().ToString().Replace("\\n", "\n");
-                TesztMenu.programmingBtnText.Content = languageManager["PLARADSETTINGS_PROGRRAMINGBTNTEXT", lang].Trim().ToString().Replace("\\n", "\n");
+                TesztMenu.telnenoSettingsTitle.Text = languageManager["PLARADSETTINGS_PAGETITLE", lang].Trim().Replace("\\n", "\n");
+                TesztMenu.tabitem1Text.Header = languageManager["PLARADSETTINGS_H1TEXT", lang].Trim().Replace("\\n", "\n");
+                TesztMenu.setupTabPage.Header = languageManager["PLARADSETTINGS_H2TEXT", lang].Trim().Replace("\\n", "\n");
+                TesztMenu.programmingPage.Header = languageManager["PLARADSETTINGS_H3TEXT", lang].Trim().Replace("\\n", "\n");
+                TesztMenu.downloadDataBtn.Content = languageManager["PLARADSETTINGS_DOWNLOADBTNTEXT", lang].Trim().Replace("\\n", "\n");
+                TesztMenu.setDateBtn.Content = languageManager["PLARADSETTINGS_DATEBTNTEXT", lang].Trim().Replace("\\n", "\n");
+                TesztMenu.lastServiceDateText.Text = languageManager["PLARADSETTINGS_LASTDATETEXT", lang].Trim().Replace("\\n", "\n");
+                TesztMenu.lastResetDateText.Text = languageManager["PLARADSETTINGS_LASTRESETDATETEXT", lang].Trim().Replace("\\n", "\n");
+                TesztMenu.totalBoltingsText.Text = languageManager["PLARADSETTINGS_TOTALBOLTINGSTEXT", lang].Trim().Replace("\\n", "\n");
+                TesztMenu.resetBtn.Content = languageManager["PLARADSETTINGS_RESETBTNTEXT", lang].Trim().Replace("\\n", "\n");
+                TesztMenu.serialNText.Text = languageManager["PLARADSETTINGS_SERIALNTEXT", lang].Trim().Replace("\\n", "\n");
+                TesztMenu.typeText.Text = languageManager["PLARADSETTINGS_TYPETEXT", lang].Trim().Replace("\\n", "\n");
+                TesztMenu.dateText.Text = languageManager["PLARADSETTINGS_DATETEXT", lang].Trim().Replace("\\n", "\n");
+                TesztMenu.testBoltText.Text = languageManager["PLARADSETTINGS_TESTBOLTTEXT", lang].Trim().Replace("\\n", "\n");
+                TesztMenu.hwText.Text = languageManager["PLARADSETTINGS_HWTEXT", lang].Trim().Replace("\\n", "\n");
+                TesztMenu.fwText.Text = languageManager["PLARADSETTINGS_FWTEXT", lang].Trim().Replace("\\n", "\n");
+                TesztMenu.fwToolText.Text = languageManager["PLARADSETTINGS_FWTOOLTEXT", lang].Trim().Replace("\\n", "\n");
+                TesztMenu.torqueShowText.Text = languageManager["PLARADSETTINGS_SHOWTORQUETEXT", lang].Trim().Replace("\\n", "\n");
+                TesztMenu.programmingText.Text = languageManager["PLARADSETTINGS_PROGRRAMINGTEXT2", lang].Trim().Replace("\\n", "\n");
+                TesztMenu.programmingBtnText.Content = languageManager["PLARADSETTINGS_PROGRRAMINGBTNTEXT", lang].Trim().Replace("\\n", "\n");
                 // This renames the first column of the table rather than a header control. From
                 // here down, Trim is not applied, so spaces around the translation are kept.
-                TesztMenu._tighteningsTable.Columns[0].ColumnName = languageManager["PLARADSETTINGS_LDHTEXT", lang].ToString().Replace("\\n", "\n");
-                TesztMenu._tighteningsTable2.Columns[0].ColumnName = languageManager["PLARADSETTINGS_RDHTEXT", lang].ToString().Replace("\\n", "\n");
-                TesztMenu.applySetupDataBtn.Content = languageManager["PLARADSETTINGS_APPLYSETUPBTN", lang].ToString().Replace("\\n", "\n");
-                TesztMenu.importTorqChartBtn.Content = languageManager["PLARADSETTINGS_IMPORTTORQCHART", lang].ToString().Replace("\\n", "\n");
-                TesztMenu.performChart.Text = languageManager["PLARADSETTINGS_PERFORMCHART", lang].ToString().Replace("\\n", "\n");
-                TesztMenu.openedFileName.Text = languageManager["PLARADSETTINGS_IMPORTEDFILE", lang].ToString().Replace("\\n", "\n");
+                TesztMenu._tighteningsTable.Columns[0].ColumnName = languageManager["PLARADSETTINGS_LDHTEXT", lang].Replace("\\n", "\n");
+                TesztMenu._tighteningsTable2.Columns[0].ColumnName = languageManager["PLARADSETTINGS_RDHTEXT", lang].Replace("\\n", "\n");
+                TesztMenu.applySetupDataBtn.Content = languageManager["PLARADSETTINGS_APPLYSETUPBTN", lang].Replace("\\n", "\n");
+                TesztMenu.importTorqChartBtn.Content = languageManager["PLARADSETTINGS_IMPORTTORQCHART", lang].Replace("\\n", "\n");
+                TesztMenu.performChart.Text = languageManager["PLARADSETTINGS_PERFORMCHART", lang].Replace("\\n", "\n");
+                TesztMenu.openedFileName.Text = languageManager["PLARADSETTINGS_IMPORTEDFILE", lang].Replace("\\n", "\n");
 
                 // This assignment runs after the PLARADSETTINGS_H1TEXT one above, so
                 // DOCU_COUNTERSERVICE is the text that stays on this tab header.
-                TesztMenu.tabitem1Text.Header = languageManager["DOCU_COUNTERSERVICE", lang].ToString().Replace("\\n", "\n");
-                TesztMenu.ActivatorTabItem.Header = languageManager["DOCU_ACTIVATOR", lang].ToString().Replace("\\n", "\n");
-                TesztMenu.manageDocTabItem.Header = languageManager["DOCU_MANAGEDOCU", lang].ToString().Replace("\\n", "\n");
-                settingsBtn.Text = languageManager["SETTINGS_PAGETITLE", lang].ToString().Replace("\\n", "\n");
-                displayResetMenuItem.Header = languageManager["SETTINGS_DISPLAYRESETTIMER", lang].ToString().Replace("\\n", "\n");
-                languageMenuItem.Header = languageManager["SETTINGS_LANGUAGE", lang].ToString().Replace("\\n", "\n");
+                TesztMenu.tabitem1Text.Header = languageManager["DOCU_COUNTERSERVICE", lang].Replace("\\n", "\n");
+                TesztMenu.ActivatorTabItem.Header = languageManager["DOCU_ACTIVATOR", lang].Replace("\\n", "\n");
+                TesztMenu.manageDocTabItem.Header = languageManager["DOCU_MANAGEDOCU", lang].Replace("\\n", "\n");
+                settingsBtn.Text = languageManager["SETTINGS_PAGETITLE", lang].Replace("\\n", "\n");
+                displayResetMenuItem.Header = languageManager["SETTINGS_DISPLAYRESETTIMER", lang].Replace("\\n", "\n");
+                languageMenuItem.Header = languageManager["SETTINGS_LANGUAGE", lang].Replace("\\n", "\n");
                 // The lambda's exceptions come back through Invoke and reach the outer catch. The
                 // inner try only covers the column headers.
                 TesztMenu.Dispatcher.Invoke(() =>
@@ -229,25 +229,25 @@ namespace LANBEVIO
                     // below still runs.
                     try
                     {
-                        TesztMenu.gpsRecordsDataGridView.Columns[0].Header = languageManager["PDF_COL_UID", lang].ToString().Replace("\\n", "\n");
-                        TesztMenu.gpsRecordsDataGridView.Columns[1].Header = languageManager["PDF_COL_TQR", lang].ToString().Replace("\\n", "\n");
-                        TesztMenu.gpsRecordsDataGridView.Columns[2].Header = languageManager["PDF_COL_BLOCK", lang].ToString().Replace("\\n", "\n");
-                        TesztMenu.gpsRecordsDataGridView.Columns[3].Header = languageManager["PDF_COL_DATETIME", lang].ToString().Replace("\\n", "\n");
-                        TesztMenu.gpsRecordsDataGridView.Columns[4].Header = languageManager["PDF_COL_GEAR", lang].ToString().Replace("\\n", "\n");
-                        TesztMenu.gpsRecordsDataGridView.Columns[5].Header = languageManager["PDF_COL_DIRECTION", lang].ToString().Replace("\\n", "\n");
-                        TesztMenu.gpsRecordsDataGridView.Columns[6].Header = languageManager["PDF_COL_VALUE", lang].ToString().Replace("\\n", "\n");
-                        TesztMenu.gpsRecordsDataGridView.Columns[7].Header = languageManager["PDF_COL_RESULT", lang].ToString().Replace("\\n", "\n");
-                        TesztMenu.gpsRecordsDataGridView.Columns[8].Header = languageManager["PDF_COL_TSCREWS", lang].ToString().Replace("\\n", "\n");
-                        TesztMenu.gpsRecordsDataGridView.Columns[9].Header = languageManager["PDF_COL_FSCREWS", lang].ToString().Replace("\\n", "\n");
-                        TesztMenu.gpsRecordsDataGridView.Columns[10].Header = languageManager["PDF_COL_TORQUE", lang].ToString().Replace("\\n", "\n");
-                        TesztMenu.gpsRecordsDataGridView.Columns[11].Header = languageManager["PDF_COL_GNSS", lang].ToString().Replace("\\n", "\n");
-                        TesztMenu.gpsRecordsDataGridView.Columns[12].Header = languageManager["PDF_COL_LATITUDE", lang].ToString().Replace("\\n", "\n");
-                        TesztMenu.gpsRecordsDataGridView.Columns[13].Header = languageManager["PDF_COL_NS", lang].ToString().Replace("\\n", "\n");
-                        TesztMenu.gpsRecordsDataGridView.Columns[14].Header = languageManager["PDF_COL_LONGITUDE", lang].ToString().Replace("\\n", "\n");
-                        TesztMenu.gpsRecordsDataGridView.Columns[15].Header = languageManager["PDF_COL_EW", lang].ToString().Replace("\\n", "\n");
-                        TesztMenu.gpsRecordsDataGridView.Columns[16].Header = languageManager["PDF_COL_PMODE", lang].ToString().Replace("\\n", "\n");
-                        TesztMenu.gpsRecordsDataGridView.Columns[17].Header = languageManager["PDF_COL_PID", lang].ToString().Replace("\\n", "\n");
-                        TesztMenu.gpsRecordsDataGridView.Columns[18].Header = languageManager["PDF_COL_MAP", lang].ToString().Replace("\\n", "\n");
+                        TesztMenu.gpsRecordsDataGridView.Columns[0].Header = languageManager["PDF_COL_UID", lang].Replace("\\n", "\n");
+                        TesztMenu.gpsRecordsDataGridView.Columns[1].Header = languageManager["PDF_COL_TQR", lang].Replace("\\n", "\n");
+                        TesztMenu.gpsRecordsDataGridView.Columns[2].Header = languageManager["PDF_COL_BLOCK", lang].Replace("\\n", "\n");
+                        TesztMenu.gpsRecordsDataGridView.Columns[3].Header = languageManager["PDF_COL_DATETIME", lang].Replace("\\n", "\n");
+                        TesztMenu.gpsRecordsDataGridView.Columns[4].Header = languageManager["PDF_COL_GEAR", lang].Replace("\\n", "\n");
+                        TesztMenu.gpsRecordsDataGridView.Columns[5].Header = languageManager["PDF_COL_DIRECTION", lang].Replace("\\n", "\n");
+                        TesztMenu.gpsRecordsDataGridView.Columns[6].Header = languageManager["PDF_COL_VALUE", lang].Replace("\\n", "\n");
+                        TesztMenu.gpsRecordsDataGridView.Columns[7].Header = languageManager["PDF_COL_RESULT", lang].Replace("\\n", "\n");
+                        TesztMenu.gpsRecordsDataGridView.Columns[8].Header = languageManager["PDF_COL_TSCREWS", lang].Replace("\\n", "\n");
+                        TesztMenu.gpsRecordsDataGridView.Columns[9].Header = languageManager["PDF_COL_FSCREWS", lang].Replace("\\n", "\n");
+                        TesztMenu.gpsRecordsDataGridView.Columns[10].Header = languageManager["PDF_COL_TORQUE", lang].Replace("\\n", "\n");
+                        TesztMenu.gpsRecordsDataGridView.Columns[11].Header = languageManager["PDF_COL_GNSS", lang].Replace("\\n", "\n");
+                        TesztMenu.gpsRecordsDataGridView.Columns[12].Header = languageManager["PDF_COL_LATITUDE", lang].Replace("\\n", "\n");
+                        TesztMenu.gpsRecordsDataGridView.Columns[13].Header = languageManager["PDF_COL_NS", lang].Replace("\\n", "\n");
+                        TesztMenu.gpsRecordsDataGridView.Columns[14].Header = languageManager["PDF_COL_LONGITUDE", lang].Replace("\\n", "\n");
+                        TesztMenu.gpsRecordsDataGridView.Columns[15].Header = languageManager["PDF_COL_EW", lang].Replace("\\n", "\n");
+                        TesztMenu.gpsRecordsDataGridView.Columns[16].Header = languageManager["PDF_COL_PMODE", lang].Replace("\\n", "\n");
+                        TesztMenu.gpsRecordsDataGridView.Columns[17].Header = languageManager["PDF_COL_PID", lang].Replace("\\n", "\n");
+                        TesztMenu.gpsRecordsDataGridView.Columns[18].Header = languageManager["PDF_COL_MAP", lang].Replace("\\n", "\n");
 
                     }
                     catch (Exception err) { Console.WriteLine(err.Message); }
@@ -272,7 +272,7 @@ namespace LANBEVIO
             catch (Exception err) { Console.WriteLine(err.Message); }
         }
 
-        private void MenuItem_Click(object sender, RoutedEventArgs e)
+        private void DisplayResetOption_Click(object sender, RoutedEventArgs e)
         {
             // The menu item's Tag holds the display reset value. A null Tag gives 0, and a
             // non-numeric Tag throws FormatException, which is not caught here.
@@ -283,7 +283,7 @@ namespace LANBEVIO
         {
             // The state is read from the header text. It is an ordinal, case-sensitive match, so
             // "On" and "On ✓" turn logging on and "Off" or "Off ✓" turn it off. These headers stay
-            // as the fixed English texts set in MenuItem_Click_2, and a translated header would
+            // as the fixed English texts set in LogMenu_SubmenuOpened, and a translated header would
             // break this test.
             if ((sender as MenuItem).Header.ToString().Contains("On")) logging = true;
             else logging = false;
@@ -293,27 +293,27 @@ namespace LANBEVIO
 
         /// <summary>
         /// This marks the child item whose Tag equals displayReset with " ✓" and removes the mark
-        /// from all the others. Tags go through Convert.ToInt32 the same way as in MenuItem_Click,
+        /// from all the others. Tags go through Convert.ToInt32 the same way as in DisplayResetOption_Click,
         /// so a null Tag matches a displayReset of 0.
         /// </summary>
-        private void MenuItem_Click_1(object sender, RoutedEventArgs e)
+        private void displayResetMenuItem_SubmenuOpened(object sender, RoutedEventArgs e)
         {
             MenuItem drsItem = (MenuItem)sender;
             // The foreach casts every entry to MenuItem, so a separator or any other kind of item
             // in this submenu throws InvalidCastException.
-            foreach (MenuItem items in drsItem.Items)
+            foreach (MenuItem item in drsItem.Items)
             {
-                if (Convert.ToInt32((items as MenuItem).Tag) == displayReset)
+                if (Convert.ToInt32(item.Tag) == displayReset)
                 {
                     // This guard keeps the mark single when the menu is opened many times. Without
                     // it, " ✓" would be appended again on every open.
-                    if (!(items as MenuItem).Header.ToString().Contains(" ✓"))
-                        (items as MenuItem).Header = (items as MenuItem).Header + " ✓";
+                    if (!item.Header.ToString().Contains(" ✓"))
+                        item.Header = item.Header + " ✓";
                 }
                 else
 
                 {
-                    (items as MenuItem).Header = (items as MenuItem).Header.ToString().Replace(" ✓", "");
+                    item.Header = item.Header.ToString().Replace(" ✓", "");
 
                 };
 
@@ -325,7 +325,7 @@ namespace LANBEVIO
         /// The headers are rebuilt from logging every time. They are fixed English strings, not
         /// language lookups, because LogMenuItem_Click looks for "On" in them.
         /// </summary>
-        private void MenuItem_Click_2(object sender, RoutedEventArgs e)
+        private void LogMenu_SubmenuOpened(object sender, RoutedEventArgs e)
         {
             if (logging)
             {
@@ -344,7 +344,7 @@ namespace LANBEVIO
         {
             this.Dispatcher.Invoke(() =>
             {
-                // This local shadows the languageManager used in ComboBox_SelectionChanged, so
+                // This local shadows the languageManager used in languageSelect_SelectionChanged, so
                 // these two texts come from a new instance. lang is shared, so they match the
                 // current selection.
                 LanguageManager languageManager = new LanguageManager();

@@ -3,11 +3,11 @@ using System.Windows.Controls;
 namespace LANBEVIO
 {
     /// <summary>
-    /// Console0.xaml 的互動邏輯
+    /// ConsoleWindow.xaml 的互動邏輯
     /// </summary>
-    public partial class Console0 : System.Windows.Window
+    public partial class ConsoleWindow : System.Windows.Window
     {
-        public Console0()
+        public ConsoleWindow()
         {
             // The markup holds only an empty grid, so this window shows nothing.
             InitializeComponent();

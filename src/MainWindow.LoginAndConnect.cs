@@ -214,9 +214,9 @@ namespace LANBEVIO
                 SetProgrammingMode(0);
 
             }
-            catch (Exception ex1)
+            catch (Exception ex)
             {
-                Console.WriteLine("ERROR: " + ex1.ToString());
+                Console.WriteLine("ERROR: " + ex.ToString());
             }
             Task.Delay(250).ContinueWith(_ =>
             {
@@ -234,7 +234,7 @@ namespace LANBEVIO
             var header = new Packet("88", Encoding.UTF8.GetString(data.ToArray()));
 
             List<byte> byteList = new List<byte>();
-            byteList.Add(Convert.ToByte('\u0002'));
+            byteList.Add(Convert.ToByte(STX));
             foreach (var b in Encoding.Default.GetBytes(header.Length))
                 byteList.Add(b);
             foreach (var b in Encoding.Default.GetBytes((header.Command)))
@@ -259,13 +259,13 @@ namespace LANBEVIO
 
             foreach (var b in Encoding.Default.GetBytes(header.CRC))
                 byteList.Add(b);
-            byteList.Add(Convert.ToByte('\u0003'));
+            byteList.Add(Convert.ToByte(ETX));
 
-            var curcrc = Encoding.Default.GetBytes(getRawDataCRC(byteList.ToArray()));
+            var crcBytes = Encoding.Default.GetBytes(getRawDataCRC(byteList.ToArray()));
             byteList.RemoveAt(byteList.Count - 2);
             byteList.RemoveAt(byteList.Count - 2);
-            byteList.Insert(byteList.Count - 1, curcrc[0]);
-            byteList.Insert(byteList.Count - 1, curcrc[1]);
+            byteList.Insert(byteList.Count - 1, crcBytes[0]);
+            byteList.Insert(byteList.Count - 1, crcBytes[1]);
             Console.WriteLine("output raw: " + Encoding.ASCII.GetString(byteList.ToArray()));
             Send(byteList.ToArray());
         }
@@ -275,7 +275,7 @@ namespace LANBEVIO
             var result = new StringBuilder();
 
             for (int c = 0; c < text.Length; c++)
-                result.Append((char)((uint)text[c] ^ key[c % key.Length]));
+                result.Append((char)(text[c] ^ key[c % key.Length]));
 
             return result.ToString();
         }
@@ -335,7 +335,7 @@ namespace LANBEVIO
                     var isoStore = IsolatedStorageFile.GetStore(IsolatedStorageScope.User | IsolatedStorageScope.Domain | IsolatedStorageScope.Assembly, null, null);
                     if (isoStore.FileExists(@"Users/" + username + ".txt"))
                     {
-                        string Username2, Password2, UserLevel2;
+                        string storedUsername, storedPassword, storedLevel;
                         using (IsolatedStorageFileStream stream = new IsolatedStorageFileStream(@"Users/" + username + ".txt", FileMode.Open, isoStore))
                         {
                             using (StreamReader reader = new StreamReader(stream))
@@ -343,13 +343,13 @@ namespace LANBEVIO
                                 // Read the data
                                 string result = EncryptOrDecrypt(reader.ReadToEnd(), key);
 
-                                Username2 = result.Split('\n')[0];
-                                Password2 = result.Split('\n')[1];
-                                UserLevel2 = result.Split('\n')[2].Substring(0, result.Split('\n')[2].Length - 2);
+                                storedUsername = result.Split('\n')[0];
+                                storedPassword = result.Split('\n')[1];
+                                storedLevel = result.Split('\n')[2].Substring(0, result.Split('\n')[2].Length - 2);
                             }
                         }
 
-                        if (username == Username2 && password == Password2)
+                        if (username == storedUsername && password == storedPassword)
                         {
                             MenuPanel.Visibility = Visibility.Hidden;
                             MenuButton.IsChecked = false;
@@ -364,11 +364,11 @@ namespace LANBEVIO
 
                             userName = username;
 
-                            if (UserLevel2 == UserLevel.Worker.ToString())
+                            if (storedLevel == UserLevel.Worker.ToString())
                                 userLevel = UserLevel.Worker;
-                            else if (UserLevel2 == UserLevel.Technician.ToString())
+                            else if (storedLevel == UserLevel.Technician.ToString())
                                 userLevel = UserLevel.Technician;
-                            else if (UserLevel2 == UserLevel.Admin.ToString())
+                            else if (storedLevel == UserLevel.Admin.ToString())
                                 userLevel = UserLevel.Admin;
 
                             Username.Text = "";
@@ -530,20 +530,19 @@ namespace LANBEVIO
 
         public string GetPermittedMenus(UserLevel userLevel)
         {
-            string username = userLevel.ToString();
+            string levelName = userLevel.ToString();
             var isoStore = IsolatedStorageFile.GetStore(IsolatedStorageScope.User | IsolatedStorageScope.Domain | IsolatedStorageScope.Assembly, null, null);
-            using (IsolatedStorageFileStream stream = new IsolatedStorageFileStream(@"Permissions_new/" + username + ".txt", FileMode.Open, isoStore))
+            using (IsolatedStorageFileStream stream = new IsolatedStorageFileStream(@"Permissions_new/" + levelName + ".txt", FileMode.Open, isoStore))
             {
                 using (StreamReader reader = new StreamReader(stream))
                 {
                     // Read the data
-                    string result = reader.ReadToEnd();
-                    return result;
+                    return reader.ReadToEnd();
                 }
             }
         }
 
-        private void ToggleButton_Click(object sender, RoutedEventArgs e)
+        private void MenuButton_Click(object sender, RoutedEventArgs e)
         {
             if ((sender as System.Windows.Controls.Primitives.ToggleButton).IsChecked == true)
             {
@@ -694,7 +693,7 @@ namespace LANBEVIO
             {
                 cMessageBox.CloseDialog();
             };
-            cMessageBox.ShowDialog2();
+            cMessageBox.ShowDialogWithOverlay();
         }
     }
 }

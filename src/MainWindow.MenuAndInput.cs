@@ -142,9 +142,8 @@ namespace LANBEVIO
             string second = DateTime.Now.ToString("ss");
 
             string directory = "LOG/" + year + "/" + month + "/" + day + "/";
-            bool directoryExists = Directory.Exists(directory);
             // CreateDirectory also creates any missing year and month folders.
-            if (!directoryExists) Directory.CreateDirectory(directory);
+            if (!Directory.Exists(directory)) Directory.CreateDirectory(directory);
 
             using (StreamWriter streamWriter = new StreamWriter(directory + "log.txt", true))
             {
@@ -371,7 +370,7 @@ namespace LANBEVIO
         /// Runs once a second while the pointer is over the device list. It rebuilds the tooltip
         /// from the access points whose SSID starts with the prefix of the selected device type.
         /// </summary>
-        private void checkDevices_Tick(object sender2, EventArgs e2)
+        private void checkDevices_Tick(object sender, EventArgs e)
         {
             List<string> items = new List<string>();
 
@@ -411,7 +410,7 @@ namespace LANBEVIO
             showDevices.ToolTip = toolTip;
         }
 
-        private void TextBlock_MouseEnter(object sender, MouseEventArgs e)
+        private void showDevices_MouseEnter(object sender, MouseEventArgs e)
         {
             // Removing before adding keeps exactly one subscription however often the pointer
             // enters. Without it, each hover would add another scan per tick.
@@ -421,12 +420,12 @@ namespace LANBEVIO
             checkDevices.Start();
         }
 
-        private void TextBlock_MouseLeave(object sender, MouseEventArgs e)
+        private void showDevices_MouseLeave(object sender, MouseEventArgs e)
         {
             checkDevices.Stop();
         }
 
-        private void Button_Click(object sender, RoutedEventArgs e)
+        private void DownloadFrameworkButton_Click(object sender, RoutedEventArgs e)
         {
             // Opens the download page in the default browser, then exits the program.
             Process.Start("https://dotnet.microsoft.com/download/dotnet-framework/net472");
@@ -456,14 +455,14 @@ namespace LANBEVIO
 
         private void consoleBtn_Click(object sender, RoutedEventArgs e)
         {
-            Console0 console0 = new Console0();
+            ConsoleWindow consoleWindow = new ConsoleWindow();
 
             // Owner must be set before Show for CenterOwner to place the console over this window.
-            console0.Owner = Application.Current.MainWindow;
-            console0.WindowStartupLocation = WindowStartupLocation.CenterOwner;
+            consoleWindow.Owner = Application.Current.MainWindow;
+            consoleWindow.WindowStartupLocation = WindowStartupLocation.CenterOwner;
 
-            console0.Show();
-            console0.Topmost = true;
+            consoleWindow.Show();
+            consoleWindow.Topmost = true;
         }
     }
 }
