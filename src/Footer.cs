@@ -145,11 +145,11 @@ namespace LANBEVIO
             footerDocument.HorizontalAlignment = iTextSharp.text.Element.ALIGN_CENTER;
 
             // Holds the page number of the page being closed.
-            iTextSharp.text.Paragraph para_hw5 = new iTextSharp.text.Paragraph(writer.PageNumber.ToString(), iTextSharp.text.FontFactory.GetFont("Helvetica", 14, iTextSharp.text.Font.NORMAL));
-            iTextSharp.text.pdf.PdfPCell cellh55 = new iTextSharp.text.pdf.PdfPCell(para_hw5);
+            iTextSharp.text.Paragraph para_page_number = new iTextSharp.text.Paragraph(writer.PageNumber.ToString(), iTextSharp.text.FontFactory.GetFont("Helvetica", 14, iTextSharp.text.Font.NORMAL));
+            iTextSharp.text.pdf.PdfPCell cell_page_number = new iTextSharp.text.pdf.PdfPCell(para_page_number);
 
-            cellh55.Border = 0;
-            footerDocument.AddCell(cellh55);
+            cell_page_number.Border = 0;
+            footerDocument.AddCell(cell_page_number);
             footerDocument.WriteSelectedRows(0, 1, doc.Right / 2, 30, writer.DirectContent);
         }
         /// <summary>

@@ -183,7 +183,7 @@ namespace LANBEVIO
                 TesztMenu.keyText.Text = languageManager["DOCU_ACTIVATIONKEYTEXT", lang].Trim().Replace("\\n", "\n");
 
                 TesztMenu.telnenoSettingsTitle.Text = languageManager["PLARADSETTINGS_PAGETITLE", lang].Trim().Replace("\\n", "\n");
-                TesztMenu.tabitem1Text.Header = languageManager["PLARADSETTINGS_H1TEXT", lang].Trim().Replace("\\n", "\n");
+                TesztMenu.counterServiceTabItem.Header = languageManager["PLARADSETTINGS_H1TEXT", lang].Trim().Replace("\\n", "\n");
                 TesztMenu.setupTabPage.Header = languageManager["PLARADSETTINGS_H2TEXT", lang].Trim().Replace("\\n", "\n");
                 TesztMenu.programmingPage.Header = languageManager["PLARADSETTINGS_H3TEXT", lang].Trim().Replace("\\n", "\n");
                 TesztMenu.downloadDataBtn.Content = languageManager["PLARADSETTINGS_DOWNLOADBTNTEXT", lang].Trim().Replace("\\n", "\n");
@@ -213,7 +213,7 @@ namespace LANBEVIO
 
                 // This assignment runs after the PLARADSETTINGS_H1TEXT one above, so
                 // DOCU_COUNTERSERVICE is the text that stays on this tab header.
-                TesztMenu.tabitem1Text.Header = languageManager["DOCU_COUNTERSERVICE", lang].Replace("\\n", "\n");
+                TesztMenu.counterServiceTabItem.Header = languageManager["DOCU_COUNTERSERVICE", lang].Replace("\\n", "\n");
                 TesztMenu.ActivatorTabItem.Header = languageManager["DOCU_ACTIVATOR", lang].Replace("\\n", "\n");
                 TesztMenu.manageDocTabItem.Header = languageManager["DOCU_MANAGEDOCU", lang].Replace("\\n", "\n");
                 settingsBtn.Text = languageManager["SETTINGS_PAGETITLE", lang].Replace("\\n", "\n");

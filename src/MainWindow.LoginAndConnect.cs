@@ -561,9 +561,9 @@ namespace LANBEVIO
                     else
                         TesztMenu.ActivatorTabItem.IsEnabled = false;
                     if (GetPermittedMenus(userLevel).Contains("submenu_Counter Service"))
-                        TesztMenu.tabitem1Text.IsEnabled = true;
+                        TesztMenu.counterServiceTabItem.IsEnabled = true;
                     else
-                        TesztMenu.tabitem1Text.IsEnabled = false;
+                        TesztMenu.counterServiceTabItem.IsEnabled = false;
                     if (GetPermittedMenus(userLevel).Contains("submenu_Show screw counters"))
                         TesztMenu.downloadDataBtn.IsEnabled = true;
                     else

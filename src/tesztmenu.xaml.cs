@@ -51,7 +51,7 @@ namespace LANBEVIO
         public static TesztMenu tesztMenu;
         public static byte[] lastRecordPacket;
 
-        private OpenFileDialog choofdlog;
+        private OpenFileDialog importFileDialog;
 
         private int teszt = 0;
 
@@ -106,23 +106,23 @@ namespace LANBEVIO
             // unitSwitchT_Click and ExportToPdf address them by index or by these names, so the
             // order here must not change. Escaped "\n" sequences from the resource become line
             // breaks.
-            _gpsRecords.Columns.Add(langManager["PDF_COL_UID", lang].ToString().Replace("\\n", "\n"), typeof(int));
+            _gpsRecords.Columns.Add(langManager["PDF_COL_UID", lang].Replace("\\n", "\n"), typeof(int));
             _gpsRecords.Columns.Add(langManager["PDF_COL_TQR", lang], typeof(int));
             _gpsRecords.Columns.Add(langManager["PDF_COL_BLOCK", lang], typeof(int));
-            _gpsRecords.Columns.Add(langManager["PDF_COL_DATETIME", lang].ToString().Replace("\\n", "\n"), typeof(DateTime));
+            _gpsRecords.Columns.Add(langManager["PDF_COL_DATETIME", lang].Replace("\\n", "\n"), typeof(DateTime));
             _gpsRecords.Columns.Add(langManager["PDF_COL_GEAR", lang], typeof(int));
             _gpsRecords.Columns.Add(langManager["PDF_COL_DIRECTION", lang], typeof(string));
             _gpsRecords.Columns.Add(langManager["PDF_COL_VALUE", lang], typeof(string));
             _gpsRecords.Columns.Add(langManager["PDF_COL_RESULT", lang], typeof(string));
-            _gpsRecords.Columns.Add(langManager["PDF_COL_TSCREWS", lang].ToString().Replace("\\n", "\n"), typeof(int));
-            _gpsRecords.Columns.Add(langManager["PDF_COL_FSCREWS", lang].ToString().Replace("\\n", "\n"), typeof(int));
+            _gpsRecords.Columns.Add(langManager["PDF_COL_TSCREWS", lang].Replace("\\n", "\n"), typeof(int));
+            _gpsRecords.Columns.Add(langManager["PDF_COL_FSCREWS", lang].Replace("\\n", "\n"), typeof(int));
             _gpsRecords.Columns.Add(langManager["PDF_COL_TORQUE", lang], typeof(string));
-            _gpsRecords.Columns.Add(langManager["PDF_COL_GNSS",lang].ToString().Replace("\\n","\n"), typeof(string));
+            _gpsRecords.Columns.Add(langManager["PDF_COL_GNSS",lang].Replace("\\n","\n"), typeof(string));
             _gpsRecords.Columns.Add(langManager["PDF_COL_LATITUDE", lang], typeof(string));
-            _gpsRecords.Columns.Add(langManager["PDF_COL_NS",lang].ToString().Replace("\\n","\n"), typeof(string));
+            _gpsRecords.Columns.Add(langManager["PDF_COL_NS",lang].Replace("\\n","\n"), typeof(string));
             _gpsRecords.Columns.Add(langManager["PDF_COL_LONGITUDE", lang], typeof(string));
-            _gpsRecords.Columns.Add(langManager["PDF_COL_EW",lang].ToString().Replace("\\n","\n"), typeof(string));
-            _gpsRecords.Columns.Add(langManager["PDF_COL_PMODE",lang].ToString().Replace("\\n","\n"), typeof(string));
+            _gpsRecords.Columns.Add(langManager["PDF_COL_EW",lang].Replace("\\n","\n"), typeof(string));
+            _gpsRecords.Columns.Add(langManager["PDF_COL_PMODE",lang].Replace("\\n","\n"), typeof(string));
             _gpsRecords.Columns.Add(langManager["PDF_COL_PID", lang], typeof(string));
             _gpsRecords.Columns.Add(langManager["PDF_COL_MAP", lang], typeof(string));
 
@@ -213,7 +213,7 @@ namespace LANBEVIO
         /// </summary>
         /// <param name="sender"></param>
         /// <param name="e"></param>
-        private void Button_Click(object sender, RoutedEventArgs e)
+        private void downloadMemBtn_Click(object sender, RoutedEventArgs e)
         {
             MainWindow.mainWindow.Dispatcher.Invoke(() =>
             {
@@ -306,9 +306,7 @@ namespace LANBEVIO
                 progressBar.Maximum = n + 1;
                 if (n == 0) return;
 
-                byte[] by_ = ToBytes((ushort)currentRecordIndex);
-                Packet pck = new Packet("84", System.Text.Encoding.UTF8.GetString(by_));
-                MainWindow.SendData(pck);
+                MainWindow.SendData(new Packet("84", System.Text.Encoding.UTF8.GetString(ToBytes((ushort)currentRecordIndex))));
             });
         }
 
@@ -343,7 +341,7 @@ namespace LANBEVIO
                 {
                     currentRecordIndex++;
 
-                    int recordIndex = (int) currentRecordIndex;
+                    int recordIndex = currentRecordIndex;
                     // The record index goes out high byte first; for example, index 300 is sent as
                     // 0x01, 0x2C.
                     byte firstByte = (byte)(recordIndex >> 8);
@@ -359,7 +357,7 @@ namespace LANBEVIO
                     Packet pck = new Packet("84", System.Text.Encoding.UTF8.GetString(rawdata.ToArray()));
                     List<byte> outputRawData = new List<byte>();
 
-                    outputRawData.Add(Convert.ToByte('\u0002'));
+                    outputRawData.Add(Packet.STX);
                     foreach (byte b in System.Text.Encoding.Default.GetBytes(pck.Length)) outputRawData.Add(b);
                     foreach (byte b in System.Text.Encoding.Default.GetBytes(pck.Command)) outputRawData.Add(b);
                     foreach (byte b in System.Text.Encoding.Default.GetBytes(pck.RevNumber)) outputRawData.Add(b);
@@ -373,7 +371,7 @@ namespace LANBEVIO
                     // packet's string, so index bytes above 0x7F reach the device unchanged.
                     foreach (byte b in rawdata.ToArray()) outputRawData.Add(b);
                     foreach (byte b in System.Text.Encoding.Default.GetBytes(pck.CRC)) outputRawData.Add(b);
-                    outputRawData.Add(Convert.ToByte('\u0003'));
+                    outputRawData.Add(Packet.ETX);
 
                     // The CRC is computed over the frame with its placeholder still in place. The
                     // two bytes just before ETX are then removed and the two hex characters are
@@ -439,14 +437,13 @@ namespace LANBEVIO
         /// 28–37 longitude text; 38 E/W; 39 fix mode; 40–54 PID text. It needs at least 55 bytes.
         /// Any exception, including a short array or an impossible date, returns null.
         /// </summary>
-        private DataRow GetDataRowFromPacketData(byte[] rawData)
+        private DataRow GetDataRowFromPacketData(byte[] packetData)
         {
             try
             {
                 // Values are set by column index, so the column order built in the constructor
                 // must match this layout.
                 DataRow newRow = _gpsRecords.NewRow();
-                byte[] packetData = rawData;
 
                 newRow[0] = (UInt16)(packetData[0] << 8 | packetData[1]);
                 newRow[1] = (UInt16)(packetData[2] << 8 | packetData[3]);
@@ -458,25 +455,25 @@ namespace LANBEVIO
                 // In byte 12, bit 0 is the direction (set means CW), bits 1–5 are the value and
                 // bits 6–7 are the result. BitArray puts its first element into the lowest bit.
                 // For example, 0x87 gives CW, value 3 (bits 1 and 2) and result 2, shown as "OK".
-                BitArray resultBits = new BitArray(new byte[] { packetData[12] });
-                newRow[5] = resultBits[0] ? "CW" : "CCW";
+                BitArray flagBits = new BitArray(new byte[] { packetData[12] });
+                newRow[5] = flagBits[0] ? "CW" : "CCW";
 
-                BitArray resultBits1 = new BitArray(new bool[] { resultBits[1], resultBits[2], resultBits[3], resultBits[4], resultBits[5] });
-                var intResult = new int[1]; resultBits1.CopyTo(intResult, 0);
-                newRow[6] = intResult[0];
+                BitArray valueBits = new BitArray(new bool[] { flagBits[1], flagBits[2], flagBits[3], flagBits[4], flagBits[5] });
+                var valueInt = new int[1]; valueBits.CopyTo(valueInt, 0);
+                newRow[6] = valueInt[0];
 
 
                 // Values 0, 16 and 17 show as "T"; every other value from 0 to 31 shows as its
                 // number.
-                if (intResult[0] == 0 || intResult[0] == 16 || intResult[0] == 17)
+                if (valueInt[0] == 0 || valueInt[0] == 16 || valueInt[0] == 17)
                     newRow[6] = "T";
                 else
-                    newRow[6] = Convert.ToString(Convert.ToInt16(intResult[0]));
+                    newRow[6] = Convert.ToString(valueInt[0]);
 
-                BitArray resultBits2 = new BitArray(new bool[] { resultBits[6], resultBits[7] });
-                var intResult1 = new int[1]; resultBits2.CopyTo(intResult1, 0);
+                BitArray resultBits = new BitArray(new bool[] { flagBits[6], flagBits[7] });
+                var resultInt = new int[1]; resultBits.CopyTo(resultInt, 0);
                 // Result 3 has no label of its own and shows as "3".
-                newRow[7] = intResult1[0] == 0 ? "User switched off" : intResult1[0] == 1 ? "Err:1" : intResult1[0] == 2 ? "OK" : intResult1[0].ToString();
+                newRow[7] = resultInt[0] == 0 ? "User switched off" : resultInt[0] == 1 ? "Err:1" : resultInt[0] == 2 ? "OK" : resultInt[0].ToString();
 
                 newRow[8] = packetData[13];
                 newRow[9] = packetData[14];
@@ -577,7 +574,7 @@ namespace LANBEVIO
             e.Handled = true;
         }
 
-        private void Button_Click_1(object sender, RoutedEventArgs e)
+        private void sendDeviceTimeButton_Click(object sender, RoutedEventArgs e)
         {
             try
             {
@@ -603,7 +600,7 @@ namespace LANBEVIO
         }
 
 
-        private void Button_Click_2(object sender, RoutedEventArgs e)
+        private void clearRecordsBtn_Click(object sender, RoutedEventArgs e)
         {
             string lang = MainWindow.mainWindow.Lang;
             LanguageManager langManager = new LanguageManager();
@@ -628,7 +625,7 @@ namespace LANBEVIO
                 {
                     totalRecords = 0;
 
-                    TotalRecordsCountLabel.Text = langManager["RECORDPAGE_TOTALRECTEXT", lang].Trim().ToString().Replace("\\n", "\n"); ;
+                    TotalRecordsCountLabel.Text = langManager["RECORDPAGE_TOTALRECTEXT", lang].Trim().Replace("\\n", "\n"); ;
 
                     downloadMemBtn.IsEnabled = true;
                     setDateBtn.IsEnabled = true;
@@ -689,7 +686,7 @@ namespace LANBEVIO
         /// 9–23, columns B–E, into the 15 rows of _telnenoTable.
         /// </summary>
         [STAThread]
-        private void Button_Click_4(object sender, RoutedEventArgs e)
+        private void importTorqChartBtn_Click(object sender, RoutedEventArgs e)
         {
 
             // Excel is looked up through its COM ProgID before any file dialog opens.
@@ -700,16 +697,14 @@ namespace LANBEVIO
             }
             else
             {
-                choofdlog = new OpenFileDialog();
-                choofdlog.Filter = "All Files (*.*)|*.*";
+                importFileDialog = new OpenFileDialog();
+                importFileDialog.Filter = "All Files (*.*)|*.*";
 
-                if (choofdlog.ShowDialog() == true)
+                if (importFileDialog.ShowDialog() == true)
                 {
-                    openedFileName.Text = "Imported file: " + choofdlog.SafeFileName;
-                    string wPath = choofdlog.FileName;
-
+                    openedFileName.Text = "Imported file: " + importFileDialog.SafeFileName;
                     Microsoft.Office.Interop.Excel.Application xl = new Microsoft.Office.Interop.Excel.Application();
-                    Microsoft.Office.Interop.Excel.Workbook workbook = xl.Workbooks.Open(wPath);
+                    Microsoft.Office.Interop.Excel.Workbook workbook = xl.Workbooks.Open(importFileDialog.FileName);
                     Microsoft.Office.Interop.Excel._Worksheet workSheet = (Microsoft.Office.Interop.Excel._Worksheet)workbook.Sheets[workbook.Sheets.Count];
                     Microsoft.Office.Interop.Excel.Range range = workSheet.UsedRange;
 
@@ -777,8 +772,8 @@ namespace LANBEVIO
 
 
                     // Both version boxes are normalized to "major.minor" with byte values.
-                    ConvertFWVerToLittleEndian();
-                    ConvertHWVerToLittleEndian();
+                    NormalizeFWVersion();
+                    NormalizeHWVersion();
                 }
             }
         }
@@ -798,7 +793,7 @@ namespace LANBEVIO
             progressBar.Value = _setDataCounter;
 
 
-            // Button_Click_5 reverses the serial-number bytes before calling, and this reverses
+            // applySetupDataBtn_Click reverses the serial-number bytes before calling, and this reverses
             // them back. They therefore go out in text order, ahead of the zero padding.
             if (_lastSetData == Packet.GET_DATA.SerialNumber)
             {
@@ -820,7 +815,7 @@ namespace LANBEVIO
             Packet pck = new Packet("86", System.Text.Encoding.UTF8.GetString(rawdata.ToArray()));
             List<byte> outputRawData = new List<byte>();
 
-            outputRawData.Add(Convert.ToByte('\u0002'));
+            outputRawData.Add(Packet.STX);
             foreach (byte b in System.Text.Encoding.Default.GetBytes(pck.Length)) outputRawData.Add(b);
             foreach (byte b in System.Text.Encoding.Default.GetBytes(pck.Command)) outputRawData.Add(b);
             foreach (byte b in System.Text.Encoding.Default.GetBytes(pck.RevNumber)) outputRawData.Add(b);
@@ -833,7 +828,7 @@ namespace LANBEVIO
             foreach (byte b in rawdata.ToArray()) outputRawData.Add(b);
             foreach (byte b in System.Text.Encoding.Default.GetBytes(pck.CRC)) outputRawData.Add(b);
             Console.WriteLine(pck.CRC);
-            outputRawData.Add(Convert.ToByte('\u0003'));
+            outputRawData.Add(Packet.ETX);
 
             // Same CRC splice as in GetRecord.
             byte[] crcBytes = Encoding.Default.GetBytes(getRawDataCRC(outputRawData.ToArray()));
@@ -873,7 +868,7 @@ namespace LANBEVIO
                 Packet pck = new Packet("85", System.Text.Encoding.UTF8.GetString(rawdata.ToArray()));
                 List<byte> outputRawData = new List<byte>();
 
-                outputRawData.Add(Convert.ToByte('\u0002'));
+                outputRawData.Add(Packet.STX);
                 foreach (byte b in System.Text.Encoding.Default.GetBytes(pck.Length)) outputRawData.Add(b);
                 foreach (byte b in System.Text.Encoding.Default.GetBytes(pck.Command)) outputRawData.Add(b);
                 foreach (byte b in System.Text.Encoding.Default.GetBytes(pck.RevNumber)) outputRawData.Add(b);
@@ -886,7 +881,7 @@ namespace LANBEVIO
                 foreach (byte b in rawdata.ToArray()) outputRawData.Add(b);
                 foreach (byte b in System.Text.Encoding.Default.GetBytes(pck.CRC)) outputRawData.Add(b);
                 Console.WriteLine(pck.CRC);
-                outputRawData.Add(Convert.ToByte('\u0003'));
+                outputRawData.Add(Packet.ETX);
 
                 // Same CRC splice as in GetRecord.
                 byte[] crcBytes = Encoding.Default.GetBytes(getRawDataCRC(outputRawData.ToArray()));
@@ -906,10 +901,10 @@ namespace LANBEVIO
             }
         }
 
-        private void Button_Click_5(object sender, RoutedEventArgs e)
+        private void applySetupDataBtn_Click(object sender, RoutedEventArgs e)
         {
-            // choofdlog is assigned only in Button_Click_4.
-            if (choofdlog == null)
+            // importFileDialog is assigned only in importTorqChartBtn_Click.
+            if (importFileDialog == null)
             {
                 Console.WriteLine("NO FILE LOADED");
                 NotificationManager notificationManager = new NotificationManager();
@@ -1027,11 +1022,11 @@ namespace LANBEVIO
                 progressBar.Value = 0;
                 progressBar.Maximum = 4;
                 progressBar.Visibility = Visibility.Visible;
-                var dateTimeingronica = DateTime.Now;
+                var now = DateTime.Now;
                 // The year is sent as an offset from 2000; month and day are single bytes.
-                byte year = (byte)(dateTimeingronica.Year - 2000);
-                byte month = (byte)dateTimeingronica.Month;
-                byte day = (byte)dateTimeingronica.Day;
+                byte year = (byte)(now.Year - 2000);
+                byte month = (byte)now.Month;
+                byte day = (byte)now.Day;
                 _lastSetData = Packet.GET_DATA.TELNENOServiceDate;
                 SetData(_lastSetData, new byte[3] { year, month, day });
             }
@@ -1068,7 +1063,7 @@ namespace LANBEVIO
             }
         }
 
-        private void dateSyncButton_Click(object sender, RoutedEventArgs e2)
+        private void dateSyncButton_Click(object sender, RoutedEventArgs e)
         {
             try
             {
@@ -1087,7 +1082,7 @@ namespace LANBEVIO
                 Packet pck = new Packet("80", System.Text.Encoding.UTF8.GetString(subDateTime.ToArray()));
                 List<byte> outputRawData = new List<byte>();
 
-                outputRawData.Add(Convert.ToByte('\u0002'));
+                outputRawData.Add(Packet.STX);
                 foreach (byte b in System.Text.Encoding.Default.GetBytes(pck.Length)) outputRawData.Add(b);
                 foreach (byte b in System.Text.Encoding.Default.GetBytes(pck.Command)) outputRawData.Add(b);
                 foreach (byte b in System.Text.Encoding.Default.GetBytes(pck.RevNumber)) outputRawData.Add(b);
@@ -1099,7 +1094,7 @@ namespace LANBEVIO
                 foreach (byte b in System.Text.Encoding.Default.GetBytes(pck.Reserved)) outputRawData.Add(b);
                 foreach (byte b in subDateTime.ToArray()) outputRawData.Add(b);
                 foreach (byte b in System.Text.Encoding.Default.GetBytes(pck.CRC)) outputRawData.Add(b);
-                outputRawData.Add(Convert.ToByte('\u0003'));
+                outputRawData.Add(Packet.ETX);
 
                 // Same CRC splice as in GetRecord; the date bytes are appended raw.
                 byte[] crcBytes = Encoding.Default.GetBytes(getRawDataCRC(outputRawData.ToArray()));
@@ -1126,7 +1121,7 @@ namespace LANBEVIO
         /// <summary>
         /// Retry resends the last read request (_lastGetData) and hides the timeout overlay.
         /// </summary>
-        private void Button_Click_9(object sender, RoutedEventArgs e)
+        private void retryDownloadButton_Click(object sender, RoutedEventArgs e)
         {
             GetData(_lastGetData);
             downloadTimeOutOverlay.Visibility = Visibility.Collapsed;
@@ -1137,10 +1132,10 @@ namespace LANBEVIO
 
         /// <summary>
         /// Restart clears the setup fields and the records, then asks for the records again with
-        /// the same 2 s check as Button_Click. Unlike Button_Click, it re-enables the controls at
+        /// the same 2 s check as downloadMemBtn_Click. Unlike downloadMemBtn_Click, it re-enables the controls at
         /// once.
         /// </summary>
-        private void Button_Click_8(object sender, RoutedEventArgs e)
+        private void restartDownloadButton_Click(object sender, RoutedEventArgs e)
         {
             totalRecords = 0;
 
@@ -1219,7 +1214,7 @@ namespace LANBEVIO
         /// Cancel clears the fields and records, hides the overlay and re-enables all controls
         /// without sending anything.
         /// </summary>
-        private void Button_Click_10(object sender, RoutedEventArgs e)
+        private void cancelDownloadButton_Click(object sender, RoutedEventArgs e)
         {
             string lang = MainWindow.mainWindow.Lang;
             LanguageManager langManager = new LanguageManager();
@@ -1253,7 +1248,7 @@ namespace LANBEVIO
             ActivatorTabItem.IsEnabled = true;
             unitSwitchT.IsEnabled = true;
 
-            TotalRecordsCountLabel.Text = langManager["RECORDPAGE_TOTALRECTEXT", lang].Trim().ToString().Replace("\\n", "\n"); ;
+            TotalRecordsCountLabel.Text = langManager["RECORDPAGE_TOTALRECTEXT", lang].Trim().Replace("\\n", "\n"); ;
         }
 
         private void protectedCounterMatrixResetBtn_Click(object sender, RoutedEventArgs e)
@@ -1278,7 +1273,7 @@ namespace LANBEVIO
             SetData(_lastSetData, new byte[2]);
         }
 
-        private void Button_Click_11(object sender, RoutedEventArgs e)
+        private void exportExcelBtn_Click(object sender, RoutedEventArgs e)
         {
             try
             {
@@ -1347,7 +1342,7 @@ namespace LANBEVIO
             unitS = unitSwitch.IsChecked == true;
         }
 
-        private void Button_Click_12(object sender, RoutedEventArgs e)
+        private void exportPdfBtn_Click(object sender, RoutedEventArgs e)
         {
             try
             {
@@ -1378,7 +1373,7 @@ namespace LANBEVIO
         }
 
         /// <summary>
-        /// rowCount holds the column count. A null table or zero columns throws into the outer
+        /// A null table or zero columns throws into the outer
         /// catch. Headers go to row 1, and all data from row 2 in one Value2 assignment. Without a
         /// path the workbook is shown instead of saved.
         /// </summary>
@@ -1386,32 +1381,32 @@ namespace LANBEVIO
         {
             try
             {
-                var rowCount = DataTable?.Columns.Count ?? throw new Exception("ExportToExcel: Null or empty input table!\n");
-                if (rowCount == 0) throw new Exception("ExportToExcel: Null or empty input table!\n");
+                var columnCount = DataTable?.Columns.Count ?? throw new Exception("ExportToExcel: Null or empty input table!\n");
+                if (columnCount == 0) throw new Exception("ExportToExcel: Null or empty input table!\n");
                 // load excel, and create a new workbook
                 var excelApp = new Microsoft.Office.Interop.Excel.Application();
 
                 excelApp.Workbooks.Add();
                 Microsoft.Office.Interop.Excel._Worksheet workSheet = excelApp.ActiveSheet;
                 // column headings
-                var headers = new object[rowCount];
-                for (var i = 0; i < rowCount; i++)
+                var headers = new object[columnCount];
+                for (var i = 0; i < columnCount; i++)
                     headers[i] = DataTable.Columns[i].ColumnName;
 
-                Microsoft.Office.Interop.Excel.Range headerRange = workSheet.Range[workSheet.Cells[1, 1], workSheet.Cells[1, rowCount]];
+                Microsoft.Office.Interop.Excel.Range headerRange = workSheet.Range[workSheet.Cells[1, 1], workSheet.Cells[1, columnCount]];
                 headerRange.Value2 = headers;
                 headerRange.Interior.Color = System.Drawing.ColorTranslator.ToOle(System.Drawing.Color.LightGray);
                 headerRange.Font.Bold = true;
 
                 // rows
                 var rows = DataTable.Rows.Count;
-                var data = new object[rows, rowCount];
+                var data = new object[rows, columnCount];
                 for (var r = 0; r < rows; r++)
-                    for (var c = 0; c < rowCount; c++)
+                    for (var c = 0; c < columnCount; c++)
                         data[r, c] = DataTable.Rows[r][c];
 
                 // fast export to range
-                workSheet.Range[workSheet.Cells[2, 1], workSheet.Cells[rows + 1, rowCount]].Value2 = data;
+                workSheet.Range[workSheet.Cells[2, 1], workSheet.Cells[rows + 1, columnCount]].Value2 = data;
 
                 if (ExcelFilePath != null && ExcelFilePath != "")
                 {
@@ -1438,7 +1433,7 @@ namespace LANBEVIO
             }
         }
 
-        public void ExportToPdf(DataTable dt_, string strFilePath)
+        public void ExportToPdf(DataTable sourceTable, string strFilePath)
         {
             //Create a copy of dataTable and add a row number column
             string lang = MainWindow.mainWindow.Lang;
@@ -1448,8 +1443,8 @@ namespace LANBEVIO
             // below go by position and assume the 19 columns in constructor order. Afterwards the
             // table holds ID, UID, direction, date/time, gear, value, result, torque, PID and map.
             // That is exactly ten columns, matching the ten widths and the ten renames.
-            DataTable dt = dt_.Clone();
-            foreach (DataRow row in dt_.Rows)
+            DataTable dt = sourceTable.Clone();
+            foreach (DataRow row in sourceTable.Rows)
             {
                 dt.ImportRow(row);
             }
@@ -1485,16 +1480,16 @@ namespace LANBEVIO
                 }
             }
             lang = MainWindow.mainWindow.Lang;
-            dt.Columns[0].ColumnName = (langManager["PDF_COL_ID", lang].ToString().Replace("\\n", "\n") + " ");
-            dt.Columns[1].ColumnName = (langManager["PDF_COL_UID", lang].ToString().Replace("\\n", "\n") + " ");
-            dt.Columns[2].ColumnName = (langManager["PDF_COL_DIRECTION", lang].ToString().Replace("\\n", "\n") + " ");
-            dt.Columns[3].ColumnName = (langManager["PDF_COL_DATETIME", lang].ToString().Replace("\\n", "\n") + " ");
-            dt.Columns[4].ColumnName = (langManager["PDF_COL_GEAR", lang].ToString().Replace("\\n", "\n") + " ");
-            dt.Columns[5].ColumnName = (langManager["PDF_COL_VALUE", lang].ToString().Replace("\\n", "\n") + " ");
-            dt.Columns[6].ColumnName = (langManager["PDF_COL_RESULT", lang].ToString().Replace("\\n", "\n") + " ");
-            dt.Columns[7].ColumnName = (langManager["PDF_COL_TORQUE", lang].ToString().Replace("\\n", "\n") + " ");
-            dt.Columns[8].ColumnName = (langManager["PDF_COL_PID", lang].ToString().Replace("\\n", "\n") + " ");
-            dt.Columns[9].ColumnName = (langManager["PDF_COL_MAP", lang].ToString().Replace("\\n", "\n") + " ");
+            dt.Columns[0].ColumnName = (langManager["PDF_COL_ID", lang].Replace("\\n", "\n") + " ");
+            dt.Columns[1].ColumnName = (langManager["PDF_COL_UID", lang].Replace("\\n", "\n") + " ");
+            dt.Columns[2].ColumnName = (langManager["PDF_COL_DIRECTION", lang].Replace("\\n", "\n") + " ");
+            dt.Columns[3].ColumnName = (langManager["PDF_COL_DATETIME", lang].Replace("\\n", "\n") + " ");
+            dt.Columns[4].ColumnName = (langManager["PDF_COL_GEAR", lang].Replace("\\n", "\n") + " ");
+            dt.Columns[5].ColumnName = (langManager["PDF_COL_VALUE", lang].Replace("\\n", "\n") + " ");
+            dt.Columns[6].ColumnName = (langManager["PDF_COL_RESULT", lang].Replace("\\n", "\n") + " ");
+            dt.Columns[7].ColumnName = (langManager["PDF_COL_TORQUE", lang].Replace("\\n", "\n") + " ");
+            dt.Columns[8].ColumnName = (langManager["PDF_COL_PID", lang].Replace("\\n", "\n") + " ");
+            dt.Columns[9].ColumnName = (langManager["PDF_COL_MAP", lang].Replace("\\n", "\n") + " ");
 
             //Exporting to PDF
             Document pdfDoc = new Document(PageSize.A4.Rotate(), 45f, 45f, 120f, 60f);
@@ -1506,8 +1501,8 @@ namespace LANBEVIO
             writer.PageEvent = new Footer();
 
             //design the table.
-            iTextSharp.text.Font font8 = iTextSharp.text.FontFactory.GetFont("Helvetica", 12);
-            iTextSharp.text.Font boldFont8 = iTextSharp.text.FontFactory.GetFont("Helvetica", 12, Font.BOLD);
+            iTextSharp.text.Font cellFont = iTextSharp.text.FontFactory.GetFont("Helvetica", 12);
+            iTextSharp.text.Font headerFont = iTextSharp.text.FontFactory.GetFont("Helvetica", 12, Font.BOLD);
             PdfPTable table = new PdfPTable(dt.Columns.Count);
 
             Console.WriteLine("++" + dt.Columns.Count);
@@ -1530,7 +1525,7 @@ namespace LANBEVIO
             table.DefaultCell.PaddingBottom = 4;
             foreach (DataColumn c in dt.Columns)
             {
-                table.AddCell(new Phrase(c.ColumnName, boldFont8));
+                table.AddCell(new Phrase(c.ColumnName, headerFont));
 
             }
             Console.WriteLine("+");
@@ -1565,7 +1560,7 @@ namespace LANBEVIO
 
                         if (i == dt.Columns.Count - 1) table.AddCell(p);
                         else
-                            table.AddCell(new Phrase(Row[i].ToString(), font8));
+                            table.AddCell(new Phrase(Row[i].ToString(), cellFont));
                     }
                 }
 
@@ -1692,7 +1687,7 @@ namespace LANBEVIO
             return crc.ToString("X2");
         }
 
-        private void ConvertHWVerToLittleEndian()
+        private void NormalizeHWVersion()
         {
             string[] parts = kvlHWVersionTextBox.Text.Split(new string[] { "." }, StringSplitOptions.RemoveEmptyEntries);
             byte major = 0;
@@ -1707,7 +1702,7 @@ namespace LANBEVIO
         /// non-numeric or over-255 part becomes 0. For example, "3.10.2" becomes "3.10", "300.1"
         /// becomes "0.1", and empty text becomes "0.0".
         /// </summary>
-        private void ConvertFWVerToLittleEndian()
+        private void NormalizeFWVersion()
         {
             string[] parts = kvlFWVersionTextBox.Text.Split(new string[] { "." }, StringSplitOptions.RemoveEmptyEntries);
             byte major = 0;
